@@ -1,0 +1,24 @@
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// Plays a random hurt clip regardless of where the impact came from.
+/// </summary>
+public class AI_A_GetHit_Simple : AI_A_GetHit {
+    public Animation animation;
+    public string[] hurtAnimations = new string[2] { "gethit1", "gethit2" };
+
+    protected override IEnumerator DoGetHit(DamageInfo damageInfo) {
+        currentAnimation = Arrays.PickRandom(hurtAnimations) as string;
+        AnimationState anis = animation[currentAnimation];
+        anis.normalizedTime = 0.0f;
+        animation.CrossFade(currentAnimation);
+
+        isPlaying = true;
+        // Holds isPlaying true until the clip has stopped.
+        while (animation.IsPlaying(currentAnimation)) {
+            yield return null;
+        }
+        isPlaying = false;
+    }
+}

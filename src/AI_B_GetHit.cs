@@ -1,0 +1,43 @@
+using UnityEngine;
+
+public class AI_B_GetHit : AI_Behaviour
+{
+	public float		chanceAtHitResponse	= 0.5f;
+	public AI_A_GetHit	getHit;
+	public CharacterEvents characterEvents;
+	
+	private DamageInfo	lastDamageInfo;
+	private Timer		getHitTimer;
+	
+	private void Awake()
+	{
+		characterEvents.damageEvent.Subscribe(DoDamage);
+	}
+	
+	/// <summary>
+	/// Only a fraction of hits, set by chanceAtHitResponse, cause a reaction; 0.5 means about half.
+	/// </summary>
+	public void DoDamage(DamageInfo damageInfo)
+	{
+		if (Random.value > chanceAtHitResponse)
+			return;
+
+		lastDamageInfo = damageInfo.Copy();
+		// Keeps the behaviour valid for 0.15 seconds even before the hit animation reports that it
+		// is playing.
+		getHitTimer = new Timer(0.15f);
+		if (isActive)
+			OnActivate();
+	}
+	
+	public override bool IsValid()
+	{
+		return getHit.isPlaying || !getHitTimer.expired;
+	}
+	
+	public override void OnActivate()
+	{
+		base.OnActivate();
+		getHit.DoAction(lastDamageInfo);
+	}	
+}

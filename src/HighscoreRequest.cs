@@ -1,0 +1,95 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class HighscoreRequest : WWWRequest<List<ScoreEntry>>
+{
+	/// <summary>
+	/// In the editor scores always come from a local file, whatever this constant says.
+	/// </summary>
+	public const bool USE_FAKE_EDITOR_SCORES = true;
+
+	private int level;
+
+	private int offset;
+
+	private int count;
+
+	public bool hasPrev;
+
+	public bool hasNext;
+
+	public HighscoreRequest(int levelId)
+		: this(levelId, 10)
+	{
+	}
+
+	public HighscoreRequest(int levelId, int count)
+		: this(levelId, 0, count)
+	{
+	}
+
+	public HighscoreRequest(int levelId, int offset, int count)
+	{
+		level = levelId;
+		// Offset is clamped to at least 0 and count to at least 1.
+		this.offset = Mathf.Max(offset, 0);
+		this.count = Mathf.Max(count, 1);
+		hasPrev = this.offset > 0;
+	}
+
+	protected override WWW CreateRequest()
+	{
+		string url = ((!Application.isEditor) ? string.Format("{0}scripts/highscores.php?level={1}&offset={2}&limit={3}", Support.absoluteAddress, level, offset, count) : string.Format("file://{0}/scripts/LeaderBoard/FakeScores.txt", Application.dataPath));
+		return new WWW(url);
+	}
+
+	protected override List<ScoreEntry> ParseResponse(string message)
+	{
+		List<ScoreEntry> list = new List<ScoreEntry>();
+		try
+		{
+			Hashtable hashtable = JSON.JsonDecode(message) as Hashtable;
+			ArrayList arrayList = hashtable["highscores"] as ArrayList;
+			for (int i = 0; i < arrayList.Count; i++)
+			{
+				// A bad entry is skipped alone so the rest of the page still loads; ranks keep
+				// their position, so skipping leaves a gap in ranks.
+				try
+				{
+					Hashtable hashtable2 = arrayList[i] as Hashtable;
+					int s = int.Parse(hashtable2["score"].ToString());
+					Hashtable hashtable3 = hashtable2["user"] as Hashtable;
+					string uid = hashtable3["uid"].ToString();
+					string name = hashtable3["name"].ToString();
+					string nickname = hashtable3["first_name"].ToString();
+					string text = hashtable3["pic_square"].ToString();
+					Person person = Person.Create(uid, name, nickname, text);
+					person.LoadPicture();
+					// Ranks are global: with offset 20, the first entry is rank 21.
+					int rank = offset + i + 1;
+					ScoreEntry item = new ScoreEntry(rank, s, person);
+					list.Add(item);
+				}
+				catch (System.Exception)
+				{
+					Debug.LogWarning("[HS] - Invalid score entry found.");
+				}
+			}
+			int num = int.Parse(hashtable["total"].ToString());
+			// E.g. total 35, offset 20, count 10 means more entries follow.
+			hasNext = num > offset + count;
+			// Extra entries beyond the requested count are dropped.
+			if (list.Count > count)
+			{
+				list.RemoveRange(count, list.Count - count);
+			}
+		}
+		catch (System.Exception)
+		{
+			Debug.LogWarning("[HS] - Highscore format incorrect.");
+			list.Clear();
+		}
+		return list;
+	}
+}

@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public static class PlayerSaveData
+{
+	private const string DEFAULT_CHAR = "PERSEUS";
+
+	private const string LAST_CHAR = "_lastchar_";
+
+	private const string CHAR_PREFIX = "_char_";
+
+	private const string SCORE_PREFIX = "_score_";
+
+	public static string lastSelectedCharacter
+	{
+		get
+		{
+			// Without a stored value the default character is returned.
+			return EncryptedPrefs.Get("_lastchar_", "PERSEUS");
+		}
+		set
+		{
+			EncryptedPrefs.Set("_lastchar_", value);
+		}
+	}
+}
