@@ -18,7 +18,7 @@ public class AI_B_MoveToTarget : AI_Behaviour
 	public override bool IsValid()
 	{
 		var targetState = targetStates[TargetType.ATTACK_TARGET];
-		if (targetState == null || targetState.gameStatus != GameStatus.ALIVE) return false;
+		if (targetState == null || targetState.gameStatus != CharacterGameStatus.active) return false;
 
 		var rootTransform = travelling.rootTransform;
 		var attackTargetTransform = targeting[TargetType.ATTACK_TARGET];

@@ -22,7 +22,7 @@ public class AI_B_StrikeTarget : AI_Behaviour
 		var targetState = targetStates[TargetType.ATTACK_TARGET];
 
 		// the target has to be alive
-		if (targetState == null || targetState.gameStatus != GameStatus.ALIVE) return false;
+		if (targetState == null || targetState.gameStatus != CharacterGameStatus.active) return false;
 
 		var transform = targeting[TargetType.ATTACK_TARGET];
 

@@ -244,7 +244,7 @@ public class AudioPlayer : MonoBehaviour {
 		if (!Support.unityVersion.Equals(3, 5))
 			return true;
 
-		if (asset.channelIdentifier == AudioManager.ChannelIdentifier.UI)
+		if (asset.channelIdentifier == Channel.Identifier.INTERFACE)
 			return true;
 		
 		// Comparing squared distances avoids a square root, so the limit of 20 becomes 400.

@@ -75,7 +75,7 @@ public class CharacterGroundedChecker : GroundedChecker {
 				if(fallenDistance > deathFallDistance) {
 					// One more than max health, so the fall is always lethal unless the damage is
 					// reduced elsewhere.
-					status.DoHarm(new DamageInfo(DamageType.falling, status.maxHealth + 1));
+					status.DoHarm(new DamageInfo(DamageType.falling, status.maxHealth + 1, null));
 				}
 				// isGrounded stays true for keepGroundedFor seconds after contact is lost, hiding
 				// single-frame bounces.

@@ -33,7 +33,7 @@ public class CharacterHitResponse : CharacterScript {
 	/// A new successful hit cancels a running hit reaction but never interrupts a stun.
 	/// </summary>
 	void GetHit(DamageInfo info) {
-		if(info.damageResult != DamageResult.success) {
+		if(info.damageResult != DamageResult.Success) {
 			return;
 		}
 		StopCoroutine("_GetHit");

@@ -40,7 +40,7 @@ public abstract class CharacterScript : MonoBehaviour
 	void OnDrawGizmos()
 	{
 		// Gizmos are drawn only when the character's debug level is above None.
-		if( character.debugLevel == Character.DebugLevel.None )
+		if( character.debugLevel == Character.DebugLevel.NONE )
 		{
 			return;
 		}

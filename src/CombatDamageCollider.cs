@@ -50,7 +50,7 @@ public class CombatDamageCollider : MonoBehaviour {
 			return;
 		}
 		// Any non-Alive status disables the collider; returning to Alive re-enables it.
-		if (newStatus != CharacterGameStatus.Alive) {
+		if (newStatus != CharacterGameStatus.active) {
 			if (attachedCollider != null) {
 				attachedCollider.enabled = false;
 			}

@@ -8,7 +8,7 @@ public class DebuggingPreventAlliesSpawning : MonoBehaviour {
 		AttackWave[] waves = (AttackWave[])FindObjectsOfType(typeof(AttackWave));
 		foreach (AttackWave wave in waves) {
 			Combatant combatant = wave.combatantPrefab.GetComponent<Combatant>();
-			if (combatant.faction == Faction.player) {
+			if (combatant.faction == CombatFaction.player) {
 				wave.spawnAtStart = 0;
 				wave.extrasToSpawn = 0;
 				// -1 means the "fewer than" check never passes, so no extras are ever spawned.

@@ -7,7 +7,7 @@ public class PlayerAttackMultiplierModifier : DamageModifier {
 	public override DamageInfo Modify(DamageInfo info)
 	{
 		// Needs a non-null damager.
-		if (info.damager.combatantType == CombatantType.Player) {
+		if (info.damager.combatantType == CombatantType.PlayerCharacter) {
 			info.damage *= playerDamageMultiplier;
 		}
 		return info;

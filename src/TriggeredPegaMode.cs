@@ -6,7 +6,7 @@ using UnityEngine;
 public class TriggeredPegaMode : TriggeredEvent {
 	public TogglePegasusMode togglePega;
 	public override void Trigger() {
-		if(togglePega.GetMode() == TogglePegasusMode.Mode.PEGA) {
+		if(togglePega.GetMode() == TogglePegasusMode.GamePlayMode.pegaMode) {
 			togglePega.DoSwithToPega();
 		} else {
 			togglePega.DoSwithToGround();

@@ -1,4 +1,3 @@
-#if UNITY_EDITOR || UNITY_STANDALONE
 using UnityEngine;
 using System.Collections;
 using System.Text;
@@ -89,7 +88,7 @@ public class VideoObject : MonoBehaviour
 
 		while (this.movieTexture.isPlaying)
 		{
-			if (GameSettings.audioMode == AudioMode.Mute)
+			if (GameSettings.audioMode == AudioMode.Muted)
 				this.audio.volume = 0f;
 			else this.audio.volume = 1f;
 			yield return null;
@@ -120,4 +119,3 @@ public class VideoObject : MonoBehaviour
 		guiTexture.pixelInset = newPos;
 	}
 }
-#endif

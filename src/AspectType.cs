@@ -1,0 +1,10 @@
+public enum AspectType
+{
+	keepPixelSize,
+	scaleWithResolution,
+	scaleWidth,
+	scaleHeight,
+	scaleWidthOnly,
+	scaleHeightOnly,
+	scaleSmart
+}

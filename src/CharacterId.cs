@@ -1,0 +1,5 @@
+public enum CharacterId {
+	PERSEUS,
+	ANDROMEDA,
+	Hands,
+}

@@ -1,0 +1,3 @@
+// Named by a using directive; the helpers it would hold are global.
+namespace ChopperUtilities {
+}

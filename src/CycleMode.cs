@@ -1,0 +1,5 @@
+public enum CycleMode
+{
+	Next,
+	Prev
+}

@@ -1,0 +1,9 @@
+public enum DamageType {
+	melee,
+	ballistic,
+	environmental,
+	environmental_crushing,
+	falling,
+	minotaur_headtoss,
+	minotaur_rage,
+}

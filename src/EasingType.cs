@@ -1,0 +1,7 @@
+public enum EasingType {
+	none,
+	easeIn,
+	easeOut,
+	easeInOut,
+	easeInOutMild,
+}

@@ -1,0 +1,3 @@
+// Named by a using directive; the extension methods are global (ExtensionMethods).
+namespace Extensions {
+}

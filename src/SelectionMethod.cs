@@ -1,0 +1,5 @@
+public enum SelectionMethod {
+	DONT_ANIMATE,
+	ANIMATE_LEFT,
+	ANIMATE_RIGHT,
+}

@@ -1,0 +1,5 @@
+public enum ServerResponse
+{
+	Success,
+	Failure
+}

@@ -1,0 +1,5 @@
+public enum TargetType
+{
+	ATTACK_TARGET,
+	LOOK_TARGET
+}

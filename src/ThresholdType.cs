@@ -1,0 +1,7 @@
+public enum ThresholdType
+{
+	NONE,
+	LOOK_RANGE_SQR,
+	MELEE_RANGE,
+	MELEE_RANGE_BACKOFF_SQR
+}

@@ -1,0 +1,5 @@
+public enum VerticalDirection {
+	NONE,
+	UP,
+	DOWN,
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Marks the "Debugging" object that wave events look up.
+/// </summary>
+public class WaveEventDebugger : MonoBehaviour {
+}

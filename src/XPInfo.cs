@@ -1,0 +1,5 @@
+/// <summary>
+/// Payload of GameEvents.xpEvent.
+/// </summary>
+public class XPInfo {
+}
