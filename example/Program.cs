@@ -6,7 +6,7 @@ using System.IO;
 using UnityEngine;
 
 public static class Program {
-	public const string FirstScene = "1. ReallyMainMenu";
+	public const string FirstScene = Scenes.Title;
 
 	public static int Main(string[] args) {
 		string script = args.Length > 0 ? args[0] : "example/play.txt";
@@ -18,10 +18,19 @@ public static class Program {
 	/// <summary>Sets the engine up as the host would and loads the title scene.</summary>
 	public static void Start() {
 		Host.Reset();
-		PlayerPrefs.Host_path = Path.Combine(Path.GetTempPath(), "game-prefs.json");
+		Application.Host_absoluteURL = WebServer.Start(Path.Combine(RepoDir(), "web")) + "game.unity3d";
+		Application.Host_externalEval = WebPage.Eval;
+		PlayerPrefs.Host_path = Path.Combine(AppContext.BaseDirectory, "prefs.json");
 		UnityEngine.Random.seed = 1;
 		Scenes.Register();
 		Host.LoadScene(FirstScene);
+	}
+
+	/// <summary>The project's folder (the one holding web/), found up from the program's own folder.</summary>
+	public static string RepoDir() {
+		string dir = AppContext.BaseDirectory;
+		while (!Directory.Exists(Path.Combine(dir, "web"))) dir = Path.GetDirectoryName(dir);
+		return dir;
 	}
 }
 
@@ -100,10 +109,17 @@ public class PlayScript {
 		if (go == null) return;
 		log.WriteLine(name + " at " + go.transform.position + (go.activeSelf ? "" : " (inactive)"));
 		foreach (Component c in go.GetComponents<Component>()) {
-			log.WriteLine("  " + c.GetType().Name);
-			foreach (var f in c.GetType().GetFields()) {
+			Type t = c.GetType();
+			log.WriteLine("  " + t.Name + (c is Behaviour && !((Behaviour)c).enabled ? " (disabled)" : ""));
+			foreach (var f in t.GetFields()) {
 				if (f.IsStatic) continue;
 				log.WriteLine("    " + f.Name + " = " + Format(f.GetValue(c)));
+			}
+			// The engine's own components show their settings, as the inspector does.
+			if (t.Namespace != "UnityEngine" || c is Transform) continue;
+			foreach (var p in t.GetProperties(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.DeclaredOnly)) {
+				if (p.CanRead && p.CanWrite && p.GetIndexParameters().Length == 0 && (p.PropertyType.IsPrimitive || p.PropertyType.IsValueType && p.PropertyType.Namespace == "UnityEngine"))
+					log.WriteLine("    " + p.Name + " = " + Format(p.GetValue(c)));
 			}
 		}
 	}

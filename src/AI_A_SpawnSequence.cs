@@ -26,6 +26,7 @@ public class AI_A_SpawnSequence : AI_Action {
 
     public void StartSequence() {
         if (playing) return;
+        playing = true;
         StartCoroutine("DoSequence");
     }
 
@@ -37,6 +38,8 @@ public class AI_A_SpawnSequence : AI_Action {
     }
 
     protected virtual IEnumerator WaitForReady() {
-        yield return null;
+        while (!ready) {
+            yield return null;
+        }
     }
 }

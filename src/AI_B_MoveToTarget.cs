@@ -28,9 +28,9 @@ public class AI_B_MoveToTarget : AI_Behaviour
 		// of forward.
 		var closeInFront = Vector3.Dot(aimOffset.FlattenY().normalized, rootTransform.forward) > dotThreshold;
 
-		// Once active, the backoff range serves as the second threshold, so chasing doesn't
-		// flicker on and off at the edge.
-		var meleeRange = isActive ? ThresholdType.MELEE_RANGE_BACKOFF_SQR : ThresholdType.MELEE_RANGE;
+		// The chase starts within the look range; once active, the backoff range serves as the
+		// second threshold, so chasing doesn't flicker on and off at the edge.
+		var meleeRange = isActive ? ThresholdType.MELEE_RANGE_BACKOFF_SQR : ThresholdType.LOOK_RANGE_SQR;
 
 		var closeInRange = closeOnHeight && closeInFront
 			&& thresholds.InRange(attackTargetTransform.position, ThresholdType.MELEE_RANGE, meleeRange, flattenY);

@@ -35,6 +35,9 @@ public class AnimationSpeedMultiplier : MonoBehaviour {
         // Both multipliers are held to 0..3, so the final speed is at most 9 times the original.
         globalSpeedMultiplier = Mathf.Clamp(globalSpeedMultiplier, MIN_MULTIPLIER, MAX_MULTIPLIER);
         foreach (var info in anims) {
+            if (info.state == null) {
+                continue;
+            }
             info.speedMultiplier = Mathf.Clamp(info.speedMultiplier, MIN_MULTIPLIER, MAX_MULTIPLIER);
             info.state.speed = info.originalSpeed
                 * info.speedMultiplier

@@ -81,7 +81,7 @@ public abstract class AttackWaveEventPercentKilled : AttackWaveEvent
 		if (onlyCountPlayerKills)
 		{
 			// Only damage from an object tagged PlayerCharacter counts when that option is set.
-			if (damageInfo.damager.tag == "PlayerCharacter")
+			if (damageInfo.damager != null && damageInfo.damager.tag == "PlayerCharacter")
 				_damageRemaining -= damageInfo.effectiveDamage;
 		}
 		else

@@ -18,7 +18,7 @@ public class Blood : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		
+		characterEvents.damageEvent.Subscribe(GetHit);
 	}
 	
 	/// <summary>

@@ -52,9 +52,7 @@ public class BowDescription : ProjectileWeaponDescription
 		
 		yield return StartCoroutine("WaitForRelease");
 		
-		// Step is spreadAngle / count, so the last arrow stops one step short of +half. Example:
-		// 40 degrees and 10 arrows gives a step of 4, angles -20, -16 ... +16.
-		float angleStep = spreadAngle / Mathf.Max(projectiles.Count, 1);
+		float angleStep = spreadAngle / Mathf.Max(projectiles.Count - 1, 1);
 		float startAngle = -0.5f * spreadAngle;
 		for (int i = 0; i < projectiles.Count; ++i) {
 			// Direction is recomputed per arrow so arrows fired later in the volley track a moving

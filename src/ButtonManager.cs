@@ -338,13 +338,13 @@ public class ButtonManager : MonoBehaviour {
 	#region sound
 		private void PlayHoverSound(ButtonInfo button) {
 			if (player == null || button.soundType == SoundType.Off) return;
-			AudioAsset asset = button.clickSound ?? this.defaultClickSound;
+			AudioAsset asset = button.hoverSound ?? this.defaultHoverSound;
 			if (asset != null) player.PlayAsset(asset);
 		}
 	
 		private void PlayClickSound(ButtonInfo button) {
 			if (player == null || button.soundType == SoundType.Off) return;
-			AudioAsset asset = button.hoverSound ?? this.defaultHoverSound;
+			AudioAsset asset = button.clickSound ?? this.defaultClickSound;
 			if (asset != null) player.PlayAsset(asset);
 		}
 	#endregion

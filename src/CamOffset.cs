@@ -34,7 +34,7 @@ public class CamOffset : AdditiveCameraScript {
 	public override void GetPositionOffset(ref Vector3 offset, Vector3 fwd, Vector3 up) {
 		// The wanted offset is in camera space, rotated by the view direction, then smoothed from
 		// last frame's value.
-		offset = Vector3.SmoothDamp(this.lastOffset, Quaternion.LookRotation(fwd) * wantedOffset, ref velocity, this.damping);
-		lastOffset = offset;
+		lastOffset = Vector3.SmoothDamp(this.lastOffset, Quaternion.LookRotation(fwd) * wantedOffset, ref velocity, this.damping);
+		offset += lastOffset;
 	}
 }

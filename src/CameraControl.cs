@@ -154,12 +154,11 @@ public class CameraControl : MonoBehaviour {
 				break;
 		}
 		
-		// At full weight the weighted sums are used as they are; at zero the camera keeps its
-		// pose.
-		pos		= Vector3.Lerp(pos, totalPosition, calculatedFrac);
-		fwd		= Vector3.Lerp(fwd, totalFwd, calculatedFrac);
-		up		= Vector3.Lerp(up, totalUp, calculatedFrac);
-		totalFov = Mathf.Lerp(totalFov, calculatedFOV, calculatedFrac);
+		// The weighted sums fill the claimed weight; the camera's own pose fills the rest.
+		pos		= pos * (1 - calculatedFrac) + totalPosition;
+		fwd		= fwd * (1 - calculatedFrac) + totalFwd;
+		up		= up * (1 - calculatedFrac) + totalUp;
+		totalFov = totalFov * (1 - calculatedFrac) + calculatedFOV;
 		
 		Vector3 posOffset = Vector3.zero;
 		

@@ -53,7 +53,8 @@ public class CameraLayer {
 	}
 	
 	void ForceTo (CameraScript c) {
-		if(current) {
+		// A cut to the current script keeps it moving.
+		if(current && current != c) {
 			current.StopMoving();
 		}
 		

@@ -180,7 +180,7 @@ public class CharacterCombatController : CharacterScript {
 			return;
 		}
 		
-		StopCoroutine("_FaceCombatant");
+		StopCoroutine("_FaceTarget");
 		isBlocking = true;
 		character.animations[blockAnimation].normalizedTime = 0;
 		character.animations.Blend(blockAnimation, 1.0f);

@@ -20,6 +20,7 @@ public abstract class ColliderAdder : MonoBehaviour
 	public void RemoveCollider ()
 	{
 		Destroy(currentCollider);
+		currentCollider = null;
 	}
 	
 	protected abstract Collider CreateCollider ();

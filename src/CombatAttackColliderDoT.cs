@@ -61,6 +61,7 @@ public class CombatAttackColliderDoT : MonoBehaviour {
 	
 	public void SetUnlethal()
 	{
+		insiders.Clear();
 		col.RemoveCollider();
 	}
 	

@@ -11,9 +11,10 @@ public class Decal : MonoBehaviour {
 		
 		 // The ray starts 10 units above and reaches 20 units down, so it covers ground within 10
 		 // units above or below.
-		 Physics.Raycast( transform.position + 10*Vector3.up, -Vector3.up, out hitInfo, 20f, groundLayer.value);
+		// On a miss the decal stays where it is.
+		if (!Physics.Raycast( transform.position + 10*Vector3.up, -Vector3.up, out hitInfo, 20f, groundLayer.value))
+			return;
 		
-		// The ray result is not checked. On a miss, hitInfo stays at default values.
 		Quaternion  rot = Quaternion.LookRotation(hitInfo.normal);
 		
 		transform.rotation = rot;

@@ -188,7 +188,7 @@ public class DoorTrigger : MonoBehaviour
 	private IEnumerator WalkToFrontOfDoor ()
 	{
 		Vector3 toFrontOfDoor = this.inFrontPosition.position - this.playerTrans.position;
-		// Turns to face the door over 0.2 seconds, then walks there at a fixed 3 units per second.
+		// Turns to face the door over 0.2 seconds, then walks there at walkSpeed.
 		Timer timer = new Timer (0.2f);
 		Vector3 startFwd = this.playerTrans.forward;
 		Vector3 targFwd = Math.FlattenY (toFrontOfDoor);
@@ -200,7 +200,6 @@ public class DoorTrigger : MonoBehaviour
 		this.playerTrans.forward = targFwd;
 		
 		float distance = toFrontOfDoor.magnitude;
-		float walkSpeed = 3f;
 		
 		// Walk time follows distance: 6 units at 3 per second is 2 seconds.
 		float duration = distance / walkSpeed;

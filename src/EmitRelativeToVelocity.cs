@@ -33,9 +33,9 @@ public class EmitRelativeToVelocity : MonoBehaviour {
 	
 	void Update()
 	{
-		// Speed divided by the speed range, clamped to 0..1, e.g. slowSpeed 0, fastSpeed 8, speed
-		// 4 gives 0.5 and min emission 20.
-		float t = velo.velocity.magnitude / (fastSpeed-slowSpeed);
+		// Speed above slowSpeed over the speed range, clamped to 0..1, e.g. slowSpeed 0, fastSpeed 8,
+		// speed 4 gives 0.5 and min emission 20.
+		float t = (velo.velocity.magnitude - slowSpeed) / (fastSpeed-slowSpeed);
 		t = Mathf.Clamp(t, 0f, 1f);
 		
 		emi.minEmission = Mathf.Lerp(slowMinEmission, fastMinEmission, t);

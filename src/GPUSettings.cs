@@ -69,6 +69,7 @@ public class GPUSettings : Initializer {
             loading = false;
         }
         loadingFinished = true;
+        _finished = true;
     }
 
     private void OutputSystemSettings() {

@@ -14,6 +14,7 @@ public class HUDIconTexture : HUDElement {
 	}
 
 	public List<ElementToTexture> elementMappers = new List<ElementToTexture>();
+	private List<HUDIcon> icons = new List<HUDIcon>();
 
 
 
@@ -27,13 +28,14 @@ public class HUDIconTexture : HUDElement {
 	public void GenerateTextures() {
 		// Every mapper adds a new icon, so calling this again duplicates the icons.
 		foreach(var mapper in elementMappers) {
-			HUDUtils.CreateHUDIcon(this.gameObject, mapper.elementName, mapper.depth, mapper.texture, mapper.blendType);
+			icons.Add(HUDUtils.CreateHUDIcon(this.gameObject, mapper.elementName, mapper.depth, mapper.texture, mapper.blendType));
 		}
 	}
 	
 	
 	protected override void UpdateAlpha(float newalpha) {
-		// Stores the value only; the created icons are not updated by it.
-		alpha = newalpha;
+		foreach(var icon in icons) {
+			icon.alpha = newalpha;
+		}
 	}
 }

@@ -194,8 +194,7 @@ public class HUDLayers : MonoBehaviour {
 		if(!layerInfos.ContainsKey(id)) {
 			throw new System.Exception("There is no HUDLayer for id '" + id + "'");
 		}
-		// Only layerInfos is changed; GetAlpha reads the modifier result, so faded values reach
-		// elements only through the alphaUpdate callbacks.
+		// GetAlpha reads this value; the alphaUpdate callbacks push it to the elements.
 		layerInfos[id].alpha = alpha;
 		layerInfos[id].alphaUpdate.Invoke();
 	}
@@ -217,6 +216,6 @@ public class HUDLayers : MonoBehaviour {
 		if(!layers.ContainsKey(id)) {
 			throw new System.Exception("There is no HUDLayer for id '" + id + "'");
 		}
-		return layers[id].layerAlpha;
+		return layerInfos[id].alpha;
 	}
 }

@@ -8,8 +8,8 @@ public class LeaderboardButton : HUDTextButton {
 	public CycleMode mode;
 	
 	/// <summary>
-	/// Reselection waits until the leaderboard finishes loading and then depends on whether another
-	/// page exists in that direction.
+	/// Reselection waits until the leaderboard finishes loading; then each button of the board is
+	/// selectable when another page exists in its direction.
 	/// </summary>
 	protected override void OnClick() {
 		StartCoroutine(DoLoad());
@@ -23,7 +23,8 @@ public class LeaderboardButton : HUDTextButton {
 		else leaderboard.GetPrevScores();
 		
 		while(leaderboard.loading) yield return null;
-		allowSelect = mode==CycleMode.Next? leaderboard.hasNext : leaderboard.hasPrev;
+		foreach(LeaderboardButton b in FindObjectsOfType(typeof(LeaderboardButton)))
+			if(b.leaderboard == leaderboard) b.allowSelect = b.mode==CycleMode.Next? leaderboard.hasNext : leaderboard.hasPrev;
 	}
 	
 }

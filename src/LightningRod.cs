@@ -184,7 +184,7 @@ public class LightningRod : MonoBehaviour
 						var cdc = victim.GetComponentInChildren<CombatDamageCollider>();
 						if(cdc!=null) {				
 							// Get damage time according to travel speed
-							float delay = (cdc.transform.position - caster.cachedTransform.position).sqrMagnitude / (travelSpeed*travelSpeed);
+							float delay = (cdc.transform.position - caster.cachedTransform.position).magnitude / travelSpeed;
 							var dinfo = damageInfo;
 							
 							// Perform same damage after travel time

@@ -152,6 +152,7 @@ public class MetricsPlayerDeathEvent : MonoBehaviour
 		causes.Add(DamageType.falling, "Killed by a deadly drop");
 		causes.Add(DamageType.melee, "Killed by the minotaur");
 		causes.Add(DamageType.minotaur_rage, "Killed by the minotaur");
+		causes.Add(DamageType.minotaur_headtoss, "Killed by the minotaur");
 	}
 	
 	void Start()

@@ -42,6 +42,9 @@ public class PlayCam : CameraScript {
 	}
 	
 	public override void OnStartMoving() {
+		// A new target (the spawned player) gets its own velocity tracker.
+		if(track.target != target)
+			track = new VelocityTracker(target);
 		Vector3 focus = target.position + targetOffset;
 		// Sets the camera one unit closer than positionOffset, e.g. (0,3,8) of length about 8.54
 		// puts it about 7.54 from focus.

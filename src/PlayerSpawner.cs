@@ -104,8 +104,9 @@ public class PlayerSpawner : MonoBehaviour
 
 		if (cameraControl != null)
 		{
-			// The camera hard-cuts to the main camera so it does not glide from the old player's
-			// position.
+			// The play camera takes the new player, then hard-cuts to it so it does not glide from
+			// the old player's position.
+			((PlayCam)cameraControl.mainScript).target = activePlayer;
 			cameraControl.HardCut(cameraControl.mainScript);
 			cameraControl.mainScript.OnStartMoving();
 		}

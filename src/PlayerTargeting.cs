@@ -169,8 +169,8 @@ public class PlayerTargeting : CharacterScript
 	{
 		RaycastHit hit;
 		Vector3 dir = c.cachedTransform.position - trans.position;
-		// Any hit on obstacleLayers in that direction counts as blocked.
-		return !Physics.Raycast(trans.position, dir, out hit, Mathf.Infinity, obstacleLayers);
+		// Any hit on obstacleLayers between the player and the target counts as blocked.
+		return !Physics.Raycast(trans.position, dir, out hit, dir.magnitude, obstacleLayers);
 	}
 	
 	void OnDrawGizmosSelected()

@@ -65,7 +65,7 @@ public class PowerArrow : MonoBehaviour {
 		specialCam.targetOffset = arrowCamPos[0].targetOffset;
 		specialCam.cameraDistance = arrowCamPos[0].cameraDistance;
 		specialCam.fieldOfView = arrowCamPos[0].fieldOfView;
-		camControl.CrossFade(specialCam, 1);
+		camControl.CrossFade(specialCam, 1, 1);
 	}
 	
 	/// <summary>
@@ -73,7 +73,7 @@ public class PowerArrow : MonoBehaviour {
 	/// </summary>
 	public void EndArrowCam() {		
 		TimeManager.RemoveTimeModifier(this);
-		camControl.CrossFade(null, 0.5f);
+		camControl.CrossFade(null, 0.5f, 1);
 	}
 	
 	/// <summary>

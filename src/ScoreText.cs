@@ -30,5 +30,6 @@ public class ScoreText : HUDText {
 	
 	void OnDestroy () {
 		GameEvents.scoreEvent.Unsubscribe(OnScore);
+		Master2D.UnsubscribeFromResolutionUpdates(this);
 	}
 }

@@ -15,6 +15,11 @@ public class SimpleGroundedChecker : GroundedChecker
     public float castOffset = 5f;
     public float castLength = 5.2f;
 
+    private void Awake()
+    {
+        StartCoroutine(CheckGrounded());
+    }
+
     private IEnumerator CheckGrounded()
     {
         while (true)

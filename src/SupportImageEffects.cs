@@ -46,7 +46,7 @@ public class SupportImageEffects : MonoBehaviour
 		{
 			unsupportedTypes.Add(m.GetType());
 			if (!IsSupported (m.GetType()))
-				SetEnabled (m, false);
+				SetEnabled (m, m.enabled);
 		}
 	}
 	

@@ -25,8 +25,8 @@ public abstract class TriggerAction : MonoBehaviour
 	
 	void OnTriggerEnter (Collider c)
 	{
-	    // Fires only when triggerOnce is set and it has not fired yet.
-	    if (!triggered && triggerOnce)
+	    // With triggerOnce set, fires only the first time.
+	    if (!(triggered && triggerOnce))
 	        StartCoroutine ("TriggerDelayed", c);
 	}
 	

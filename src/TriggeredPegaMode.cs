@@ -1,15 +1,15 @@
 using UnityEngine;
 
 /// <summary>
-/// Calls DoSwithToPega when the current mode is already PEGA, and DoSwithToGround otherwise.
+/// Switches to the other mode: to the ground in pega mode, to the Pegasus otherwise.
 /// </summary>
 public class TriggeredPegaMode : TriggeredEvent {
 	public TogglePegasusMode togglePega;
 	public override void Trigger() {
 		if(togglePega.GetMode() == TogglePegasusMode.GamePlayMode.pegaMode) {
-			togglePega.DoSwithToPega();
-		} else {
 			togglePega.DoSwithToGround();
+		} else {
+			togglePega.DoSwithToPega();
 		}
 	}
 }

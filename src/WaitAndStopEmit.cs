@@ -28,6 +28,7 @@ public class WaitAndStopEmit : MonoBehaviour
 	{
 		StopCoroutine("WaitAndStop");
 		emi.emit = true;
+		OnStart();
 	}
 	
 	public void ShutDown()
@@ -45,6 +46,7 @@ public class WaitAndStopEmit : MonoBehaviour
 			yield return null;
 		}
 		emi.emit = false;
+		OnStop();
 	}
 	
 	protected virtual void OnStart() {}

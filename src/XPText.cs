@@ -29,5 +29,6 @@ public class XPText : HUDText {
 	
 	void OnDestroy () {
 		GameEvents.xpEvent.Unsubscribe(OnXP);
+		Master2D.UnsubscribeFromResolutionUpdates(this);
 	}
 }

@@ -78,26 +78,20 @@ namespace UnityEngine
 
 		public void Sample() { }
 
-		// From now on the layer's enabled states play at their weighted normalized speed; their phase is aligned at once.
+		// From now on the layer's enabled states play at their weighted normalized speed.
 		public void SyncLayer(int layer)
 		{
-			List<AnimationState> states = States;
+			if (run == null) run = new Run();
 			run.synced.Add(layer);
-			AnimationState lead = null;
-			foreach (AnimationState s in states)
-				if (s.enabled && s.layer == layer && (lead == null || s.weight > lead.weight)) lead = s;
-			if (lead == null) return;
-			float phase = lead.normalizedTime - Mathf.Floor(lead.normalizedTime);
-			foreach (AnimationState s in states)
-				if (s.enabled && s.layer == layer) s.normalizedTime = Mathf.Floor(s.normalizedTime) + phase;
 		}
 
 		public int GetClipCount() { return States.Count; }
 
 		public void AddClip(AnimationClip clip, string newName)
 		{
-			RemoveClip(newName);
-			States.Add(new AnimationState(this, clip, newName));
+			List<AnimationState> states = States;
+			states.RemoveAll(s => s.name == newName);
+			states.Add(new AnimationState(this, clip, newName));
 		}
 
 		public void RemoveClip(string clipName) { States.RemoveAll(s => s.name == clipName); }

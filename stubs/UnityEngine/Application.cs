@@ -14,6 +14,7 @@ namespace UnityEngine
 		public static string Host_absoluteURL = "file://" + Directory.GetCurrentDirectory().Replace('\\', '/') + "/game.unity3d";
 		public static RuntimePlatform Host_platform = RuntimePlatform.WindowsWebPlayer;
 		public static Action<string> Host_externalEval;
+		public static string Host_unityVersion = "4.3.4f1";
 
 		public static int loadedLevel { get { return level; } }
 		public static string loadedLevelName { get { return level >= 0 ? Engine.scenes[level].Key : ""; } }
@@ -35,11 +36,11 @@ namespace UnityEngine
 		public static bool isEditor { get { return Host_platform == RuntimePlatform.OSXEditor || Host_platform == RuntimePlatform.WindowsEditor; } }
 		public static bool isWebPlayer { get { return Host_platform == RuntimePlatform.OSXWebPlayer || Host_platform == RuntimePlatform.WindowsWebPlayer; } }
 		public static bool isPlaying { get { return true; } }
-		public static string unityVersion { get { return "4.3.4f1"; } }
+		public static string unityVersion { get { return Host_unityVersion; } }
 		public static void ExternalEval(string script) { Host_externalEval?.Invoke(script); }
 		public static void ExternalCall(string functionName, params object[] args)
 		{
-			var parts = Array.ConvertAll(args, a => a is string s ? JsonSerializer.Serialize(s) : Convert.ToString(a, System.Globalization.CultureInfo.InvariantCulture));
+			var parts = Array.ConvertAll(args, a => a is string s ? "\"" + s.Replace("\\", "\\\\").Replace("\"", "\\\"").Replace("\n", "\\n") + "\"" : Convert.ToString(a, System.Globalization.CultureInfo.InvariantCulture));
 			ExternalEval(functionName + "(" + string.Join(",", parts) + ");");
 		}
 	}
@@ -69,7 +70,8 @@ namespace UnityEngine
 
 	public sealed class PlayerPrefs
 	{
-		public static string Host_path;
+		static string path;
+		public static string Host_path { get { return path; } set { path = value; prefs = null; } }
 		static Dictionary<string, JsonElement> prefs;
 		static Dictionary<string, JsonElement> Prefs
 		{

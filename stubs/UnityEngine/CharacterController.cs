@@ -27,9 +27,10 @@ namespace UnityEngine
 			return new ColliderShape { p = c - Vector3.up * half, q = c + Vector3.up * half, r = r };
 		}
 
-		static CollisionFlags Flag(Vector3 point, ColliderShape me)
+		// A contact under the bottom sphere grounds only when walkable; a steeper one (an edge, a steep slope) counts as a side.
+		static CollisionFlags Flag(Vector3 point, Vector3 n, ColliderShape me, float cosLimit)
 		{
-			return point.y < me.p.y - 1e-3f ? CollisionFlags.Below : point.y > me.q.y + 1e-3f ? CollisionFlags.Above : CollisionFlags.Sides;
+			return point.y < me.p.y - 1e-3f ? (n.y >= cosLimit ? CollisionFlags.Below : CollisionFlags.Sides) : point.y > me.q.y + 1e-3f ? CollisionFlags.Above : CollisionFlags.Sides;
 		}
 
 		public CollisionFlags Move(Vector3 motion)
@@ -45,15 +46,15 @@ namespace UnityEngine
 				if (Physics.ShapeBounds(s).Intersects(reach)) shapes.Add(s);
 			}
 			Vector3 n, pt;
+			float cosLimit = Mathf.Cos(slopeLimit * Mathf.Deg2Rad);
 			foreach (ColliderShape o in shapes) {
 				ColliderShape me = Capsule(pos);
 				float d = Physics.Contact(o, me.p, me.q, me.r, out n, out pt);
 				if (d < 0f) {
 					pos -= n * d;
-					flags |= Flag(pt, me);
+					flags |= Flag(pt, n, me, cosLimit);
 				}
 			}
-			float cosLimit = Mathf.Cos(slopeLimit * Mathf.Deg2Rad);
 			Vector3 rest = motion;
 			for (int it = 0; it < 4 && rest.sqrMagnitude > 1e-12f; it++) {
 				float len = rest.magnitude, d = Sweep(shapes, pos, rest, out n, out pt);
@@ -62,13 +63,13 @@ namespace UnityEngine
 				ColliderShape me = Capsule(pos);
 				rest *= 1f - d / len;
 				Vector3 flat = new Vector3(rest.x, 0f, rest.z);
-				if (n.y < cosLimit && pt.y < me.p.y - me.r + stepOffset && flat.sqrMagnitude > 1e-10f && StepUp(shapes, ref pos, flat, cosLimit)) {
+				if (n.y < cosLimit && pt.y <= me.p.y - me.r + stepOffset + Skin && flat.sqrMagnitude > 1e-10f && StepUp(shapes, ref pos, flat, cosLimit)) {
 					rest = new Vector3(0f, rest.y, 0f);
 					continue;
 				}
-				flags |= Flag(pt, me);
+				flags |= Flag(pt, n, me, cosLimit);
 				rest -= n * Vector3.Dot(rest, n);
-				if (n.y > 0f && n.y < cosLimit && rest.y > 0f) rest.y = 0f;
+				if (n.y > 0f && n.y < cosLimit && rest.y > 0f && motion.y <= 0f) rest.y = 0f;
 			}
 			transform.position = pos;
 			velocity = Time.deltaTime > 0f ? (pos - start) / Time.deltaTime : Vector3.zero;

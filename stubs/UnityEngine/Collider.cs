@@ -8,9 +8,11 @@ namespace UnityEngine
 		public PhysicMaterial sharedMaterial { get; set; }
 		public PhysicMaterial material { get { return sharedMaterial; } set { sharedMaterial = value; } }
 
+		// A CharacterController is a body of its own, never part of a parent's compound body.
 		public Rigidbody attachedRigidbody
 		{
 			get {
+				if (this is CharacterController) return null;
 				for (Transform t = transform; t != null; t = t.parent) {
 					Rigidbody body = t.GetComponent<Rigidbody>();
 					if (body != null) return body;

@@ -51,7 +51,7 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 		public Coroutine StartCoroutine(string methodName, object value)
 		{
-			MethodInfo m = Engine.FindMethod(GetType(), methodName, value != null);
+			MethodInfo m = Engine.FindMethod(GetType(), methodName, value);
 			if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!", this); return null; }
 			var r = m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : null) as IEnumerator;
 			return r == null ? null : Engine.StartRoutine(this, r, methodName);

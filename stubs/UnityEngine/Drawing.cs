@@ -59,15 +59,20 @@ namespace UnityEngine
 		public static int depth { get; set; }
 		public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
 		public static GUISkin skin { get; set; } = new GUISkin();
-		public static void Label(Rect position, string text) {}
-		public static void Label(Rect position, string text, GUIStyle style) {}
-		public static void Box(Rect position, string text) {}
-		public static void DrawTexture(Rect position, Texture image) {}
-		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend = true, float imageAspect = 0f) {}
-		public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords, bool alphaBlend = true) {}
+		// What this frame's OnGUI pass drew: labels and boxes by text, textures as "[name WxH]" (the host prints it).
+		public static readonly List<KeyValuePair<Rect, string>> Host_drawn = new List<KeyValuePair<Rect, string>>();
+		static void Drawn(Rect r, string s) { Host_drawn.Add(new KeyValuePair<Rect, string>(r, s)); }
+		static void Drawn(Rect r, Texture t) { if (t != null) Drawn(r, "[" + t.name + " " + t.width + "x" + t.height + "]"); }
+		public static void Label(Rect position, string text) { Drawn(position, text); }
+		public static void Label(Rect position, string text, GUIStyle style) { Drawn(position, text); }
+		public static void Box(Rect position, string text) { Drawn(position, text); }
+		public static void DrawTexture(Rect position, Texture image) { Drawn(position, image); }
+		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend = true, float imageAspect = 0f) { Drawn(position, image); }
+		public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords, bool alphaBlend = true) { Drawn(position, image); }
 		public static string TextArea(Rect position, string text, GUIStyle style) { return text; }
 		public static bool Button(Rect position, string text)
 		{
+			Drawn(position, text);
 			Vector3 m = Input.mousePosition;
 			float y = Screen.height - m.y;
 			return Input.GetMouseButtonUp(0) && m.x >= position.x && m.x < position.x + position.width && y >= position.y && y < position.y + position.height;

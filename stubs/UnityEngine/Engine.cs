@@ -14,6 +14,7 @@ namespace UnityEngine
 		internal static readonly List<KeyValuePair<Object, double>> timedDestroy = new List<KeyValuePair<Object, double>>();
 		internal static readonly List<Coroutine> routines = new List<Coroutine>();
 		internal static readonly List<KeyValuePair<string, Action>> scenes = new List<KeyValuePair<string, Action>>();
+		internal static readonly List<Component> created = new List<Component>();
 		internal static int suspend, fixedSteps, pendingLevel = -1;
 		internal static readonly Assembly engineAsm = typeof(Object).Assembly;
 		const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
@@ -26,7 +27,7 @@ namespace UnityEngine
 			ms = new MethodInfo[0];
 			for (Type k = t; k != null && k != typeof(MonoBehaviour) && k != typeof(Object); k = k.BaseType)
 			{
-				var found = Array.FindAll(k.GetMethods(All), m => m.Name == name && m.GetParameters().Length <= 1);
+				var found = Array.FindAll(k.GetMethods(All), m => m.Name == name);
 				if (found.Length > 0) { ms = found; break; }
 			}
 			return methodCache[(t, name)] = ms;
@@ -38,11 +39,12 @@ namespace UnityEngine
 			{
 				var ps = m.GetParameters();
 				if (ps.Length == 0) none = m;
+				else if (ps.Length > 1) continue;
 				else if (arg == null ? !ps[0].ParameterType.IsValueType || !hasArg : ps[0].ParameterType.IsInstanceOfType(arg)) one = m;
 			}
 			return hasArg && one != null ? one : none ?? one;
 		}
-		internal static MethodInfo FindMethod(Type t, string name, bool hasArg) { return Pick(Methods(t, name), null, hasArg); }
+		internal static MethodInfo FindMethod(Type t, string name, object arg) { return Pick(Methods(t, name), arg, arg != null); }
 		internal static bool Has(MonoBehaviour mb, string name) { return Methods(mb.GetType(), name).Length > 0; }
 		internal static bool Call(MonoBehaviour mb, string name, object arg = null, bool hasArg = false)
 		{
@@ -79,18 +81,19 @@ namespace UnityEngine
 		{
 			if (suspend > 0 || g == null) return;
 			bool act = g.activeInHierarchy;
-			foreach (Component c in g.components.ToArray())
-			{
-				if (c.destroyed) continue;
-				var mb = c as MonoBehaviour;
-				if (act && !c.awoken) { c.awoken = true; if ((object)mb != null) Call(mb, "Awake"); }
-				if ((object)mb == null || mb.destroyed) continue;
-				bool on = act && mb.IsOn;
-				if (on != mb.wasOn) { mb.wasOn = on; Call(mb, on ? "OnEnable" : "OnDisable"); }
-				if (!act && mb.wasActive) StopRoutines(mb, null);
-				mb.wasActive = act;
-			}
+			foreach (Component c in g.components.ToArray()) Sync(c, act);
 			if (recurse) foreach (Transform t in g.transform.children.ToArray()) Refresh(t.go);
+		}
+		static void Sync(Component c, bool act)
+		{
+			if (c.destroyed) return;
+			var mb = c as MonoBehaviour;
+			if (act && !c.awoken) { c.awoken = true; if ((object)mb != null) Call(mb, "Awake"); }
+			if ((object)mb == null || mb.destroyed) return;
+			bool on = act && mb.IsOn;
+			if (on != mb.wasOn) { mb.wasOn = on; Call(mb, on ? "OnEnable" : "OnDisable"); }
+			if (!act && mb.wasActive) StopRoutines(mb, null);
+			mb.wasActive = act;
 		}
 		internal static List<MonoBehaviour> Live()
 		{
@@ -174,8 +177,9 @@ namespace UnityEngine
 				return null;
 			}
 			var c = new Coroutine { owner = mb, routine = e, name = name };
-			routines.Add(c);
 			Step(c);
+			if (!c.done && (mb.destroyed || !mb.go.activeInHierarchy)) c.done = true;
+			if (!c.done) routines.Add(c);
 			return c;
 		}
 		static void Step(Coroutine c)
@@ -220,7 +224,7 @@ namespace UnityEngine
 					case 1: ready = Time.frames > c.waitFrame && Time.t >= c.wake; break;
 					case 2: ready = fixedSteps > c.waitFrame; break;
 					case 4: ready = ((Coroutine)c.waitOn).done; break;
-					case 5: ready = ((WWW)c.waitOn).isDone; break;
+					case 5: ready = Time.frames > c.waitFrame && ((WWW)c.waitOn).isDone; break;
 					default: ready = true; break;
 				}
 				if (ready) Step(c);
@@ -247,6 +251,7 @@ namespace UnityEngine
 					if (kv.Key is Component c && !(c is Transform)) CopyFields(c, (Component)kv.Value, map);
 			}
 			finally { suspend--; }
+			if (suspend == 0) FillCreated();
 			Refresh(copy);
 			return map[original];
 		}
@@ -281,7 +286,7 @@ namespace UnityEngine
 		}
 		static bool Serialized(FieldInfo f)
 		{
-			if (f.IsInitOnly || f.IsLiteral || f.IsNotSerialized) return false;
+			if (f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false)) return false;
 			if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) return false;
 			return SerializableType(f.FieldType, true);
 		}
@@ -314,12 +319,47 @@ namespace UnityEngine
 			if (t.Assembly == engineAsm && t.IsValueType) return v;
 			if (!SerializableType(t, false)) return v;
 			bool all = t.Assembly == engineAsm;
-			object copy = t.IsValueType || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null
-				? RuntimeHelpers.GetUninitializedObject(t) : Activator.CreateInstance(t, true);
+			object copy = New(t);
 			for (Type k = t; k != null && k != typeof(object) && k != typeof(ValueType); k = k.BaseType)
 				foreach (FieldInfo f in k.GetFields(All))
 					if (all ? !f.IsInitOnly : Serialized(f)) f.SetValue(copy, CopyValue(f.GetValue(v), map, depth + 1));
 			return copy;
+		}
+
+		static object New(Type t)
+		{
+			return t.IsValueType || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null
+				? RuntimeHelpers.GetUninitializedObject(t) : Activator.CreateInstance(t, true);
+		}
+		// Like Unity's deserialisation: serialized strings, arrays, lists and [Serializable] objects are never null.
+		static void FillCreated()
+		{
+			var list = created.ToArray();
+			created.Clear();
+			foreach (Component c in list) if (c is MonoBehaviour) Fill(c, c.GetType(), typeof(MonoBehaviour), 0);
+		}
+		static void Fill(object o, Type type, Type stop, int depth)
+		{
+			for (Type k = type; k != null && k != stop && k != typeof(object) && k != typeof(ValueType); k = k.BaseType)
+				foreach (FieldInfo f in k.GetFields(All))
+				{
+					if (!Serialized(f) || typeof(Object).IsAssignableFrom(f.FieldType)) continue;
+					Type t = f.FieldType;
+					object v = f.GetValue(o);
+					if (v == null)
+					{
+						if (t == typeof(string)) v = "";
+						else if (t.IsArray) v = Array.CreateInstance(t.GetElementType(), 0);
+						else if (t.IsClass && depth < 7) v = New(t);
+						if (v == null) continue;
+						f.SetValue(o, v);
+					}
+					if (!t.IsArray && !t.IsPrimitive && !t.IsEnum && t != typeof(string) && !t.IsGenericType && t.Assembly != engineAsm && depth < 7)
+					{
+						Fill(v, t, typeof(object), depth + 1);
+						if (t.IsValueType) f.SetValue(o, v);
+					}
+				}
 		}
 
 		// ---- scenes ----
@@ -331,6 +371,7 @@ namespace UnityEngine
 			pendingLevel = -1;
 			Application.level = index;
 			Time.levelStart = Time.t;
+			Console.WriteLine("[Scene] " + scenes[index].Key);
 			Build(scenes[index].Value);
 		}
 		internal static void Build(Action build)
@@ -338,6 +379,9 @@ namespace UnityEngine
 			suspend++;
 			try { build(); }
 			finally { suspend--; }
+			var made = created.ToArray();
+			FillCreated();
+			foreach (Component c in made) if (!c.destroyed) Sync(c, c.go.activeInHierarchy);
 			foreach (GameObject g in objects.ToArray()) if (g.transform.parentT == null) Refresh(g);
 		}
 
@@ -368,7 +412,9 @@ namespace UnityEngine
 			Camera.Internal_UpdateVisibility();
 			Camera.Internal_current = Camera.main;
 			if (Camera.Internal_current != null) Pass("OnRenderObject");
+			RenderImages();
 			Camera.Internal_current = null;
+			GUI.Host_drawn.Clear();
 			Pass("OnGUI");
 			Resume(3);
 			foreach (var kv in timedDestroy.ToArray())
@@ -383,6 +429,26 @@ namespace UnityEngine
 			if (pendingLevel >= 0) LoadNow(pendingLevel);
 		}
 
+		static void RenderImages()
+		{
+			foreach (Object o in FindAll(typeof(Camera)))
+			{
+				var cam = (Camera)o;
+				if (!cam.enabled) continue;
+				Camera.Internal_current = cam;
+				var fx = cam.go.components.FindAll(c => c is MonoBehaviour mb && mb.started && IsLive(mb) && Array.Exists(Methods(mb.GetType(), "OnRenderImage"), m => m.GetParameters().Length == 2));
+				RenderTexture src = new RenderTexture(Screen.width, Screen.height, 24);
+				for (int i = 0; i < fx.Count; i++)
+				{
+					RenderTexture dst = i == fx.Count - 1 ? null : new RenderTexture(Screen.width, Screen.height, 24);
+					MethodInfo m = Array.Find(Methods(fx[i].GetType(), "OnRenderImage"), x => x.GetParameters().Length == 2);
+					try { m.Invoke(fx[i], new object[] { src, dst }); }
+					catch (TargetInvocationException e) { LogException(e.InnerException); }
+					src = dst;
+				}
+			}
+		}
+
 		internal static void Reset()
 		{
 			foreach (GameObject g in objects.ToArray()) if (g.transform.parentT == null) DestroyNow(g);
@@ -390,6 +456,7 @@ namespace UnityEngine
 			pendingDestroy.Clear();
 			timedDestroy.Clear();
 			routines.Clear();
+			created.Clear();
 			suspend = fixedSteps = 0;
 			pendingLevel = -1;
 			Application.level = -1;

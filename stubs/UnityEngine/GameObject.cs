@@ -23,7 +23,7 @@ namespace UnityEngine
 			foreach (Type t in components) AddComponent(t);
 		}
 
-		internal void Attach(Component c) { c.go = this; components.Add(c); }
+		internal void Attach(Component c) { c.go = this; components.Add(c); if (Engine.suspend > 0) Engine.created.Add(c); }
 
 		public Transform transform { get { return trans; } }
 		public GameObject gameObject { get { return this; } }

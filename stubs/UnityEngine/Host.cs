@@ -8,7 +8,12 @@ namespace UnityEngine
 		public static float frameStep = 1f / 60f;
 		public static int exceptions;
 
-		public static void RegisterScene(string name, Action build) { Engine.scenes.Add(new System.Collections.Generic.KeyValuePair<string, Action>(name, build)); }
+		public static void RegisterScene(string name, Action build)
+		{
+			var entry = new System.Collections.Generic.KeyValuePair<string, Action>(name, build);
+			int i = Engine.scenes.FindIndex(s => s.Key == name);
+			if (i >= 0) Engine.scenes[i] = entry; else Engine.scenes.Add(entry);
+		}
 		public static void LoadScene(string nameOrNull)
 		{
 			int i = nameOrNull == null ? 0 : Engine.scenes.FindIndex(s => s.Key == nameOrNull);

@@ -43,7 +43,13 @@ namespace UnityEngine
 		}
 		public static Object Instantiate(Object original) { return Engine.Clone(original, null, default(Quaternion)); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Clone(original, position, rotation); }
-		public static Object[] FindObjectsOfType(Type type) { return Engine.FindAll(type).ToArray(); }
+		public static Object[] FindObjectsOfType(Type type)
+		{
+			var l = Engine.FindAll(type);
+			var a = (Object[])Array.CreateInstance(typeof(Object).IsAssignableFrom(type) ? type : typeof(Object), l.Count);
+			l.CopyTo(a);
+			return a;
+		}
 		public static Object FindObjectOfType(Type type) { var l = Engine.FindAll(type); return l.Count > 0 ? l[0] : null; }
 		internal Object CloneShallow() { var o = (Object)MemberwiseClone(); o.id = ++lastId; return o; }
 	}

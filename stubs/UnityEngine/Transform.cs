@@ -88,7 +88,8 @@ namespace UnityEngine
 		public void Translate(Vector3 translation) { position += TransformDirection(translation); }
 		public void Rotate(Vector3 axis, float angle) { lrot = lrot * Quaternion.AngleAxis(angle, axis); }
 		public void Rotate(float x, float y, float z) { lrot = lrot * Quaternion.Euler(x, y, z); }
-		public void RotateAround(Vector3 axis, float angle) { rotation = Quaternion.AngleAxis(angle, axis) * rotation; }
+		// The obsolete Unity 4 form: world axis through the own position, angle in radians.
+		public void RotateAround(Vector3 axis, float angle) { rotation = Quaternion.AngleAxis(angle * Mathf.Rad2Deg, axis) * rotation; }
 		public void RotateAround(Vector3 point, Vector3 axis, float angle)
 		{
 			Quaternion q = Quaternion.AngleAxis(angle, axis);

@@ -25,6 +25,8 @@ namespace UnityEngine
 	{
 		static readonly HttpClient client = new HttpClient();
 		volatile bool done;
+		Task task;
+		readonly int frame;
 		byte[] result = new byte[0];
 		string err;
 		Texture2D tex;
@@ -34,10 +36,11 @@ namespace UnityEngine
 		public WWW(string url, WWWForm form)
 		{
 			this.url = url;
+			frame = Time.frames;
 			Uri uri;
 			try { uri = new Uri(new Uri(Application.absoluteURL), url); }
 			catch (Exception e) { err = e.Message; done = true; return; }
-			Task.Run(() => Fetch(uri, form == null ? null : form.data));
+			task = Task.Run(() => Fetch(uri, form == null ? null : form.data));
 		}
 		async Task Fetch(Uri uri, byte[] post)
 		{
@@ -63,15 +66,17 @@ namespace UnityEngine
 		}
 
 		public string url { get; private set; }
-		public bool isDone { get { return done; } }
-		public float progress { get { return done ? 1f : 0f; } }
-		public string error { get { return done ? err : null; } }
-		public byte[] bytes { get { return done ? result : new byte[0]; } }
+		// From the frame after the request on, reading it waits for the fetch, so results land on a fixed frame.
+		bool Done { get { if (!done && Time.frames > frame) Internal_Wait(); return done; } }
+		public bool isDone { get { return Done; } }
+		public float progress { get { return Done ? 1f : 0f; } }
+		public string error { get { return Done ? err : null; } }
+		public byte[] bytes { get { return Done ? result : new byte[0]; } }
 		public string text
 		{
 			get
 			{
-				if (!done) return "";
+				if (!Done) return "";
 				string s = Encoding.UTF8.GetString(result);
 				return s.Length > 0 && s[0] == '\uFEFF' ? s.Substring(1) : s;
 			}
@@ -80,11 +85,11 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (tex == null) { tex = new Texture2D(2, 2); if (done) tex.LoadImage(result); }
+				if (tex == null) { tex = new Texture2D(2, 2); if (Done) tex.LoadImage(result); }
 				return tex;
 			}
 		}
-		public void LoadImageIntoTexture(Texture2D t) { if (done) t.LoadImage(result); }
+		public void LoadImageIntoTexture(Texture2D t) { if (Done) t.LoadImage(result); }
 		public MovieTexture movie
 		{
 			get
@@ -93,6 +98,7 @@ namespace UnityEngine
 				return mov;
 			}
 		}
+		internal void Internal_Wait() { if (task != null) task.Wait(10000); }
 		public void Dispose() {}
 	}
 }

@@ -1,0 +1,292 @@
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class HudTests {
+	static void Wait(float s) { PlayScript.Frames(s); }
+	static void Run(params string[] lines) { new PlayScript(TextWriter.Null).Run(lines); }
+	static T Get<T>(string name) where T : Component { return GameObject.Find(name).GetComponent<T>(); }
+	static HUDLayers Layers { get { return Hierarchy.GetComponentWithTag<HUDLayers>("HUD"); } }
+
+	// The initializers keep static loading flags: let the title's finish before moving on.
+	static void Start() {
+		// A test that ends while a scene still loads its settings leaves these static flags set.
+		foreach (var t in new[] { typeof(GPUSettings), typeof(HackSettings) })
+			t.GetField("loading", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		Program.Start();
+		Settle();
+	}
+
+	// Fetches that the code polls finish on a background thread: give them wall time.
+	static void Settle() {
+		for (int i = 0; i < 18; i++) {
+			System.Threading.Thread.Sleep(3);
+			Host.Frame();
+		}
+	}
+
+	static void Load(string scene, float wait) {
+		Application.LoadLevel(scene);
+		Wait(wait);
+	}
+
+	/// <summary>A copy of web/ as the page's folder, with the graphics settings given.</summary>
+	static void Page(string gfx, bool video, string debug = null) {
+		string dir = Path.Combine(Path.GetTempPath(), "hudtests-page");
+		if (Directory.Exists(dir)) Directory.Delete(dir, true);
+		Directory.CreateDirectory(Path.Combine(dir, "external", "settings"));
+		Directory.CreateDirectory(Path.Combine(dir, "external", "video"));
+		File.WriteAllText(Path.Combine(dir, "debug.json.txt"), debug ?? File.ReadAllText(Path.Combine(Program.RepoDir(), "web", "debug.json.txt")));
+		File.WriteAllText(Path.Combine(dir, "external", "settings", "gfxSettings.json.txt"), gfx);
+		if (video) File.WriteAllText(Path.Combine(dir, "external", "video", "us.wrath.ogv"), "ogv");
+		Application.Host_absoluteURL = "file://" + dir + "/game.unity3d";
+	}
+
+	/// <summary>The level's HUD in a scene of its own, with the camera effects and the player it reads.</summary>
+	static void HudScene() {
+		Host.RegisterScene("HudTest", () => {
+			var cam = Scenes.Obj("Main Camera", null, "MainCamera");
+			cam.AddComponent<Camera>();
+			var grey = Scenes.Obj("Greyscale", cam.transform).AddComponent<GrayscaleMapEffect>();
+			grey.shader = Shader.Find("Hidden/Grayscale Map");
+			grey.enabled = false;
+			cam.AddComponent<MappedVignetting>().shader = Shader.Find("Hidden/Mapped Vignetting");
+			var player = Scenes.Obj("Player", null, "PlayerCharacter");
+			player.AddComponent<AmmoStorage>().startingAmmo = new[] { new AmmoStorage.AmmoSet { unlimited = false, maxAmmo = 40, startingAmmo = 40 } };
+			player.AddComponent<CharacterInfo>().characterTexture = new Texture2D(64, 64) { name = "hero" };
+			Scenes.Hud();
+		});
+		Load("HudTest", 0.6f);
+	}
+
+	[Fact]
+	public void TitleShowsProgressOnFirstClickThenPlayResetsAndLoadsTheVideo() {
+		typeof(MainMenu).GetField("firstRun", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
+		Start();
+		Wait(1);
+		var start = Get<HUDButton>("Start");
+		var play = Get<HUDButton>("Play");
+		Assert.Equal(0f, Layers.GetAlpha("controls"));
+		Assert.False(play.allowSelect);
+		Scoring.AddCoin(2);
+		bool metricsReset = false;
+		System.Action onReset = () => metricsReset = true;
+		Metrics.onReset.Subscribe(onReset);
+		Run("click Start", "wait 2.6");
+		Assert.True(play.allowSelect);
+		Assert.Equal(1f, play.visualAlpha);
+		Assert.Equal(0f, start.visualAlpha);
+		Assert.Equal(1f, Layers.GetAlpha("controls"));
+		Assert.Equal("menu_loaded", Get<HUDText>("Loading Text").displayText);
+		Run("click Play", "wait 0.9");
+		for (int i = 0; i < 30 && Application.loadedLevelName == Scenes.Title; i++) Host.Frame();
+		Assert.Equal(Scenes.IntroVideo, Application.loadedLevelName);
+		Assert.Equal(0, Scoring.currentCoins);
+		Metrics.onReset.Unsubscribe(onReset);
+		Assert.True(metricsReset);
+		// A second visit needs no first click.
+		Load(Scenes.Title, 3);
+		Assert.False(Get<HUDButton>("Start").allowSelect);
+		Assert.True(Get<HUDButton>("Play").allowSelect);
+	}
+
+	[Fact]
+	public void IntroVideoMovesOnWhenItCannotLoadIsSkippedOrEnds() {
+		Start();
+		Load(Scenes.IntroVideo, 1);
+		Assert.Equal(Scenes.Level, Application.loadedLevelName);
+		Page("{\"unsupportedCards\":{},\"overrideDisable\":\"0\",\"allowGraphicsConsole\":\"0\"}", true);
+		float duration = MovieTexture.Host_duration;
+		try {
+			MovieTexture.Host_duration = 10;
+			Load(Scenes.IntroVideo, 1.5f);
+			Assert.True(Get<VideoObject>("Video").isPlaying);
+			Run("press Escape", "wait 1.2");
+			Assert.Equal(Scenes.Level, Application.loadedLevelName);
+			MovieTexture.Host_duration = 0.5f;
+			Load(Scenes.IntroVideo, 1);
+			Assert.Equal(Scenes.IntroVideo, Application.loadedLevelName);
+			Wait(1.5f);
+			Assert.Equal(Scenes.Level, Application.loadedLevelName);
+		} finally {
+			MovieTexture.Host_duration = duration;
+		}
+	}
+
+	[Fact]
+	public void HudReadoutsFollowTheGameAndTheirLayerFades() {
+		Start();
+		HudScene();
+		Assert.Equal("hud_coins_collected", Get<HUDText>("Coins Text").displayText);
+		Scoring.AddCoin(1);
+		GameEvents.scoreEvent.Invoke(new ScoreInfo { score = 50, totalScore = 1234 });
+		GameObject.Find("Player").GetComponent<AmmoStorage>().AddAmmo(AmmoType.Mana, -10);
+		Wait(0.1f);
+		Assert.Equal(Scoring.currentCoins.ToString(), Get<HUDText>("Coins Collected").displayText);
+		Assert.Equal(new[] { 0, 0, 1, 2, 3, 4 }, Digits("Score"));
+		Assert.Equal(new[] { 5, 0, -1 }, Digits("Score Update"));
+		Assert.Equal(0.75f, Get<PowerBar>("Power Bar").GetComponentInChildren<HUDIcon>().overrideMaterial.GetFloat("_AlphaCut"));
+		var fade = Scenes.Obj("Fade").AddComponent<TriggerHudFade>();
+		fade.targetLayer = Scenes.HudLayer;
+		fade.targetAlpha = 0.5f;
+		fade.Trigger();
+		Wait(0.1f);
+		Assert.InRange(Get<PowerBar>("Power Bar").visualAlpha, 0.6f, 0.9f);
+		Wait(0.2f);
+		Assert.Equal(0.5f, Get<PowerBar>("Power Bar").visualAlpha);
+		Assert.Equal(0.5f, Get<HUDIconTexture>("HUD Frame").GetComponentInChildren<HUDIcon>().alpha);
+		Assert.Equal(0.5f, Get<HUDText>("Coins Total").GetComponentInChildren<HUDIcon>().alpha);
+		Assert.Equal(0, Host.exceptions);
+	}
+
+	static int[] Digits(string name) {
+		var frame = typeof(HUDIcon).GetField("frame", BindingFlags.NonPublic | BindingFlags.Instance);
+		return System.Array.ConvertAll(Get<HUDNumber>(name).GetComponentsInChildren<HUDIcon>(), i => (int)frame.GetValue(i));
+	}
+
+	[Fact]
+	public void NotificationsShowScreensInTurnQueueAndGiveWayToHigherPriority() {
+		Start();
+		HudScene();
+		var notes = Get<HUDNotifications>("Notifications");
+		var text = notes.GetComponent<HUDText>();
+		Wait(1.2f);
+		Assert.Equal("hud_welcome", text.displayText);
+		Wait(2);
+		Assert.Equal("hud_controls", text.displayText);
+		notes.DisplayNotification(0, new NotificiationInfo("queued", 1));
+		Wait(0.5f);
+		Assert.Equal("hud_controls", text.displayText);
+		Wait(1.5f);
+		Assert.Equal("queued", text.displayText);
+		Assert.InRange(notes.visualAlpha, 0.9f, 1f);
+		notes.DisplayNotification(5, true, new NotificiationInfo("urgent", 0, true, 0.5f, KeyCode.Return), new NotificiationInfo("0123456789"));
+		Wait(0.1f);
+		Assert.Equal("urgent", text.displayText);
+		Wait(3);
+		Assert.Equal("urgent", text.displayText);
+		Run("press Return", "wait 0.5");
+		Assert.Equal("0123456789", text.displayText);
+		Wait(1.2f);
+		Assert.Equal(0f, notes.visualAlpha);
+	}
+
+	[Fact]
+	public void ButtonsSelectByMouseAndKeysClickOnceWithTheirSoundsAndToggleSettings() {
+		Start();
+		HudScene();
+		var player = Hierarchy.GetComponentWithTag<ButtonManager>().player;
+		bool fullScreen = Screen.fullScreen;
+		Run("click Fullscreen", "wait 0.1");
+		Assert.NotEqual(fullScreen, Screen.fullScreen);
+		Assert.Equal("button_click", player.source.clip.name);
+		Run("axis Horizontal -1", "axis Horizontal 0");
+		Assert.Equal("button_hover", player.source.clip.name);
+		Assert.Equal(HUDButton.State.Hover, Get<HUDButton>("Audio").state);
+		AudioMode mode = GameSettings.audioMode;
+		Run("press Return", "wait 0.1");
+		Assert.NotEqual(mode, GameSettings.audioMode);
+		Assert.Equal(GameSettings.audioMode == AudioMode.Muted ? "audio_off" : "audio_hover", Get<HUDButton>("Audio").GetComponentInChildren<HUDIcon>().texture.name);
+		Run("press Return", "wait 0.1", "press F");
+		Assert.Equal(mode, GameSettings.audioMode);
+		Assert.Equal(fullScreen, Screen.fullScreen);
+		Load(Scenes.Result, 1.2f);
+		Run("click Sound Icon", "wait 0.1");
+		Assert.NotEqual(mode, GameSettings.audioMode);
+		Assert.Equal("sound_off", Get<HUDButton>("Sound Icon").GetComponentInChildren<HUDIcon>().texture.name);
+		Run("click Sound Icon", "click Screen Toggle");
+		Assert.Equal(mode, GameSettings.audioMode);
+		Assert.NotEqual(fullScreen, Screen.fullScreen);
+		Screen.fullScreen = fullScreen;
+		// The fullscreen patch greys the button under engine 3.5 on a listed platform.
+		Page("{\"unsupportedCards\":{},\"overrideDisable\":\"0\",\"allowGraphicsConsole\":\"0\"}", false, "{\"enableFullscreenPatch\":true}");
+		Application.Host_unityVersion = "3.5.7f6";
+		Application.Host_platform = RuntimePlatform.OSXWebPlayer;
+		try {
+			Application.LoadLevel(Scenes.Title);
+			Settle();
+			Assert.True(HackSettings.applyFullscreenPatch);
+			Assert.Equal(0.5f, Get<HUDButton>("Fullscreen").alpha);
+			Assert.False(Get<HUDButton>("Fullscreen").allowSelect);
+		} finally {
+			Application.Host_unityVersion = "4.3.4f1";
+			Application.Host_platform = RuntimePlatform.WindowsWebPlayer;
+		}
+	}
+
+	[Fact]
+	public void PauseStopsTimeMutesAndGreysUntilResumedAndQuitLoadsTheTitle() {
+		Start();
+		HudScene();
+		var grey = Object.FindObjectOfType(typeof(GrayscaleMapEffect)) as GrayscaleMapEffect;
+		var sfx = Channel.GetChannel(Channel.Identifier.SFX);
+		Run("click Pause", "wait 0.6");
+		Assert.Equal(0f, Time.timeScale);
+		Assert.Equal(0f, sfx.GetVolume());
+		Assert.True(grey.enabled);
+		Assert.Equal(1f, Layers.GetAlpha(Scenes.PauseLayer));
+		Assert.Equal(0f, Get<PowerBar>("Power Bar").visualAlpha);
+		Run("click Continue", "wait 0.6");
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal(1f, sfx.GetVolume());
+		Assert.False(grey.enabled);
+		Assert.Equal(0f, Layers.GetAlpha(Scenes.PauseLayer));
+		Assert.Equal(1f, Get<PowerBar>("Power Bar").visualAlpha);
+		Run("click Pause", "wait 0.6", "click Quit", "wait 0.7");
+		Assert.Equal(Scenes.Title, Application.loadedLevelName);
+		Assert.Equal(1f, Time.timeScale);
+	}
+
+	[Fact]
+	public void ResultShowsCoinsAndTheHintOnlyWhenSomeWereMissedThenGoesOn() {
+		Start();
+		Host.Build(() => {
+			Scenes.Obj("Coin A", null, "Coin");
+			Scenes.Obj("Coin B", null, "Coin");
+			Scenes.Obj("Scoring").AddComponent<Scoring>();
+		});
+		Wait(0.1f);
+		Scoring.Reset();
+		Scoring.AddCoin(2);
+		GameEvents.OnGameStateEvent(GameEventType.CheckPointReached);
+		Load(Scenes.Result, 1.2f);
+		Assert.Equal("2/2", Get<HUDText>("Coins").displayText);
+		Assert.Equal(0f, Get<HUDText>("Get All Coins").visualAlpha);
+		Scoring.Reset();
+		Load(Scenes.Result, 1.2f);
+		Assert.Equal("0/2", Get<HUDText>("Coins").displayText);
+		Assert.Equal(1f, Get<HUDText>("Get All Coins").visualAlpha);
+		Assert.Equal("result_getallcoins", Get<HUDText>("Get All Coins").displayText);
+		Run("click Continue", "wait 1.2");
+		Assert.Equal(Scenes.Title, Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void GraphicsSettingsTurnListedCardsEffectsOffAndKeepTheConsole() {
+		Start();
+		HudScene();
+		Assert.Contains("GPU_ID", GPUSettings.systemOutput);
+		Assert.True(Get<MappedVignetting>("Main Camera").enabled);
+		Assert.Null(GameObject.Find("System Output"));
+		int id = SystemInfo.Host_graphicsDeviceID;
+		Page("{\"unsupportedCards\":{\"" + id + "\":\"Stand-in Graphics\"},\"overrideDisable\":\"0\",\"allowGraphicsConsole\":\"1\"}", false);
+		Application.LoadLevel(Scenes.Title);
+		Settle();
+		HudScene();
+		Assert.False(GPUSettings.graphicsDeviceSupported);
+		var vignetting = Get<MappedVignetting>("Main Camera");
+		Assert.False(vignetting.enabled);
+		var console = Get<ShowSystemOutput>("System Output");
+		Assert.False(console.enabled);
+		Run("press Asterisk");
+		Assert.True(console.enabled);
+		// Supported in fullscreen only.
+		Screen.fullScreen = true;
+		Wait(0.1f);
+		Assert.True(vignetting.enabled);
+		Screen.fullScreen = false;
+		Wait(0.1f);
+		Assert.False(vignetting.enabled);
+	}
+}
