@@ -36,7 +36,7 @@ public static class Program {
 
 /// <summary>
 /// Runs a play script, one command a line: wait S | press K | hold K | release K | axis NAME V |
-/// click OBJECT | load SCENE | show OBJECT. K is a KeyCode name, "mouse" or a button name.
+/// click OBJECT | load SCENE | until SCENE (runs frames until the game has loaded it) | show OBJECT. K is a KeyCode name, "mouse" or a button name.
 /// </summary>
 public class PlayScript {
 	readonly TextWriter log;
@@ -70,6 +70,9 @@ public class PlayScript {
 			break;
 		case "click": Click(arg); break;
 		case "load": Application.LoadLevel(arg); Host.Frame(); break;
+		case "until":
+			for (int i = 0; i < 3600 && Application.loadedLevelName != arg; i++) Host.Frame();
+			break;
 		case "show": Show(arg); break;
 		default: log.WriteLine("unknown command " + cmd[0]); break;
 		}

@@ -4,20 +4,6 @@ using UnityEngine;
 
 public static partial class Scenes {
 	static GameObject meleeEnemy;
-	static readonly bool enemyHooks = SetEnemyHooks();
-
-	static bool SetEnemyHooks() {
-		waveEnemyPrefab = MeleeEnemyPrefab;
-		levelMinotaur = Minotaur;
-		return true;
-	}
-
-	/// <summary>A clip's layer, kept by the model's ClipLayers (state layers are not part of a prefab).</summary>
-	static void ClipLayer(Animation anim, string clip, int layer) {
-		var l = anim.GetComponent<ClipLayers>() ?? anim.gameObject.AddComponent<ClipLayers>();
-		l.clips.Add(clip);
-		l.layers.Add(layer);
-	}
 
 	static T[] Arr<T>(params T[] items) { return items; }
 
@@ -40,8 +26,7 @@ public static partial class Scenes {
 		limbs.limbs = new List<LimbLookup.Limb> { new LimbLookup.Limb { name = "Torso", bone = Bone("Torso", model.transform, Vector3.up * 1.2f).transform } };
 		var targets = root.AddComponent<AI_I_Targets>();
 		root.AddComponent<AI_I_TargetStates>().targets = targets;
-		root.AddComponent<TargetsPlayer>().targets = targets;
-		root.AddComponent<AI_BehaviourPrioritizer>().enabled = false;
+		root.AddComponent<AI_BehaviourPrioritizer>();
 		root.AddComponent<VelocityMonitor>();
 		root.AddComponent<NavigationEntity>().flockingInfluenceRange = 1.2f;
 		root.AddComponent<AI_A_Grounding>().surfaceLayers = 1 << GroundLayer;
@@ -85,14 +70,13 @@ public static partial class Scenes {
 		return attack;
 	}
 
-	/// <summary>Attack clips on layer 1 whose events (through the model's distributor) make the weapon lethal from `on` to `off`.</summary>
+	/// <summary>Attack clips whose events (through the model's distributor) make the weapon lethal from `on` to `off`.</summary>
 	static void AttackClips(Animation anim, GameObject weapon, float length, float on, float off, params string[] names) {
 		var dist = anim.gameObject.GetComponent<AnimationEventsDistributor>() ?? anim.gameObject.AddComponent<AnimationEventsDistributor>();
 		dist.entries.Add(new DistributionDescription("SetLethal", new[] { weapon }));
 		dist.entries.Add(new DistributionDescription("SetUnlethal", new[] { weapon }));
 		foreach (string n in names) {
 			AnimationClip c = Clip(anim, n, length, WrapMode.Once);
-			ClipLayer(anim, n, 1);
 			ClipEvent(c, on, "Forward", "SetLethal");
 			ClipEvent(c, off, "Forward", "SetUnlethal");
 		}
@@ -113,15 +97,9 @@ public static partial class Scenes {
 	}
 
 	/// <summary>Hit (directional), stun and death reactions with their clips and brain behaviours.</summary>
-	static void Reactions(GameObject root, Animation anim, CharacterEvents events, out AI_B_Dead dead, out AI_B_GetHit getHit) {
-		foreach (string n in new[] { "gethit1", "gethit2", "gethitleft1", "gethitleft2" }) {
-			Clip(anim, n, 0.4f, WrapMode.Once);
-			ClipLayer(anim, n, 1);
-		}
-		foreach (string n in new[] { "falldown", "standup", "death1", "death2" }) {
-			Clip(anim, n, n.StartsWith("death") ? 1f : 0.5f, WrapMode.ClampForever);
-			ClipLayer(anim, n, 2);
-		}
+	static void EnemyReactions(GameObject root, Animation anim, CharacterEvents events, out AI_B_Dead dead, out AI_B_GetHit getHit) {
+		foreach (string n in new[] { "gethit1", "gethit2", "gethitleft1", "gethitleft2" }) Clip(anim, n, 0.4f, WrapMode.Once);
+		foreach (string n in new[] { "falldown", "standup", "death1", "death2" }) Clip(anim, n, n.StartsWith("death") ? 1f : 0.5f, WrapMode.ClampForever);
 		var hit = root.AddComponent<AI_A_GetHitDirectional>();
 		hit.animation = anim;
 		hit.hurtAnimationsLeft = Arr("gethitleft1", "gethitleft2");
@@ -130,11 +108,9 @@ public static partial class Scenes {
 		stun.navigationEntity = root.GetComponent<NavigationEntity>();
 		stun.fallDownAnimation = "falldown";
 		stun.standUpAnimation = "standup";
-		var stunOnHit = root.AddComponent<StunOnHit>();
-		stunOnHit.events = events;
-		stunOnHit.stun = stun;
 		getHit = root.AddComponent<AI_B_GetHit>();
 		getHit.getHit = hit;
+		getHit.getStunned = stun;
 		getHit.characterEvents = events;
 		dead = root.AddComponent<AI_B_Dead>();
 		dead.characterEvents = events;
@@ -168,7 +144,7 @@ public static partial class Scenes {
 		MovementClips(root, anim);
 		AI_B_Dead dead;
 		AI_B_GetHit getHit;
-		Reactions(root, anim, events, out dead, out getHit);
+		EnemyReactions(root, anim, events, out dead, out getHit);
 		root.GetComponent<AI_A_GetStunned>().stunTime = 1.5f;
 		root.GetComponent<AI_BehaviourPrioritizer>().behaviours = Arr<AI_Behaviour>(dead, getHit, Strike(root, th, attack, 1.5f), Chase(root, th, travel), Idle(root, th));
 		SetLayer(root, EnemyLayer);
@@ -207,35 +183,32 @@ public static partial class Scenes {
 	}
 
 	/// <summary>
-	/// The Minotaur at `at` facing -x (300 health): 4 hits fill its rage (taunt, then a lethal 3 s charge along x);
+	/// The Minotaur at `at` facing -x (120 health, player hits x2): 4 hits fill its rage (taunt, then a lethal 3 s charge along x);
 	/// charging into a wall sticks it for 2 s (hits x10); a player on its head is butted off; its death raises MinotaurDead.
 	/// </summary>
 	public static GameObject Minotaur(Vector3 at) {
 		CharacterEvents events;
 		Animation anim;
 		CombatDamageCollider damage;
-		GameObject root = EnemyBase("Minotaur", false, 300, out events, out anim, out damage);
-		root.transform.position = at;
-		root.transform.rotation = Quaternion.LookRotation(Vector3.left);
+		GameObject root = EnemyBase("Minotaur", false, 120, out events, out anim, out damage);
 		var th = root.AddComponent<AI_I_Thresholds>();
 		th.thresholds = Arr(Th(ThresholdType.NONE, 20), Th(ThresholdType.LOOK_RANGE_SQR, 20), Th(ThresholdType.MELEE_RANGE, 2.5f),
 			Th(ThresholdType.MELEE_RANGE_BACKOFF_SQR, 25));
 		var travel = root.AddComponent<AI_A_TravelByAcceleration>();
 		travel.maxMoveSpeed = 6f;
 		travel.acceleration = 10f;
-		var weapon = EnemyWeapon(root, "Fists", new Vector3(0, 1.2f, 1.5f), 1f, 15, events);
+		var weapon = EnemyWeapon(root, "Fists", new Vector3(0, 1.2f, 1.5f), 1f, 10, events);
 		AttackClips(anim, weapon.gameObject, 1f, 0.4f, 0.6f, "attack1", "attack2");
 		var attack = root.AddComponent<AI_A_AttackMelee>();
 		attack.animation = anim;
 		MovementClips(root, anim);
 		AI_B_Dead dead;
 		AI_B_GetHit getHit;
-		Reactions(root, anim, events, out dead, out getHit);
+		EnemyReactions(root, anim, events, out dead, out getHit);
 		getHit.chanceAtHitResponse = 0.3f;
 		var audio = root.AddComponent<AudioPlayer>();
 
 		var push = Obj("Push", root.transform).AddComponent<CapsuleCollider>();
-		push.transform.localPosition = Vector3.zero;
 		push.height = 3f;
 		push.radius = 0.8f;
 		push.center = Vector3.up * 1.5f;
@@ -243,8 +216,6 @@ public static partial class Scenes {
 		wall.wallLayers = 1 << GroundLayer;
 		Clip(anim, "Taunt", 1.5f, WrapMode.Once);
 		Clip(anim, "Charge", 0.6f, WrapMode.Loop);
-		ClipLayer(anim, "Taunt", 2);
-		ClipLayer(anim, "Charge", 1);
 		var rage = root.AddComponent<AI_A_Rage>();
 		rage.rageAttackCollider = EnemyWeapon(root, "Horns", new Vector3(0, 1.5f, 1.2f), 1.2f, 40, events);
 		rage.pushCollider = push;
@@ -261,7 +232,6 @@ public static partial class Scenes {
 		bRage.duration = 3f;
 
 		Clip(anim, "Stuck", 2f, WrapMode.ClampForever);
-		ClipLayer(anim, "Stuck", 2);
 		var stuck = root.AddComponent<AI_A_GetStuck>();
 		stuck.audioPlayer = audio;
 		stuck.stuckSounds = Arr(SoundAsset("MinotaurStuck"));
@@ -275,7 +245,7 @@ public static partial class Scenes {
 		bStuck.stuckAction = stuck;
 		var spank = damage.gameObject.AddComponent<MinotaurSpankModifier>();
 		spank.stuckAction = stuck;
-		damage.modifiers = new DamageModifier[] { spank };
+		damage.modifiers = new DamageModifier[] { damage.gameObject.AddComponent<PlayerAttackMultiplierModifier>(), spank };
 		var shake = root.AddComponent<StuckShake>();
 		shake.stuckAction = stuck;
 		var dust = root.AddComponent<StuckDust>();
@@ -296,7 +266,6 @@ public static partial class Scenes {
 		butt.attackAnimations = Arr("headbutt");
 		var headWeapon = EnemyWeapon(root, "HeadButt", new Vector3(0, 3.2f, 0), 1f, 10, events);
 		Clip(anim, "headbutt", 0.8f, WrapMode.Once);
-		ClipLayer(anim, "headbutt", 1);
 		var onHead = root.AddComponent<AI_B_StrikeTargetOnMyHead>();
 		onHead.onTopChecker = head.AddComponent<AI_I_PlayerOnTop>();
 		onHead.attacking = butt;
@@ -306,16 +275,18 @@ public static partial class Scenes {
 		mdead.characterEvents = events;
 		mdead.wallLayers = 1 << GroundLayer;
 		root.GetComponent<AI_BehaviourPrioritizer>().behaviours = Arr<AI_Behaviour>(dead, bStuck, onHead, bRage, getHit, Strike(root, th, attack, 2f), Chase(root, th, travel), Idle(root, th));
+		root.transform.position = at;
+		root.transform.rotation = Quaternion.LookRotation(Vector3.left);
 		SetLayer(root, EnemyLayer);
 		return root;
 	}
 
 	/// <summary>
-	/// The enemies part's pieces of "2. Level": a burning-tent camp (x=14, z=6), the running Kronos far behind, the navigation
+	/// The enemies part's pieces of "2. Level": a tent behind the start (x=-2, z=2), the running Kronos far behind, the navigation
 	/// mesh over the arenas (x 72..120, z -12..12); returns the blocker of the polygon at the wave barrier (x=88).
 	/// </summary>
 	public static BlockNavMeshPolygon EnemyPieces() {
-		Tent(new Vector3(14, 0, 6));
+		Tent(new Vector3(-2, 0, 2));
 		SpiceUpKronos(new Vector3(60, 0, 80));
 		NavMesh(new Vector3(72, 0, -12), 12, 6, 4);
 		return NavBlocker(new Vector3(90, 0, 2));
@@ -353,10 +324,12 @@ public static partial class Scenes {
 			st.characterEvents = pe;
 			st.health = st.maxHealth = 5;
 			var box = peg.AddComponent<BoxCollider>();
-			box.size = new Vector3(0.4f, 1, 0.4f);
+			box.size = new Vector3(0.5f, 1.2f, 0.5f);
+			box.center = Vector3.up * 0.6f;
 			box.isTrigger = true;
 			peg.AddComponent<Rigidbody>().isKinematic = true;
 			peg.AddComponent<CombatDamageCollider>().characterEvents = pe;
+			peg.AddComponent<Combatant>().faction = CombatFaction.enemy;
 			var fp = peg.AddComponent<FlammableTentPeg>();
 			fp.characterEvents = pe;
 			fp.masterCharacterEvents = events;
@@ -480,7 +453,6 @@ public static partial class Scenes {
 	public static GameObject Chimera(Vector3 at) {
 		Layers();
 		GameObject root = Obj("Chimera");
-		root.transform.position = at;
 		var events = root.AddComponent<CharacterEvents>();
 		var status = root.AddComponent<CharacterStatus>();
 		status.characterEvents = events;
@@ -495,7 +467,6 @@ public static partial class Scenes {
 		var anim = Obj("Model", root.transform).AddComponent<Animation>();
 		Clip(anim, "Air-Idle", 1f, WrapMode.Loop);
 		Clip(anim, "Air-BreathFire", 1f, WrapMode.Loop);
-		ClipLayer(anim, "Air-BreathFire", 1);
 		var audio = root.AddComponent<AudioPlayer>();
 		var roar = root.AddComponent<CharacterAttackSounds>();
 		roar.audioPlayer = audio;
@@ -534,85 +505,9 @@ public static partial class Scenes {
 		hover.animation = anim;
 		hover.fireAtTarget = flying;
 		hover.targetLimbName = "Torso";
-		var brain = root.AddComponent<ChimeraBrain>();
-		brain.combatant = combatant;
-		brain.moveIntoView = view;
-		brain.fire = hover;
-		brain.fly = fly;
+		root.transform.position = at;
 		SetLayer(root, EnemyLayer);
 		return root;
 	}
 }
 
-/// <summary>Host glue: points an enemy's attack and look targets at the current player character (respawns included), then wakes its brain.</summary>
-public class TargetsPlayer : MonoBehaviour {
-	public AI_I_Targets targets;
-	Transform player;
-
-	void Update() {
-		if (player != null) return;
-		GameObject go = GameObject.FindWithTag("PlayerCharacter");
-		if (go == null) return;
-		player = go.transform;
-		targets[TargetType.ATTACK_TARGET] = player;
-		targets[TargetType.LOOK_TARGET] = player;
-		GetComponent<AI_BehaviourPrioritizer>().enabled = true;
-	}
-}
-
-/// <summary>Host glue: a hit with a stun time stuns the enemy (its push included).</summary>
-public class StunOnHit : MonoBehaviour {
-	public CharacterEvents events;
-	public AI_A_GetStunned stun;
-
-	void Awake() { events.damageEvent.Subscribe(OnDamage); }
-
-	void OnDamage(DamageInfo info) {
-		if (info.stunTime > 0) stun.GetStunned(info);
-	}
-}
-
-/// <summary>Host glue: the animation layers of the clips, set on Awake as the enemy's art setup would.</summary>
-public class ClipLayers : MonoBehaviour {
-	public List<string> clips = new List<string>();
-	public List<int> layers = new List<int>();
-
-	void Awake() {
-		Animation anim = GetComponent<Animation>();
-		for (int i = 0; i < clips.Count; i++) anim[clips[i]].layer = layers[i];
-	}
-}
-
-/// <summary>
-/// Host glue, the Chimera's brain: while the ChimeraControl names it the attacker and it is off screen it flies into view and
-/// attacks the player; otherwise it flies to a spot behind and above the camera.
-/// </summary>
-public class ChimeraBrain : MonoBehaviour {
-	public Combatant combatant;
-	public AI_A_ChimeraMoveIntoView moveIntoView;
-	public AI_A_FireAtPlayer_Hovering fire;
-	public AI_A_Fly fly;
-	public bool visible, attacked;
-
-	void OnBecameVisible() { visible = true; }
-
-	void OnBecameInvisible() { visible = false; }
-
-	void Update() {
-		if (moveIntoView.moving || fire.attacking) return;
-		GameObject player = GameObject.FindWithTag("PlayerCharacter");
-		bool picked = Hierarchy.GetComponentWithTag<ChimeraControl>().attacker == combatant && player != null;
-		if (picked && !visible && !moveIntoView.inPosition) moveIntoView.MoveIntoView();
-		else if (picked && moveIntoView.inPosition && !attacked) {
-			fire.StartAttack(player.GetComponent<NavigationEntity>());
-			attacked = true;
-		} else {
-			if (!visible && attacked) {
-				moveIntoView.Reset();
-				attacked = false;
-			}
-			Transform cam = Camera.main.transform;
-			fly.FlyTo(cam.position - cam.forward * 20 + Vector3.up * 30);
-		}
-	}
-}

@@ -3,13 +3,9 @@ using System.Collections.Generic;
 using UnityEngine;
 
 public static partial class Scenes {
-	/// <summary>No longer read: the level calls MeleeEnemyPrefab() and Minotaur(at) of the enemies part (kept until it drops its hook).</summary>
-	public static System.Func<GameObject> waveEnemyPrefab;
-	public static System.Func<Vector3, GameObject> levelMinotaur;
-
 	/// <summary>
-	/// "2. Level" along +x: start, coins, a welcome volume, checkpoint 1, a moving platform, door A (to door B past the
-	/// player part's slope, ceiling and box), checkpoint 2, the wave arena behind a barrier, the Minotaur arena.
+	/// "2. Level" along +x: start, coins, a welcome volume, checkpoint 0, a moving platform, the combat part's pickups and foes,
+	/// door A (to door B past the player part's props and ledge), checkpoint 1, the wave arena behind a barrier, the Minotaur arena.
 	/// </summary>
 	public static void LevelScene() {
 		Layers();
@@ -108,7 +104,7 @@ public static partial class Scenes {
 		return ScriptedBlock("Crusher A", new Vector3(27, 0, 4), t, 0.5f, "crushers");
 	}
 
-	/// <summary>Level readouts beside HUDJOBS' HUD: score/XP labels, XP number, the door hint, the overview map's rects.</summary>
+	/// <summary>Level readouts beside the HUD: score/XP labels, XP number, the door hint, the overview map's rects.</summary>
 	static void LevelHud(GameObject hud) {
 		El(hud, "HUD_SCORE_TEXT", 90, 52, 100, 20);
 		El(hud, "HUD_XP", 200, 52, 60, 20);

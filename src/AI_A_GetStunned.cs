@@ -36,6 +36,7 @@ public class AI_A_GetStunned : AI_Action {
     private IEnumerator DoGetStunned(DamageInfo damageInfo) {
         currentAnimation = fallDownAnimation;
         AnimationState anis = animation[currentAnimation];
+        anis.layer = 1;
         anis.normalizedTime = 0.0f;
         animation.CrossFade(currentAnimation);
         
@@ -62,6 +63,7 @@ public class AI_A_GetStunned : AI_Action {
 
         currentAnimation = standUpAnimation;
         anis = animation[currentAnimation];
+        anis.layer = 1;
         anis.normalizedTime = 0.0f;
         animation.CrossFade(currentAnimation);
 

@@ -47,6 +47,7 @@ public class AI_A_Rage : AI_Action
 		isTaunting	= true;
 		
 		// Blend taunt animations
+		animations[tauntAnimation].layer = 1;
 		animations.Blend(tauntAnimation);
 		
 		// Replay charge animation from start

@@ -4,6 +4,7 @@ public class AI_B_GetHit : AI_Behaviour
 {
 	public float		chanceAtHitResponse	= 0.5f;
 	public AI_A_GetHit	getHit;
+	public AI_A_GetStunned getStunned;
 	public CharacterEvents characterEvents;
 	
 	private DamageInfo	lastDamageInfo;
@@ -32,12 +33,16 @@ public class AI_B_GetHit : AI_Behaviour
 	
 	public override bool IsValid()
 	{
-		return getHit.isPlaying || !getHitTimer.expired;
+		return getHit.isPlaying || getStunned != null && getStunned.isPlaying || !getHitTimer.expired;
 	}
 	
 	public override void OnActivate()
 	{
 		base.OnActivate();
-		getHit.DoAction(lastDamageInfo);
+		// A stunning hit stuns when the enemy can be stunned.
+		if (getStunned != null && lastDamageInfo.stunTime > 0)
+			getStunned.GetStunned(lastDamageInfo);
+		else
+			getHit.DoAction(lastDamageInfo);
 	}	
 }

@@ -3,7 +3,8 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Registers the chimeras and, every minAttackerSwitchInterval to maxAttackerSwitchInterval
-/// seconds, picks one of those ready (off screen) as the attacker.
+/// seconds, picks one of those ready (off screen) as the attacker. The attacker, once off screen,
+/// flies into view and breathes fire at the player; the others in view fly off behind the camera.
 /// </summary>
 public class ChimeraControl : MonoBehaviour
 {
@@ -41,8 +42,31 @@ public class ChimeraControl : MonoBehaviour
 	void Update()
 	{
 		// With nobody ready at the switch time, the pick waits for the first one ready.
-		if (switchTimer || ready.Count == 0) return;
-		attacker = ready.PickRandom();
-		switchTimer = new Timer(Random.Range(minAttackerSwitchInterval, maxAttackerSwitchInterval));
+		if (!switchTimer && ready.Count > 0)
+		{
+			attacker = ready.PickRandom();
+			switchTimer = new Timer(Random.Range(minAttackerSwitchInterval, maxAttackerSwitchInterval));
+		}
+		foreach (Combatant chimera in chimeras.ToArray()) Drive(chimera);
+	}
+
+	void Drive(Combatant chimera)
+	{
+		var view = chimera.GetComponent<AI_A_ChimeraMoveIntoView>();
+		var fire = chimera.GetComponent<AI_A_FireAtPlayer_Hovering>();
+		if (view.moving || fire.attacking) return;
+		GameObject player = GameObject.FindWithTag(Character.PLAYERCHARACTER_TAG);
+		bool attacking = chimera == attacker && player != null;
+		if (attacking && view.inPosition)
+		{
+			view.Reset();
+			fire.StartAttack(player.GetComponent<NavigationEntity>());
+		}
+		else if (attacking && ready.Contains(chimera)) view.MoveIntoView();
+		else if (chimera.GetComponent<Chimera>().renderer.isVisible)
+		{
+			Transform cam = Camera.main.transform;
+			chimera.GetComponent<AI_A_Fly>().FlyTo(cam.position - cam.forward * 20 + Vector3.up * 30);
+		}
 	}
 }

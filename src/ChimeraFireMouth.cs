@@ -96,8 +96,7 @@ public class ChimeraFireMouth : Weapon {
 		referenceEmitter.minEnergy = referenceEmitter.maxEnergy * 0.5f;
 		
 		referenceEmitter2.maxEnergy = dist / emitterVelocity2 * 2.8f;
-		// minEnergy reads the first emitter's maxEnergy, not the second's.
-		referenceEmitter2.minEnergy = referenceEmitter.maxEnergy * 0.7f;
+		referenceEmitter2.minEnergy = referenceEmitter2.maxEnergy * 0.7f;
 		
 	}
 	

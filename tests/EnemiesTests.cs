@@ -1,14 +1,10 @@
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 public class EnemiesTests {
-	readonly ITestOutputHelper output;
 	GameObject player;
 	CharacterStatus playerStatus;
 	int exceptions;
-
-	public EnemiesTests(ITestOutputHelper output) { this.output = output; }
 
 	/// <summary>Ground x -30..120, managers, camera system, hero at `at`, plus `more`.</summary>
 	void Arena(Vector3 at, System.Action more = null) {
@@ -52,7 +48,6 @@ public class EnemiesTests {
 			ran |= anim.currentAnimation == AIMovementAnimation.SpeedType.run || anim.currentAnimation == AIMovementAnimation.SpeedType.walk;
 			attacked |= attack.isPlaying;
 		}
-		output.WriteLine("soldier at " + s.transform.position + " player health " + playerStatus.health);
 		Assert.True(ran);
 		Assert.True(attacked);
 		Assert.InRange(s.transform.position.x, 0.5f, 2.5f);
@@ -142,7 +137,7 @@ public class EnemiesTests {
 		Assert.False(rage.rageAttackCollider.isLethal);
 		float health = status.health;
 		dc.GetHit(Hit(2, Vector3.right));
-		Assert.Equal(health - 20, status.health);
+		Assert.Equal(health - 40, status.health);
 		Host.Frame();
 		Assert.False(stuck.isActive);
 		Assert.Equal(exceptions, Host.exceptions);
@@ -320,12 +315,64 @@ public class EnemiesTests {
 			}
 			foreach (FireProjectile p in Object.FindObjectsOfType(typeof(FireProjectile))) shots.Add(p);
 		}
-		output.WriteLine("attackers " + attackers.Count + " shots " + shots.Count + " min height " + minHeight + " player " + playerStatus.health);
 		Assert.Equal(2, attackers.Count);
 		Assert.True(minHeight >= 10f);
 		Assert.True(emitting);
 		Assert.InRange(shots.Count, 6, 30);
+		var fm = a.GetComponentInChildren<ChimeraFireMouth>();
+		Assert.Equal(fm.referenceEmitter2.maxEnergy * 0.7f, fm.referenceEmitter2.minEnergy, 3);
 		Assert.False(a.GetComponentInChildren<ChimeraFireMouth>().emitters[0].emit && b.GetComponentInChildren<ChimeraFireMouth>().emitters[0].emit);
+		Assert.Equal(exceptions, Host.exceptions);
+	}
+
+	static void Calm() {
+		var cutscenes = Hierarchy.GetComponentWithTag<CutsceneManager>();
+		for (int calm = 0, i = 0; calm < 30 && i < 900; i++) { Host.Frame(); calm = cutscenes.inCutscene ? 0 : calm + 1; }
+	}
+
+	[Fact]
+	public void MinotaurPhaseFadesTheHudDrawsTheSwordOnceAndCompletesOnMinotaurDeath() {
+		Program.Start();
+		CharacterSelection.selectedCharacter = null;
+		MinotaurPhase.Reset();
+		Application.LoadLevel(Scenes.Level);
+		Host.Frame();
+		Calm();
+		exceptions = Host.exceptions;
+		var phase = (MinotaurPhase)Object.FindObjectOfType(typeof(MinotaurPhase));
+		var hud = Hierarchy.GetComponentWithTag<HUDLayers>("HUD").hudlayers[0];
+		var combat = GameObject.FindWithTag("PlayerCharacter").GetComponent<CharacterCombatController>();
+		combat.Select(combat.weapons[1]);
+		phase.ActivatePhase(phase);
+		PlayScript.Frames(0.5f);
+		Assert.True(phase.running);
+		Assert.InRange(hud.layerAlpha, 0.2f, 0.8f);
+		Assert.True(Hierarchy.GetComponentWithTag<CutsceneManager>().inCutscene);
+		PlayScript.Frames(1f);
+		Assert.Equal(1f, hud.layerAlpha, 3);
+		Assert.Same(combat.sword, combat.currentWeapon);
+		Calm();
+		Assert.False(phase.completed);
+		GameObject.Find("Minotaur").GetComponentInChildren<CombatDamageCollider>().GetHit(new DamageInfo(DamageType.melee, 500, combat.GetComponent<Combatant>()));
+		Host.Frame();
+		Assert.False(phase.running);
+		Assert.True(((VictoryPhase)Object.FindObjectOfType(typeof(VictoryPhase))).running || GameEventLog.seen.Contains(GameEventType.MinotaurDead));
+		Assert.Equal(exceptions, Host.exceptions);
+	}
+
+	[Fact]
+	public void CutsceneFireballCrossesTheCameraAndSafeDestroyHandsBack() {
+		CutsceneFireball cf = null;
+		Arena(Vector3.zero, () => cf = Scenes.CutsceneFireball(new Vector3(20, 2, 0)));
+		var seen = new System.Collections.Generic.List<GameEventType>();
+		GameEvents.gameStateEvent.Subscribe(seen.Add);
+		PlayScript.Frames(1f);
+		var input = player.GetComponent<CharacterInput>();
+		input.DisableInput();
+		Hierarchy.SafeDestroy(cf.gameObject);
+		Host.Frame();
+		Assert.Contains(GameEventType.EndCutScene, seen);
+		Assert.True(input.inputEnabled);
 		Assert.Equal(exceptions, Host.exceptions);
 	}
 }

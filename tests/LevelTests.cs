@@ -20,6 +20,7 @@ public class LevelTests {
 		Scoring.Reset();
 		MinotaurPhase.Reset();
 		TogglePegasusMode.AllowPegaToggle();
+		CharacterSelection.selectedCharacter = null;
 		Application.LoadLevel(Scenes.Level);
 		Host.Frame();
 		Seen.Clear();
@@ -98,6 +99,8 @@ public class LevelTests {
 		Assert.True(Get<AWE_TriggerEventsWhenNumberKilled>("OnFirstKill").completed);
 		Assert.True(Get<AudioPlayer>("OnFirstKill").isPlaying);
 		Assert.False(attack.completed);
+		NavigationPolygon gate = NavigationMesh.FindPolygonForPoint(new Vector3(90, 0, 2));
+		int blocked = gate.blockLayers;
 		foreach (Combatant c in wave.combatants.ToArray()) Object.Destroy(c.gameObject);
 		Wait(0.1f);
 		Assert.Single(wave.combatants);
@@ -106,6 +109,7 @@ public class LevelTests {
 		Assert.True(attack.completed);
 		Assert.Equal(AttackWave.AttackWaveState.Completed, wave.attackWaveState);
 		Assert.Equal(15f, Hierarchy.GetComponentWithTag<ChimeraControl>().minAttackerSwitchInterval);
+		Assert.NotEqual(blocked, gate.blockLayers);
 		Wait(0.1f);
 		Assert.Null(GameObject.Find("Wave Barrier"));
 		Assert.True(Get<MinotaurPhase>("MinotaurPhase").running);

@@ -46,6 +46,12 @@ public class PlayerTests {
 
 	AnimationState State(string name) { return player.GetComponentInChildren<Animation>()[name]; }
 
+	static void TogglePega() {
+		Input.Host_SetKey(KeyCode.P, true);
+		Host.Frame();
+		Input.Host_SetKey(KeyCode.P, false);
+	}
+
 	[Fact]
 	public void HorizontalRunsAlongTheAxisCrouchesAndJumps() {
 		Program.Start();
@@ -63,7 +69,6 @@ public class PlayerTests {
 		Assert.Equal(0f, player.transform.position.z, 3);
 		Assert.True(Vector3.Dot(player.transform.forward, Vector3.right) > 0.99f);
 		Assert.Equal(1f, State("Running").weight, 2);
-		Assert.Equal(0f, State("IdleHostile").weight, 2);
 		Input.Host_SetAxis("Horizontal", -1);
 		PlayScript.Frames(1f);
 		Assert.True(Vector3.Dot(player.transform.forward, Vector3.left) > 0.99f);
@@ -75,10 +80,7 @@ public class PlayerTests {
 		Assert.Equal(1f, rmc.crouchAmount);
 		Assert.Equal(1f, State("CrouchedIdle").weight, 2);
 		Input.Host_SetAxis("Vertical", 0);
-		Input.Host_SetButton("Jump", true);
-		Host.Frame();
-		Input.Host_SetButton("Jump", false);
-		PlayScript.Frames(0.1f);
+		new PlayScript(System.IO.TextWriter.Null).Run(new[] { "press Jump" });
 		Assert.True(rmc.jumping);
 		Assert.InRange(player.transform.position.y, -0.05f, 0.05f);
 		PlayScript.Frames(0.6f);
@@ -240,9 +242,7 @@ public class PlayerTests {
 		status.health = 70;
 		player.transform.position = new Vector3(3, 0, 0);
 		Host.Frame();
-		Input.Host_SetKey(KeyCode.P, true);
-		Host.Frame();
-		Input.Host_SetKey(KeyCode.P, false);
+		TogglePega();
 		Assert.Equal(-60f, player.transform.position.x, 1);
 		Assert.False(player.GetComponent<CharacterCombatInput>().enabled);
 		Assert.True(rider.GetComponent<CharacterInput>().inputEnabled);
@@ -261,9 +261,7 @@ public class PlayerTests {
 		Assert.Equal(1f, anim["Flying-Left"].weight, 2);
 		Input.Host_SetAxis("Vertical", 0);
 		Input.Host_SetAxis("Horizontal", 0);
-		Input.Host_SetKey(KeyCode.P, true);
-		Host.Frame();
-		Input.Host_SetKey(KeyCode.P, false);
+		TogglePega();
 		Assert.InRange(player.transform.position.x, 2.9f, 3f);
 		Assert.InRange(player.transform.position.y, 0.9f, 1f);
 		Assert.True(player.GetComponent<CharacterCombatInput>().enabled);

@@ -462,6 +462,7 @@ namespace UnityEngine
 			Application.level = -1;
 			Time.Reset();
 			Input.Reset();
+			GUI.Host_drawn.Clear();
 		}
 	}
 }
