@@ -11,10 +11,9 @@ public class ChimeraControl : MonoBehaviour
 	public float minAttackerSwitchInterval = 20;
 	public float maxAttackerSwitchInterval = 30;
 
-	public Combatant attacker { get; private set; }
-
 	List<Combatant> chimeras = new List<Combatant>();
 	List<Combatant> ready = new List<Combatant>();
+	Combatant attacker;
 	Timer switchTimer;
 
 	public void Register(Combatant chimera)

@@ -18,10 +18,6 @@ public class EventInfo {
 	public void Invoke() {
 		foreach (Action a in handlers.ToArray()) a();
 	}
-
-	public void Clear() {
-		handlers.Clear();
-	}
 }
 
 public class EventInfo<T> {
@@ -57,9 +53,5 @@ public class EventInfo<T, U> {
 
 	public void Invoke(T arg1, U arg2) {
 		foreach (Action<T, U> a in handlers.ToArray()) a(arg1, arg2);
-	}
-
-	public void Clear() {
-		handlers.Clear();
 	}
 }

@@ -8,8 +8,8 @@ using System.Collections.Generic;
 /// </summary>
 public static class ExternalImages
 {
-	public static string directory = "external/images/";
-	public static string fileExtension = ".png";
+	private const string directory = "external/images/";
+	private const string fileExtension = ".png";
 
 	private static Dictionary<string, Texture2D> images = new Dictionary<string, Texture2D>();
 	private static int loading;

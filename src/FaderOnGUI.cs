@@ -16,12 +16,6 @@ public class FaderOnGUI : MonoBehaviour
 		SetAlpha(1f);
 	}
 
-	public static void Clear()
-	{
-		fadeId++;
-		SetAlpha(0f);
-	}
-
 	public static Coroutine FadeIn(float time)
 	{
 		SetAlpha(color.a);
@@ -35,7 +29,7 @@ public class FaderOnGUI : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A newer fade or a Maxxed/Clear call ends this one where it stands.
+	/// A newer fade or a Maxxed call ends this one where it stands.
 	/// </summary>
 	private static IEnumerator Fade(float to, float time, int id)
 	{

@@ -4,7 +4,7 @@ using UnityEngine;
 /// Keeps this object on the pose of a target transform until told to stop.
 /// </summary>
 public class Follower : MonoBehaviour {
-	protected Transform target;
+	Transform target;
 
 	public void Follow(Transform t) {
 		target = t;

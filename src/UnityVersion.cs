@@ -2,8 +2,8 @@
 /// The major and minor number of an engine version string such as "3.5.7f6".
 /// </summary>
 public struct UnityVersion {
-	public int major;
-	public int minor;
+	private int major;
+	private int minor;
 
 	public UnityVersion(string version) {
 		string[] parts = version.Split('.');

@@ -18,13 +18,7 @@ public class HudTests {
 		Settle();
 	}
 
-	// Fetches that the code polls finish on a background thread: give them wall time.
-	static void Settle() {
-		for (int i = 0; i < 18; i++) {
-			System.Threading.Thread.Sleep(3);
-			Host.Frame();
-		}
-	}
+	static void Settle() { Host.Frames(18); }
 
 	static void Load(string scene, float wait) {
 		Application.LoadLevel(scene);
