@@ -35,6 +35,10 @@ public static partial class Scenes {
 		Checkpoint(0, new Vector3(8, 0, 0));
 		Volume("Pit", new Vector3(10, 1, -12), new Vector3(4, 2, 4)).AddComponent<TriggeredDeath>();
 		Platform(new Vector3(11, -0.2f, 0), new Vector3(14, -0.2f, 0));
+		Destructable urn = Breakable(new Vector3(1.5f, 0, 0));
+		urn.name = "Urn";
+		urn.transform.rotation = Quaternion.Euler(0, 90, 0);
+		((PickupManager)Object.FindObjectOfType(typeof(PickupManager))).pickupPrefabs = new[] { Host.Prefab(HealthPickupAt(Vector3.zero).gameObject) };
 		HealthPickupAt(new Vector3(15.5f, 0, 0));
 		ManaPickupAt(new Vector3(16.2f, 0, 0));
 		AmmoPickupAt(new Vector3(16.9f, 0, 0));

@@ -16,6 +16,8 @@ public static partial class Scenes {
 		LayerMask.Host_SetLayer(RagdollLayer, "Ragdoll");
 		LayerMask.Host_SetLayer(PegasusLayer, "Pegasus");
 		LayerMask.Host_SetLayer(PlatformLayer, "Platform");
+		// The project's collision matrix: ragdolls and debris touch nothing on the default layer (pickups, volumes).
+		Physics.IgnoreLayerCollision(RagdollLayer, 0, true);
 	}
 
 	public static void SetLayer(GameObject go, int layer) {
