@@ -120,6 +120,9 @@ public class PlayScript {
 			}
 			// The engine's own components show their settings, as the inspector does.
 			if (t.Namespace != "UnityEngine" || c is Transform) continue;
+			if (c is Animation)
+				foreach (AnimationState s in (Animation)c)
+					if (s.enabled) log.WriteLine("    playing " + s.name + " time " + s.time.ToString("0.00") + " weight " + s.weight.ToString("0.00"));
 			foreach (var p in t.GetProperties(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.DeclaredOnly)) {
 				if (p.CanRead && p.CanWrite && p.GetIndexParameters().Length == 0 && (p.PropertyType.IsPrimitive || p.PropertyType.IsValueType && p.PropertyType.Namespace == "UnityEngine"))
 					log.WriteLine("    " + p.Name + " = " + Format(p.GetValue(c)));
