@@ -450,9 +450,9 @@ public static partial class Scenes {
 	/// A flying Chimera at `at` (40 health): registered with the ChimeraControl; when picked and off screen it flies into
 	/// view, breathes fire (a projectile each 0.5 s) at the player's torso for 3 s and flies off behind the camera.
 	/// </summary>
-	public static GameObject Chimera(Vector3 at) {
+	public static GameObject Chimera(Vector3 at, bool prefab = false) {
 		Layers();
-		GameObject root = Obj("Chimera");
+		GameObject root = prefab ? Host.Prefab(Obj("Chimera")) : Obj("Chimera");
 		var events = root.AddComponent<CharacterEvents>();
 		var status = root.AddComponent<CharacterStatus>();
 		status.characterEvents = events;
@@ -460,6 +460,7 @@ public static partial class Scenes {
 		var combatant = root.AddComponent<Combatant>();
 		combatant.faction = CombatFaction.enemy;
 		root.AddComponent<LimbLookup>().limbs = new List<LimbLookup.Limb>();
+		root.AddComponent<Character>().rename = true;
 		var chimera = root.AddComponent<Chimera>();
 		chimera.combatant = combatant;
 		chimera.characterEvents = events;
@@ -475,6 +476,7 @@ public static partial class Scenes {
 		view.groundLayers = 1 << GroundLayer;
 		view.attackSounds = roar;
 		view.rootTransform = root.transform;
+		view.attackDistance = 20;
 		var fly = root.AddComponent<AI_A_Fly>();
 		fly.terrainLayers = 1 << GroundLayer;
 		fly.animation = anim;
@@ -482,7 +484,7 @@ public static partial class Scenes {
 		GameObject mouth = Obj("Mouth", root.transform);
 		mouth.transform.localPosition = new Vector3(0, 0.5f, 1.5f);
 		var fm = mouth.AddComponent<ChimeraFireMouth>();
-		fm.damage = 8;
+		fm.damage = 4;
 		fm.damageType = DamageType.environmental;
 		fm.referenceEmitter = Emitter("Flames", mouth.transform, false);
 		fm.referenceEmitter2 = Emitter("Smoke", mouth.transform, false);
@@ -509,5 +511,17 @@ public static partial class Scenes {
 		SetLayer(root, EnemyLayer);
 		return root;
 	}
-}
 
+	/// <summary>The arena's chimera wave: flying chimeras spawned at `at` (in view, so they get ready once they fly off), no extras.</summary>
+	public static AttackWave ChimeraWave(Transform arena, params Vector3[] at) {
+		var wave = Obj("ChimeraWave", arena).AddComponent<AttackWave>();
+		wave.combatantPrefab = Chimera(Vector3.zero, true).GetComponent<Combatant>();
+		wave.spawnAtStart = at.Length;
+		wave.spawnExtrasWhenLessThan = 0;
+		var group = Obj("ChimeraSpawns", arena).AddComponent<NewSpawnGroup>();
+		group.spawnPoints = new Transform[at.Length];
+		for (int i = 0; i < at.Length; i++) group.spawnPoints[i] = Point("CSP" + (i + 1), group.transform, at[i]);
+		wave.spawnFirstBatchFrom = wave.spawnExtrasFrom = group;
+		return wave;
+	}
+}

@@ -196,6 +196,7 @@ public static partial class Scenes {
 		barriers.barriersToDestroy = new[] { Box("Wave Barrier", arena.transform, new Vector3(88, 2, 0), new Vector3(1, 4, 40), GroundLayer).AddComponent<WaveBarrier>() };
 		var calm = Obj("CalmChimera", arena.transform).AddComponent<AWE_ChangeChimeraAggressiveness>();
 		calm.wavesToMonitor.Add(wave);
+		attack.wavesToStart.Add(ChimeraWave(arena.transform, new Vector3(76, 3, -10), new Vector3(80, 3, -12)));
 		onDone.eventsToTrigger = new TriggeredEvent[] { barriers };
 		var unblock = Obj("UnblockNav", arena.transform).AddComponent<AWE_UnblockPolygonsOnPhaseComplete>();
 		unblock.wavesToMonitor.Add(wave);

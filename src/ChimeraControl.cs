@@ -3,8 +3,9 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Registers the chimeras and, every minAttackerSwitchInterval to maxAttackerSwitchInterval
-/// seconds, picks one of those ready (off screen) as the attacker. The attacker, once off screen,
-/// flies into view and breathes fire at the player; the others in view fly off behind the camera.
+/// seconds, picks one of those ready (off screen), another than the last if it can, as the attacker.
+/// The attacker, once off screen, flies into view and breathes fire at the player once; the others in
+/// view fly off behind the camera.
 /// </summary>
 public class ChimeraControl : MonoBehaviour
 {
@@ -14,6 +15,7 @@ public class ChimeraControl : MonoBehaviour
 	List<Combatant> chimeras = new List<Combatant>();
 	List<Combatant> ready = new List<Combatant>();
 	Combatant attacker;
+	bool attacked;
 	Timer switchTimer;
 
 	public void Register(Combatant chimera)
@@ -43,7 +45,9 @@ public class ChimeraControl : MonoBehaviour
 		// With nobody ready at the switch time, the pick waits for the first one ready.
 		if (!switchTimer && ready.Count > 0)
 		{
-			attacker = ready.PickRandom();
+			List<Combatant> others = ready.FindAll(c => c != attacker);
+			attacker = (others.Count > 0 ? others : ready).PickRandom();
+			attacked = false;
 			switchTimer = new Timer(Random.Range(minAttackerSwitchInterval, maxAttackerSwitchInterval));
 		}
 		foreach (Combatant chimera in chimeras.ToArray()) Drive(chimera);
@@ -55,11 +59,12 @@ public class ChimeraControl : MonoBehaviour
 		var fire = chimera.GetComponent<AI_A_FireAtPlayer_Hovering>();
 		if (view.moving || fire.attacking) return;
 		GameObject player = GameObject.FindWithTag(Character.PLAYERCHARACTER_TAG);
-		bool attacking = chimera == attacker && player != null;
+		bool attacking = chimera == attacker && !attacked && player != null;
 		if (attacking && view.inPosition)
 		{
 			view.Reset();
 			fire.StartAttack(player.GetComponent<NavigationEntity>());
+			attacked = true;
 		}
 		else if (attacking && ready.Contains(chimera)) view.MoveIntoView();
 		else if (chimera.GetComponent<Chimera>().renderer.isVisible)
