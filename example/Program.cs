@@ -113,7 +113,8 @@ public class PlayScript {
 		log.WriteLine(name + " at " + go.transform.position + (go.activeSelf ? "" : " (inactive)"));
 		foreach (Component c in go.GetComponents<Component>()) {
 			Type t = c.GetType();
-			log.WriteLine("  " + t.Name + (c is Behaviour && !((Behaviour)c).enabled ? " (disabled)" : ""));
+			bool off = c is Behaviour ? !((Behaviour)c).enabled : c is Renderer && !((Renderer)c).enabled;
+			log.WriteLine("  " + t.Name + (off ? " (disabled)" : ""));
 			foreach (var f in t.GetFields()) {
 				if (f.IsStatic) continue;
 				log.WriteLine("    " + f.Name + " = " + Format(f.GetValue(c)));

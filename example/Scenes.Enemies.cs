@@ -359,9 +359,9 @@ public static partial class Scenes {
 		spice.animations = Arr("Run");
 	}
 
-	/// <summary>A boss waiting for its entrance at `at`: hidden body, its clips, start/end points 6 units apart along -x.</summary>
-	static T Entrance<T>(string name, Vector3 at, params string[] clips) where T : AI_A_SpawnSequence {
-		GameObject root = Obj(name);
+	/// <summary>A boss whose entrance starts once it is in the scene, at `at`: hidden body, its clips, start/end points 6 units apart along -x.</summary>
+	static T Entrance<T>(string name, Vector3 at, bool prefab, params string[] clips) where T : AI_A_SpawnSequence {
+		GameObject root = prefab ? Host.Prefab(Obj(name)) : Obj(name);
 		root.transform.position = at;
 		root.transform.rotation = Quaternion.LookRotation(Vector3.left);
 		root.AddComponent<Combatant>().faction = CombatFaction.enemy;
@@ -378,8 +378,8 @@ public static partial class Scenes {
 	}
 
 	/// <summary>The Cyclops' entrance: a 4 s walk from its start to its end point, a 2 s attack, control back to the player.</summary>
-	public static AI_A_SpawnSequence_Cyclops Cyclops(Vector3 at) {
-		var seq = Entrance<AI_A_SpawnSequence_Cyclops>("Cyclops", at, "Cyclops-Walking", "Cyclops-Attack");
+	public static AI_A_SpawnSequence_Cyclops Cyclops(Vector3 at, bool prefab = false) {
+		var seq = Entrance<AI_A_SpawnSequence_Cyclops>("Cyclops", at, prefab, "Cyclops-Walking", "Cyclops-Attack");
 		seq.combatant = seq.transform.parent.GetComponent<Combatant>();
 		seq.renderer = seq.GetComponentInChildren<Renderer>();
 		seq.graphic = seq.transform;
@@ -391,8 +391,8 @@ public static partial class Scenes {
 	}
 
 	/// <summary>The ground Chimera's entrance: shakes, a burst of fire, a 0.75 s leap in slow motion, then control back.</summary>
-	public static AI_A_SpawnSequence_Chimera ChimeraEntrance(Vector3 at) {
-		var seq = Entrance<AI_A_SpawnSequence_Chimera>("GroundChimera", at, "Ground-Spawn", "Ground-Idle");
+	public static AI_A_SpawnSequence_Chimera ChimeraEntrance(Vector3 at, bool prefab = false) {
+		var seq = Entrance<AI_A_SpawnSequence_Chimera>("GroundChimera", at, prefab, "Ground-Spawn", "Ground-Idle");
 		seq.combatant = seq.transform.parent.GetComponent<Combatant>();
 		seq.renderer = seq.GetComponentInChildren<Renderer>();
 		seq.graphic = seq.transform;
@@ -514,13 +514,21 @@ public static partial class Scenes {
 
 	/// <summary>The arena's chimera wave: flying chimeras spawned at `at` (in view, so they get ready once they fly off), no extras.</summary>
 	public static AttackWave ChimeraWave(Transform arena, params Vector3[] at) {
-		var wave = Obj("ChimeraWave", arena).AddComponent<AttackWave>();
-		wave.combatantPrefab = Chimera(Vector3.zero, true).GetComponent<Combatant>();
+		return Wave("ChimeraWave", arena, Chimera(Vector3.zero, true).GetComponent<Combatant>(), at);
+	}
+
+	/// <summary>A wave of `prefab` spawned once at each of `at`, turned as the prefab is, no extras.</summary>
+	public static AttackWave Wave(string name, Transform arena, Combatant prefab, params Vector3[] at) {
+		var wave = Obj(name, arena).AddComponent<AttackWave>();
+		wave.combatantPrefab = prefab;
 		wave.spawnAtStart = at.Length;
 		wave.spawnExtrasWhenLessThan = 0;
-		var group = Obj("ChimeraSpawns", arena).AddComponent<NewSpawnGroup>();
+		var group = Obj(name + "Spawns", arena).AddComponent<NewSpawnGroup>();
 		group.spawnPoints = new Transform[at.Length];
-		for (int i = 0; i < at.Length; i++) group.spawnPoints[i] = Point("CSP" + (i + 1), group.transform, at[i]);
+		for (int i = 0; i < at.Length; i++) {
+			group.spawnPoints[i] = Point(name + "SP" + (i + 1), group.transform, at[i]);
+			group.spawnPoints[i].rotation = prefab.transform.rotation;
+		}
 		wave.spawnFirstBatchFrom = wave.spawnExtrasFrom = group;
 		return wave;
 	}

@@ -134,7 +134,7 @@ public static partial class Scenes {
 		notifier.hudElements = new HUDElement[] { hint };
 	}
 
-	/// <summary>Intro pan -> exploration -> (arena volume) waves -> Minotaur -> victory; the sky phase starts with Pegasus mode.</summary>
+	/// <summary>Intro pan -> exploration -> (arena volume) waves -> Minotaur -> victory; a volume further in starts the boss entrances; the sky phase starts with Pegasus mode.</summary>
 	static void LevelPhases(BlockNavMeshPolygon navBlock) {
 		GameObject phases = Obj("Phases");
 		var intro = Obj("IntroPhase", phases.transform).AddComponent<IntroPhase>();
@@ -198,6 +198,10 @@ public static partial class Scenes {
 		calm.wavesToMonitor.Add(wave);
 		attack.wavesToStart.Add(ChimeraWave(arena.transform, new Vector3(76, 3, -10), new Vector3(80, 3, -12)));
 		onDone.eventsToTrigger = new TriggeredEvent[] { barriers };
+		var bosses = Obj("BossPhase", phases.transform).AddComponent<AttackPhase>();
+		bosses.wavesToStart.Add(Wave("ChimeraBossWave", arena.transform, ChimeraEntrance(Vector3.zero, true).combatant, new Vector3(90, 0, 6)));
+		bosses.wavesToStart.Add(Wave("CyclopsWave", arena.transform, Cyclops(Vector3.zero, true).combatant, new Vector3(90, 0, -6)));
+		Volume("Boss Entry", new Vector3(86.5f, 1, 0), new Vector3(1, 3, 40)).AddComponent<TriggerLevelPhase>().phasesToStart.Add(bosses);
 		var unblock = Obj("UnblockNav", arena.transform).AddComponent<AWE_UnblockPolygonsOnPhaseComplete>();
 		unblock.wavesToMonitor.Add(wave);
 		unblock.polyBlockersToRemove = new[] { navBlock };

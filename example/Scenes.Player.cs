@@ -137,6 +137,10 @@ public static partial class Scenes {
 		slide.dust = slideGo.AddComponent<ParticleSystem>();
 		var nav = root.AddComponent<NavigationEntity>();
 		nav.flockingInfluenceRange = 1.5f;
+		var slots = Obj("MeleePositioning", root.transform).AddComponent<AttackerMeleePositioning>();
+		slots.navigationEntity = nav;
+		slots.characterEvents = events;
+		slots.faction = CombatFaction.player;
 		var cutscene = root.AddComponent<CharacterPlayerCutscene>();
 		cutscene.navigationEntity = nav;
 		cutscene.characterStatus = status;

@@ -24,6 +24,13 @@ public class AI_A_SpawnSequence : AI_Action {
         return StartCoroutine("WaitForReady");
     }
 
+    /// <summary>
+    /// The entrance begins as soon as the enemy has spawned.
+    /// </summary>
+    private void Start() {
+        StartSequence();
+    }
+
     public void StartSequence() {
         if (playing) return;
         playing = true;

@@ -194,12 +194,11 @@ public class EnemiesTests {
 
 	[Fact]
 	public void CyclopsEntranceWalksAttacksAndHandsBackControlOnce() {
-		AI_A_SpawnSequence_Cyclops seq = null;
-		Arena(new Vector3(-5, 0, 0), () => seq = Scenes.Cyclops(new Vector3(10, 0, 0)));
+		Arena(new Vector3(-5, 0, 0));
 		var input = player.GetComponent<CharacterInput>();
 		input.DisableInput();
+		var seq = Spawn(Scenes.Cyclops(Vector3.zero, true).transform.parent.gameObject, new Vector3(10, 0, 0)).GetComponentInChildren<AI_A_SpawnSequence_Cyclops>();
 		var done = new bool[1];
-		seq.StartSequence();
 		seq.StartCoroutine(WaitReady(seq, done));
 		PlayScript.Frames(2f);
 		Assert.True(seq.renderer.enabled);
@@ -223,11 +222,10 @@ public class EnemiesTests {
 
 	[Fact]
 	public void ChimeraEntranceShakesLeapsInSlowMotionThenGetsReady() {
-		AI_A_SpawnSequence_Chimera seq = null;
-		Arena(new Vector3(-5, 0, 0), () => seq = Scenes.ChimeraEntrance(new Vector3(10, 0, 0)));
+		Arena(new Vector3(-5, 0, 0));
 		var input = player.GetComponent<CharacterInput>();
 		input.DisableInput();
-		seq.StartSequence();
+		var seq = Spawn(Scenes.ChimeraEntrance(Vector3.zero, true).transform.parent.gameObject, new Vector3(10, 0, 0)).GetComponentInChildren<AI_A_SpawnSequence_Chimera>();
 		PlayScript.Frames(1.9f);
 		Assert.False(seq.renderer.enabled);
 		PlayScript.Frames(1.7f);
