@@ -180,7 +180,7 @@ public class LevelTests {
 		Put(19.2f, 0, 0.6f);
 		Vector3 hintAt = Camera.main.WorldToScreenPoint(Get<DoorTrigger>("Door A").notifierPosition);
 		Assert.Equal(hintAt.x - 60, Master2D.GetElement2D("DOOR_HINT").rect.x, 2);
-		Assert.True(GameObject.Find("Door Hint").GetComponent<HUDTexture>().alpha > 0);
+		Assert.Equal(1f, GameObject.Find("Door Hint").GetComponent<HUDTexture>().alpha, 2);
 		Get<DoorTrigger>("Door A").walkSpeed = 1;
 		Seen.Clear();
 		Press("TriggerDoor");

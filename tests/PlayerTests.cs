@@ -70,7 +70,10 @@ public class PlayerTests {
 		Assert.True(Vector3.Dot(player.transform.forward, Vector3.right) > 0.99f);
 		Assert.Equal(1f, State("Running").weight, 2);
 		Input.Host_SetAxis("Horizontal", -1);
-		PlayScript.Frames(1f);
+		for (int i = 0; i < 60; i++) {
+			Host.Frame();
+			Assert.True(player.transform.up.y > 0.99f);
+		}
 		Assert.True(Vector3.Dot(player.transform.forward, Vector3.left) > 0.99f);
 		Input.Host_SetAxis("Horizontal", 0);
 

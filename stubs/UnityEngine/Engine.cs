@@ -139,6 +139,7 @@ namespace UnityEngine
 			if (!o) return;
 			if (o is GameObject g)
 			{
+				Stop(c => c.owner.transform.IsChildOf(g.transform));
 				foreach (Component c in g.components.ToArray()) Teardown(c, false);
 				foreach (Component c in g.components.ToArray()) Teardown(c, true);
 				foreach (Transform t in g.transform.children.ToArray()) DestroyNow(t.go);
@@ -179,7 +180,6 @@ namespace UnityEngine
 			var c = new Coroutine { owner = mb, routine = e, name = name };
 			Step(c);
 			if (!c.done && (mb.destroyed || !mb.go.activeInHierarchy)) c.done = true;
-			if (!c.done) routines.Add(c);
 			return c;
 		}
 		static void Step(Coroutine c)
@@ -194,6 +194,9 @@ namespace UnityEngine
 			if (y is IEnumerator ie) y = c.owner.StartCoroutine(ie);
 			c.waitOn = y;
 			c.waitFrame = Time.frames;
+			// Each resumes in the order it last yielded.
+			routines.Remove(c);
+			routines.Add(c);
 			c.kind = 0;
 			if (y is WaitForSeconds w) { c.kind = 1; c.wake = Time.t + w.seconds - 1e-6; }
 			else if (y is WaitForFixedUpdate) { c.kind = 2; c.waitFrame = fixedSteps; }
@@ -209,8 +212,14 @@ namespace UnityEngine
 		}
 		internal static void StopRoutines(MonoBehaviour mb, string name)
 		{
-			foreach (Coroutine c in routines.ToArray())
-				if (!c.done && c.owner == (object)mb && (name == null || c.name == name)) Finish(c);
+			Stop(c => c.owner == (object)mb && (name == null || c.name == name));
+		}
+		// Stops them all before any waiter resumes, so that no coroutine of what is stopping runs again.
+		static void Stop(Predicate<Coroutine> which)
+		{
+			var list = routines.FindAll(c => !c.done && which(c));
+			foreach (Coroutine c in list) c.done = true;
+			foreach (Coroutine c in list) Finish(c);
 		}
 		static void Resume(params int[] kinds)
 		{
@@ -365,8 +374,9 @@ namespace UnityEngine
 		// ---- scenes ----
 		internal static void LoadNow(int index)
 		{
-			foreach (GameObject g in objects.ToArray())
-				if (g.transform.parentT == null && !g.dontDestroy && !g.isPrefab) DestroyNow(g);
+			var going = objects.FindAll(g => g.transform.parentT == null && !g.dontDestroy && !g.isPrefab);
+			Stop(c => going.Contains(c.owner.transform.root.go));
+			foreach (GameObject g in going) DestroyNow(g);
 			pendingDestroy.RemoveAll(o => !o);
 			pendingLevel = -1;
 			Application.level = index;

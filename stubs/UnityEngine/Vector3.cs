@@ -95,7 +95,8 @@ namespace UnityEngine
 			if (dot > 0.9999f) return Lerp(da, db, t).normalized;
 			if (dot < -0.9999f)
 			{
-				Vector3 axis = Cross(da, Math.Abs(da.x) < 0.9f ? right : up).normalized;
+				// Opposite directions turn about the vertical (what of it stands square to them), or else about x.
+				Vector3 axis = (Math.Abs(da.y) < 0.9f ? up - da * da.y : Cross(da, right)).normalized;
 				return Quaternion.AngleAxis(180f * t, axis) * da;
 			}
 			float theta = (float)Math.Acos(dot), s = (float)Math.Sin(theta);
