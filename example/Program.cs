@@ -36,7 +36,8 @@ public static class Program {
 
 /// <summary>
 /// Runs a play script, one command a line: wait S | press K | hold K | release K | axis NAME V |
-/// click OBJECT | load SCENE | until SCENE (runs frames until the game has loaded it) | show OBJECT. K is a KeyCode name, "mouse" or a button name.
+/// click OBJECT | load SCENE | until SCENE (runs frames until the game has loaded it) | show OBJECT. K is a KeyCode name, "mouse" or a button name
+/// (a number, e.g. "2", is a button name).
 /// </summary>
 public class PlayScript {
 	readonly TextWriter log;
@@ -81,7 +82,7 @@ public class PlayScript {
 	static void Set(string name, bool down) {
 		KeyCode key;
 		if (name == "mouse") Input.Host_SetMouseButton(0, down);
-		else if (Enum.TryParse(name, true, out key)) Input.Host_SetKey(key, down);
+		else if (!char.IsDigit(name[0]) && Enum.TryParse(name, true, out key)) Input.Host_SetKey(key, down);
 		else Input.Host_SetButton(name, down);
 	}
 

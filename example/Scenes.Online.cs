@@ -1,8 +1,9 @@
-// The online parts: the result screen's leaderboard and session, and the level's analytics components.
+// The online parts: the result screen's leaderboard, session and board printer, and the level's analytics components.
+using System.Collections.Generic;
 using UnityEngine;
 
 public static partial class Scenes {
-	/// <summary>The leaderboard (inactive until the OnlineSession has logged in and submitted), under the HUD.</summary>
+	/// <summary>The leaderboard (inactive until the ResultOnlineSession has logged in and submitted), under the HUD.</summary>
 	public static void OnlinePanel(Transform hud) {
 		Master2D master = hud.GetComponentInChildren<Master2D>();
 		GameObject panel = Obj("Online", hud);
@@ -25,8 +26,8 @@ public static partial class Scenes {
 		board.icon_prev = new Texture2D(110, 40) { name = "LeaderboardPrev" };
 		LeaderboardButton(board, CycleMode.Prev, "LEADERBOARD_PREV", board.icon_prev);
 		LeaderboardButton(board, CycleMode.Next, "LEADERBOARD_NEXT", board.icon_next);
-		var session = Obj("OnlineSession", panel.transform).AddComponent<OnlineSession>();
-		session.board = go;
+		Obj("OnlineSession", panel.transform).AddComponent<ResultOnlineSession>().leaderboard = board;
+		Obj("LeaderboardPrinter", panel.transform).AddComponent<LeaderboardPrinter>().board = board;
 		Obj("Metrics", panel.transform).AddComponent<MetricsSceneLoadEvent>().sceneName = Result;
 	}
 
@@ -41,10 +42,12 @@ public static partial class Scenes {
 		b.defaultAllowSelect = mode == CycleMode.Next;
 	}
 
-	/// <summary>The level's analytics: the scene start, and a component on each checkpoint and coin of the scene.</summary>
+	/// <summary>The level's analytics: the scene start, a component on each checkpoint and coin of the scene, and the game's end on the victory phase.</summary>
 	public static void LevelMetrics() {
 		Obj("Metrics").AddComponent<MetricsLevelStart>();
 		foreach (Checkpoint c in Object.FindObjectsOfType(typeof(Checkpoint))) c.gameObject.AddComponent<MetricsCheckpoint>().checkpoint = c;
 		foreach (CoinPickup c in Object.FindObjectsOfType(typeof(CoinPickup))) c.gameObject.AddComponent<MetricsCoinPickup>().coin = c;
+		var victory = (VictoryPhase)Object.FindObjectOfType(typeof(VictoryPhase));
+		if (victory != null) victory.triggersOnStart = new List<TriggeredEvent> { victory.gameObject.AddComponent<MetricsGameFinishedEvent>() };
 	}
 }

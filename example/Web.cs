@@ -1,31 +1,17 @@
-// The host's online session on the result screen, standing in for the web page's flow around the game: log in
-// through the page, submit the run's score and upload the save, then show the leaderboard and print each page.
+// The host's view of the result screen's leaderboard: after each load of the board it prints the rows drawn, one line each.
 using System.Collections;
 using System.Linq;
 using UnityEngine;
 
-public class OnlineSession : MonoBehaviour {
-	public GameObject board;
-	public int level = 1;
+public class LeaderboardPrinter : MonoBehaviour {
+	public LeaderBoard board;
 	/// <summary>The rows the board drew after its last load, one line each.</summary>
 	public string shown;
 
 	IEnumerator Start() {
-		var login = new FB_LoginRequest(Localization.GetTranslator());
-		yield return login.Start();
-		Person me = login.result;
-		if (me != null) {
-			var submit = new SubmitScoreRequest(me.id, Scoring.cachedCoins, level);
-			yield return submit.Start();
-			var save = new SaveRequest(Scoring.cachedCoins, level, 0, new int[0], me.id);
-			yield return save.Start();
-			Debug.Log("[Online] " + me + ": score " + Scoring.cachedCoins + " submit " + submit.result + ", save " + save.result);
-		}
-		board.SetActive(true);
-		var lb = board.GetComponent<LeaderBoard>();
 		while (true) {
-			while (!lb.loading) yield return null;
-			while (lb.loading) yield return null;
+			while (!board.loading) yield return null;
+			while (board.loading) yield return null;
 			yield return null;
 			Rect table = Master2D.Rectangle("LEADERBOARD_TABLE");
 			float step = Master2D.Rectangle("LEADERBOARD_ROW").height;
@@ -33,7 +19,7 @@ public class OnlineSession : MonoBehaviour {
 				.GroupBy(d => Mathf.FloorToInt((d.Key.y - table.y) / step))
 				.Select(g => string.Join(" ", g.OrderBy(d => d.Key.x).Select(d => d.Value))));
 			string buttons = string.Join(", ", board.GetComponentsInChildren<LeaderboardButton>().Select(b => b.mode + " " + (b.allowSelect ? "on" : "off")));
-			Debug.Log("[Online] leaderboard from " + lb.scoreOffset + " (" + buttons + "):\n" + shown);
+			Debug.Log("[Online] leaderboard from " + board.scoreOffset + " (" + buttons + "):\n" + shown);
 		}
 	}
 }

@@ -51,7 +51,6 @@ public class FaderOnGUI : MonoBehaviour
 		if (instance == null)
 		{
 			GameObject go = new GameObject("FaderOnGUI");
-			DontDestroyOnLoad(go);
 			instance = go.AddComponent<FaderOnGUI>();
 		}
 		color.a = alpha;

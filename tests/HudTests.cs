@@ -25,15 +25,13 @@ public class HudTests {
 		Wait(wait);
 	}
 
-	/// <summary>A copy of web/ as the page's folder, with the graphics settings given.</summary>
-	static void Page(string gfx, bool video, string debug = null) {
+	/// <summary>A copy of web/ as the page's folder (with no video), with the graphics settings given.</summary>
+	static void Page(string gfx, string debug = null) {
 		string dir = Path.Combine(Path.GetTempPath(), "hudtests-page");
 		if (Directory.Exists(dir)) Directory.Delete(dir, true);
 		Directory.CreateDirectory(Path.Combine(dir, "external", "settings"));
-		Directory.CreateDirectory(Path.Combine(dir, "external", "video"));
 		File.WriteAllText(Path.Combine(dir, "debug.json.txt"), debug ?? File.ReadAllText(Path.Combine(Program.RepoDir(), "web", "debug.json.txt")));
 		File.WriteAllText(Path.Combine(dir, "external", "settings", "gfxSettings.json.txt"), gfx);
-		if (video) File.WriteAllText(Path.Combine(dir, "external", "video", "us.wrath.ogv"), "ogv");
 		Application.Host_absoluteURL = "file://" + dir + "/game.unity3d";
 	}
 
@@ -72,7 +70,7 @@ public class HudTests {
 		Assert.Equal(1f, play.visualAlpha);
 		Assert.Equal(0f, start.visualAlpha);
 		Assert.Equal(1f, Layers.GetAlpha("controls"));
-		Assert.Equal("menu_loaded", Get<HUDText>("Loading Text").displayText);
+		Assert.Equal("Ready", Get<HUDText>("Loading Text").displayText);
 		Run("click Play", "wait 0.9");
 		for (int i = 0; i < 30 && Application.loadedLevelName == Scenes.Title; i++) Host.Frame();
 		Assert.Equal(Scenes.IntroVideo, Application.loadedLevelName);
@@ -86,33 +84,36 @@ public class HudTests {
 	}
 
 	[Fact]
-	public void IntroVideoMovesOnWhenItCannotLoadIsSkippedOrEnds() {
+	public void IntroVideoMovesOnWhenItCannotLoadIsSkippedOrEndsAndTheLevelIsSeen() {
 		Start();
-		Load(Scenes.IntroVideo, 1);
-		Assert.Equal(Scenes.Level, Application.loadedLevelName);
-		Page("{\"unsupportedCards\":{},\"overrideDisable\":\"0\",\"allowGraphicsConsole\":\"0\"}", true);
 		float duration = MovieTexture.Host_duration;
 		try {
+			// The page's own placeholder video.
 			MovieTexture.Host_duration = 10;
 			Load(Scenes.IntroVideo, 1.5f);
 			Assert.True(Get<VideoObject>("Video").isPlaying);
 			Run("press Escape", "wait 1.2");
 			Assert.Equal(Scenes.Level, Application.loadedLevelName);
+			Assert.Null(GameObject.Find("FaderOnGUI"));
 			MovieTexture.Host_duration = 0.5f;
 			Load(Scenes.IntroVideo, 1);
 			Assert.Equal(Scenes.IntroVideo, Application.loadedLevelName);
 			Wait(1.5f);
 			Assert.Equal(Scenes.Level, Application.loadedLevelName);
+			Assert.Null(GameObject.Find("FaderOnGUI"));
 		} finally {
 			MovieTexture.Host_duration = duration;
 		}
+		Page("{\"unsupportedCards\":{},\"overrideDisable\":\"0\",\"allowGraphicsConsole\":\"0\"}");
+		Load(Scenes.IntroVideo, 1);
+		Assert.Equal(Scenes.Level, Application.loadedLevelName);
 	}
 
 	[Fact]
 	public void HudReadoutsFollowTheGameAndTheirLayerFades() {
 		Start();
 		HudScene();
-		Assert.Equal("hud_coins_collected", Get<HUDText>("Coins Text").displayText);
+		Assert.Equal("Coins", Get<HUDText>("Coins Text").displayText);
 		Scoring.AddCoin(1);
 		GameEvents.scoreEvent.Invoke(new ScoreInfo { score = 50, totalScore = 1234 });
 		GameObject.Find("Player").GetComponent<AmmoStorage>().AddAmmo(AmmoType.Mana, -10);
@@ -146,12 +147,13 @@ public class HudTests {
 		var notes = Get<HUDNotifications>("Notifications");
 		var text = notes.GetComponent<HUDText>();
 		Wait(1.2f);
-		Assert.Equal("hud_welcome", text.displayText);
+		Assert.Equal("Welcome", text.displayText);
 		Wait(2);
-		Assert.Equal("hud_controls", text.displayText);
+		Assert.Equal("Controls", text.displayText);
+		// A key the text table has no text for shows itself.
 		notes.DisplayNotification(0, new NotificiationInfo("queued", 1));
 		Wait(0.5f);
-		Assert.Equal("hud_controls", text.displayText);
+		Assert.Equal("Controls", text.displayText);
 		Wait(1.5f);
 		Assert.Equal("queued", text.displayText);
 		Assert.InRange(notes.visualAlpha, 0.9f, 1f);
@@ -179,22 +181,26 @@ public class HudTests {
 		Assert.Equal("button_hover", player.source.clip.name);
 		Assert.Equal(HUDButton.State.Hover, Get<HUDButton>("Audio").state);
 		AudioMode mode = GameSettings.audioMode;
-		Run("press Return", "wait 0.1");
+		// The level's HUD is played by mouse: Space (the jump key) clicks none of its buttons.
+		Run("press Space", "wait 0.1");
+		Assert.Equal(mode, GameSettings.audioMode);
+		Run("click Audio", "wait 0.1");
 		Assert.NotEqual(mode, GameSettings.audioMode);
 		Assert.Equal(GameSettings.audioMode == AudioMode.Muted ? "audio_off" : "audio_hover", Get<HUDButton>("Audio").GetComponentInChildren<HUDIcon>().texture.name);
-		Run("press Return", "wait 0.1", "press F");
+		Run("click Audio", "wait 0.1", "press F");
 		Assert.Equal(mode, GameSettings.audioMode);
 		Assert.Equal(fullScreen, Screen.fullScreen);
 		Load(Scenes.Result, 1.2f);
 		Run("click Sound Icon", "wait 0.1");
 		Assert.NotEqual(mode, GameSettings.audioMode);
 		Assert.Equal("sound_off", Get<HUDButton>("Sound Icon").GetComponentInChildren<HUDIcon>().texture.name);
-		Run("click Sound Icon", "click Screen Toggle");
+		// The result screen keeps its select keys: Return clicks the selected sound icon.
+		Run("press Return", "wait 0.1", "click Screen Toggle");
 		Assert.Equal(mode, GameSettings.audioMode);
 		Assert.NotEqual(fullScreen, Screen.fullScreen);
 		Screen.fullScreen = fullScreen;
 		// The fullscreen patch greys the button under engine 3.5 on a listed platform.
-		Page("{\"unsupportedCards\":{},\"overrideDisable\":\"0\",\"allowGraphicsConsole\":\"0\"}", false, "{\"enableFullscreenPatch\":true}");
+		Page("{\"unsupportedCards\":{},\"overrideDisable\":\"0\",\"allowGraphicsConsole\":\"0\"}", "{\"enableFullscreenPatch\":true}");
 		Application.Host_unityVersion = "3.5.7f6";
 		Application.Host_platform = RuntimePlatform.OSXWebPlayer;
 		try {
@@ -251,7 +257,7 @@ public class HudTests {
 		Load(Scenes.Result, 1.2f);
 		Assert.Equal("0/2", Get<HUDText>("Coins").displayText);
 		Assert.Equal(1f, Get<HUDText>("Get All Coins").visualAlpha);
-		Assert.Equal("result_getallcoins", Get<HUDText>("Get All Coins").displayText);
+		Assert.Equal("Collect every coin", Get<HUDText>("Get All Coins").displayText);
 		Run("click Continue", "wait 1.2");
 		Assert.Equal(Scenes.Title, Application.loadedLevelName);
 	}
@@ -264,7 +270,7 @@ public class HudTests {
 		Assert.True(Get<MappedVignetting>("Main Camera").enabled);
 		Assert.Null(GameObject.Find("System Output"));
 		int id = SystemInfo.Host_graphicsDeviceID;
-		Page("{\"unsupportedCards\":{\"" + id + "\":\"Stand-in Graphics\"},\"overrideDisable\":\"0\",\"allowGraphicsConsole\":\"1\"}", false);
+		Page("{\"unsupportedCards\":{\"" + id + "\":\"Stand-in Graphics\"},\"overrideDisable\":\"0\",\"allowGraphicsConsole\":\"1\"}");
 		Application.LoadLevel(Scenes.Title);
 		Settle();
 		HudScene();

@@ -33,7 +33,7 @@ public class OnlineTests {
 	}
 
 	[Fact]
-	public void SubmittedScoreShowsOnBoardForgedOneIsRefusedSaveIsAccepted() {
+	public void SubmittedAndSavedScoresShowOnBoardForgedOneIsRefused() {
 		Start();
 		var submit = new SubmitScoreRequest("2001", 46, 1);
 		Run(submit);
@@ -46,30 +46,43 @@ public class OnlineTests {
 		Assert.Equal(new[] { "Alex Stone", "Sam Player", "Bea Marsh" }, board.result.Take(3).Select(e => e.player.name));
 		Assert.Equal(new[] { 1, 2, 3 }, board.result.Take(3).Select(e => e.rank));
 		Assert.Equal(46, board.result[1].score);
-		var save = new SaveRequest(46, 1, 0, new[] { 1, 2 }, "2001");
+		var save = new SaveRequest(50, 1, 0, new[] { 1, 2 }, "2001");
 		Run(save);
 		Assert.True(save.result);
+		board = new HighscoreRequest(1, 0, 5);
+		Run(board);
+		Assert.Equal("Sam Player", board.result[0].player.name);
+		Assert.Equal(50, board.result[0].score);
 	}
 
 	[Fact]
-	public void BoardSkipsABadEntryAndPagesWithButtonsOnlyWhereAPageIs() {
+	public void ResultLogsInSubmitsTheRunThenBoardSkipsABadEntryAndPagesWhereAPageIs() {
 		Start();
 		WebPage.user = new WebUser("2002", "No First Name", null);
-		Run(new SubmitScoreRequest("2002", 45, 1));
+		Run(new SubmitScoreRequest("2002", 46, 1));
+		WebPage.user = new WebUser("2001", "Sam Player", "Sam");
+		// The run kept 45 coins.
+		Host.Build(() => Scenes.Obj("Scoring").AddComponent<Scoring>());
+		Host.Frame();
+		Scoring.Reset();
+		Scoring.AddCoin(45);
+		GameEvents.OnGameStateEvent(GameEventType.CheckPointReached);
 		Application.LoadLevel(Scenes.Result);
 		Host.Frame();
 		var play = new PlayScript(TextWriter.Null);
-		var session = (OnlineSession)Object.FindObjectOfType(typeof(OnlineSession));
+		var printer = (LeaderboardPrinter)Object.FindObjectOfType(typeof(LeaderboardPrinter));
 		System.Func<string, string> page = cmd => {
 			play.Run(new[] { cmd, "wait 1" });
-			var buttons = session.board.GetComponentsInChildren<LeaderboardButton>().Select(b => b.mode + (b.allowSelect ? " on" : " off"));
-			return string.Join(",", session.shown.Split('\n').Select(l => l.Split(' ')[0])) + " " + string.Join(" ", buttons);
+			var buttons = printer.board.GetComponentsInChildren<LeaderboardButton>().Select(b => b.mode + (b.allowSelect ? " on" : " off"));
+			return string.Join(",", printer.shown.Split('\n').Select(l => l.Split(' ')[0])) + " " + string.Join(" ", buttons);
 		};
 		Assert.Equal("1,3,4,5 Prev off Next on", page("wait 1"));
-		Assert.All(session.shown.Split('\n'), l => Assert.Contains("[ 8x8]", l));
+		Assert.Contains("FBS.login('Log in to save your score', 'Log in', 'Cancel', gameObject, callback)", WebPage.calls);
+		Assert.All(printer.shown.Split('\n'), l => Assert.Contains("[ 8x8]", l));
+		Assert.EndsWith("Sam Player 45", printer.shown.Split('\n')[1]);
 		Assert.Equal("6,7,8,9,10 Prev on Next on", page("click LeaderboardNext"));
-		Assert.Equal("11,12,13 Prev on Next off", page("click LeaderboardNext"));
-		Assert.Equal("11,12,13 Prev on Next off", page("click LeaderboardNext"));
+		Assert.Equal("11,12,13,14 Prev on Next off", page("click LeaderboardNext"));
+		Assert.Equal("11,12,13,14 Prev on Next off", page("click LeaderboardNext"));
 		Assert.Equal("6,7,8,9,10 Prev on Next on", page("click LeaderboardPrev"));
 		Assert.Equal("1,3,4,5 Prev off Next on", page("click LeaderboardPrev"));
 	}
@@ -86,7 +99,6 @@ public class OnlineTests {
 		Run(login);
 		Person me = login.result;
 		Assert.Equal(new[] { "2001", "Sam Player", "Sam" }, new[] { me.id, me.name, me.firstName });
-		Assert.Contains("FBS.login('fb_login_message', 'fb_login_connect', 'fb_login_cancel', gameObject, callback)", WebPage.calls);
 		PlayScript.Frames(0.1f);
 		Assert.Equal(8, me.picture.width);
 		Assert.Equal(0, GameObject.Find("JavaScript Requests").transform.childCount);
@@ -124,6 +136,22 @@ public class OnlineTests {
 			"googleTracker.push(['_trackEvent', 'UnityEvent', 'Checkpoint reached', 'checkpoint 2'])",
 			"googleTracker.push(['_trackEvent', 'UnityEvent', 'Picked up coin', 'Coin 7', 1])",
 			"googleTracker.push(['_trackEvent', 'UnityEvent', 'Player died', 'Killed by a deadly drop', 1])" }, pushed.Skip(2));
+	}
+
+	[Fact]
+	public void VictoryPushesGameFinishedWithTheCoinsKept() {
+		Start();
+		Scoring.Reset();
+		MinotaurPhase.Reset();
+		RespawnManager.Reset();
+		Application.LoadLevel(Scenes.Level);
+		PlayScript.Frames(4);
+		((MinotaurPhase)Object.FindObjectOfType(typeof(MinotaurPhase))).ActivatePhase(null);
+		PlayScript.Frames(2.5f);
+		GameEvents.OnGameStateEvent(GameEventType.MinotaurDead);
+		PlayScript.Frames(2.5f);
+		Assert.True(((VictoryPhase)Object.FindObjectOfType(typeof(VictoryPhase))).running);
+		Assert.Contains("googleTracker.push(['_trackEvent', 'UnityEvent', 'Checkpoint reached', 'Game finished', 0])", WebPage.calls);
 	}
 
 	[Fact]

@@ -1,5 +1,5 @@
-// A plain stand-in for the game's web server: highscores.php, submit.php, connect.php, user pictures and the files
-// under web/, served over HTTP on 127.0.0.1 with a port chosen at start, scores in memory.
+// A plain stand-in for the game's web server: highscores.php, submit.php, connect.php (saves keep their score in the
+// same table), user pictures and the files under web/, served over HTTP on 127.0.0.1 with a port chosen at start, scores in memory.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -71,7 +71,7 @@ public static class WebServer {
 		lock (table) {
 			if (path == "scripts/highscores.php") body = Text(Highscores(int.Parse(q["level"]), int.Parse(q["offset"]), int.Parse(q["limit"])));
 			else if (path == "scripts/submit.php") body = Text(Submit(q));
-			else if (path == "src/connect.php") body = Text(Hash(q["score"] + q["level"] + q["vehicle"] + q["upgrades"] + q["platform"] + q["uid"] + q["challenge"]) == q["signature"] ? "success" : "error: wrong signature");
+			else if (path == "src/connect.php") body = Text(Connect(q));
 			else if (path.StartsWith("pics/")) body = picture;
 			else if (File.Exists(Path.Combine(root, path))) body = File.ReadAllBytes(Path.Combine(root, path));
 			else { c.Response.StatusCode = 404; body = Text("not found"); }
@@ -91,6 +91,19 @@ public static class WebServer {
 
 	static string Submit(NameValueCollection q) {
 		if (Hash(q["uid"] + q["score"] + q["level"]) != q["signature"]) return "error: wrong signature";
+		Keep(q);
+		return "success";
+	}
+
+	/// <summary>The save: action=set, field=highscores with a uid keeps its score as submit.php does.</summary>
+	static string Connect(NameValueCollection q) {
+		if (Hash(q["score"] + q["level"] + q["vehicle"] + q["upgrades"] + q["platform"] + q["uid"] + q["challenge"]) != q["signature"]) return "error: wrong signature";
+		if (q["action"] == "set" && q["field"] == "highscores" && !string.IsNullOrEmpty(q["uid"])) Keep(q);
+		return "success";
+	}
+
+	/// <summary>Keeps the best score of the uid on the level.</summary>
+	static void Keep(NameValueCollection q) {
 		int level = int.Parse(q["level"]), score = int.Parse(q["score"]);
 		Entry e = table.Find(x => x.user.uid == q["uid"] && x.level == level);
 		if (e == null) {
@@ -99,6 +112,5 @@ public static class WebServer {
 			table.Add(e = new Entry { user = u, level = level });
 		}
 		e.score = Math.Max(e.score, score);
-		return "success";
 	}
 }
