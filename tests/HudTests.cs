@@ -216,6 +216,18 @@ public class HudTests {
 	}
 
 	[Fact]
+	public void NumberButtonsTurnBloodOnAndOff() {
+		Start();
+		BloodManager blood = null;
+		Host.Build(() => blood = Scenes.Obj("GameManager", null, "GameManager").AddComponent<BloodManager>());
+		var on = typeof(BloodManager).GetField("bloodOn", BindingFlags.NonPublic | BindingFlags.Instance);
+		Run("press 2");
+		Assert.True((bool)on.GetValue(blood));
+		Run("press 1");
+		Assert.False((bool)on.GetValue(blood));
+	}
+
+	[Fact]
 	public void PauseStopsTimeMutesAndGreysUntilResumedAndQuitLoadsTheTitle() {
 		Start();
 		HudScene();
