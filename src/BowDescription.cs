@@ -112,6 +112,22 @@ public class BowDescription : ProjectileWeaponDescription
 		StopAim();
 	}
 	
+	/// <summary>
+	/// An interrupted shot (InterruptAttack broadcasts StopAttack to the weapon) ends the volley and
+	/// drops the arrows still held, so the next PrepareArrow starts from an empty hand.
+	/// </summary>
+	public void StopAttack()
+	{
+		StopCoroutine("ShootArrows");
+		StopCoroutine("WaitForRelease");
+		foreach (var projectile in projectiles) {
+			if (projectile != null && !projectile.enabled) {
+				Destroy(projectile.gameObject);
+			}
+		}
+		projectiles.Clear();
+	}
+	
 	public override void OnDeselected()
 	{
 		base.OnDeselected();

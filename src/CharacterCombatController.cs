@@ -59,7 +59,14 @@ public class CharacterCombatController : CharacterScript {
 		characterEvents.damageEvent.Subscribe(OnDamage);
 	}
 	
+	/// <summary>
+	/// A hit that does no harm leaves the attack running, and so does any hit during a special: a
+	/// special, once begun, plays on to its closing events (time scale, cutscene, input, camera).
+	/// </summary>
 	void OnDamage(DamageInfo damageInfo) {
+		if(damageInfo.damageResult == DamageResult.Ignored || currentWeapon is SpecialAttackDescription || currentWeapon is SpecialBowDescription) {
+			return;
+		}
 		InterruptAttack();
 	}
 	

@@ -122,15 +122,17 @@ public class WeaponTrailRenderer : MonoBehaviour
 	
 	public void StartAttack ()
 	{
+		// A linked swing starts before the last one stopped: that one's mesh fades as if stopped.
+		StopAttack ();
 	    trail.AddLast (new TrailMesh (length, quadsPerFrame));
 		on = true;
 	}
 	
 	public void StopAttack()
 	{
-		if (trail.Count > 0)
+		// Only a trail that is on fades its newest mesh; the fade ends by removing that mesh.
+		if (on && trail.Count > 0)
 		{
-			// Fades the newest mesh, but the fade ends by removing the first one in the list.
 			StartCoroutine ("Fade", trail.Last.Value);
 		}
 		
@@ -145,7 +147,7 @@ public class WeaponTrailRenderer : MonoBehaviour
 	        t.fadeColor.a = 1 - timer.progress;
 	        yield return null; 
 	    }
-		trail.RemoveFirst();
+		trail.Remove(t);
 	}
 	
 	void OnRenderObject()

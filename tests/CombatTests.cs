@@ -65,9 +65,14 @@ public class CombatTests {
 		Play("press Fire1", "wait 0.6");
 		Assert.Equal(1, combat.linkedAttacks);
 		Assert.Equal(10, Health("Foe").health);
-		Play("press Fire1", "wait 1");
+		int exceptions = Host.exceptions;
+		Play("press Fire1", "wait 0.75");
+		HitPlayer(foe.GetComponent<Combatant>(), DamageType.melee, 1);
+		Play("wait 1.5");
 		Assert.Equal(CharacterGameStatus.dead, Health("Foe").gameStatus);
 		Assert.Equal(1, deaths);
+		Assert.True(player.GetComponentInChildren<WeaponTrailRenderer>().empty);
+		Assert.Equal(exceptions, Host.exceptions);
 		Assert.DoesNotContain(foe.GetComponent<Combatant>(), registration.GetOpposingForce(CombatFaction.player));
 		Assert.False(foe.transform.Find("DamageCollider").GetComponent<Collider>().enabled);
 		Assert.False(combat.isAttacking);
@@ -111,14 +116,19 @@ public class CombatTests {
 		Assert.Equal(bow, combat.currentWeapon.root);
 		Assert.True(bow.gameObject.activeSelf);
 		Assert.False(combat.sword.root.gameObject.activeSelf);
-		Play("press Fire1");
+		Play("press Fire1", "wait 0.3");
 		Assert.True(combat.isAttacking);
 		Assert.Equal(9, ammo.GetAmmo(AmmoType.Arrows));
 		Assert.False(combat.currentWeapon.CanUse(null));
+		Assert.Equal(5, Count("Arrow(Clone)"));
 		HitPlayer(GameObject.Find("Foe").GetComponent<Combatant>(), DamageType.melee, 5);
 		Assert.False(combat.isAttacking);
 		Play("wait 1");
+		Assert.Equal(0, Count("Arrow(Clone)"));
 		Assert.True(combat.currentWeapon.CanUse(null));
+		Play("press Fire1", "wait 1.5");
+		Assert.Equal(5, Count("Arrow(Clone)"));
+		Assert.All(Object.FindObjectsOfType(typeof(Projectile)), p => Assert.True(((Projectile)p).enabled));
 		Play("press Select1");
 		Assert.Equal(combat.sword, combat.currentWeapon);
 		Assert.Equal("RightHand", combat.sword.root.parent.name);
@@ -232,7 +242,9 @@ public class CombatTests {
 	[Fact]
 	public void LightningSlowsTimeAndStrikesAfterTheTravel() {
 		Arena(() => Foe("Foe", 10));
-		Play("press Select3", "press Fire1", "wait 0.5");
+		Play("press Select3", "press Fire1", "wait 0.3");
+		HitPlayer(GameObject.Find("Foe").GetComponent<Combatant>(), DamageType.melee, 10);
+		Play("wait 0.2");
 		Assert.Equal(0.5f, Time.timeScale);
 		var cams = Hierarchy.GetComponentWithTag<CameraControl>("CameraSystem").layers;
 		Assert.Contains(cams, l => l.layerNumber == 1 && l.weight > 0);
@@ -248,6 +260,7 @@ public class CombatTests {
 		Assert.Equal(1f, Time.timeScale);
 		Assert.DoesNotContain(cams, l => l.layerNumber == 1 && l.weight > 0);
 		Assert.False(Hierarchy.GetComponentWithTag<CutsceneManager>().inCutscene);
+		Assert.True(player.GetComponent<CharacterInput>().inputEnabled);
 		Assert.Equal(0, Count("LightningRod(Clone)"));
 	}
 
@@ -256,10 +269,12 @@ public class CombatTests {
 		Arena(() => Foe("Foe", 2));
 		var foe = GameObject.Find("Foe");
 		Health("Foe").health = 500;
-		Play("press Select4", "press Fire1", "wait 3");
+		Play("press Select4", "press Fire1", "wait 0.1");
+		HitPlayer(foe.GetComponent<Combatant>(), DamageType.melee, 10);
+		Play("wait 2.9");
 		Assert.Equal(1, Count("Shield(Clone)"));
 		Assert.Equal(DamageResult.Ignored, HitPlayer(foe.GetComponent<Combatant>(), DamageType.melee, 10).damageResult);
-		Assert.Equal(100, status.health);
+		Assert.Equal(90, status.health);
 		Assert.True(Health("Foe").health < 500);
 		Play("wait 9");
 		Assert.Equal(0, Count("Shield(Clone)"));
@@ -267,6 +282,7 @@ public class CombatTests {
 		Play("wait 3");
 		Assert.Equal(after, Health("Foe").health);
 		Assert.Equal(1f, Time.timeScale);
+		Assert.DoesNotContain(Hierarchy.GetComponentWithTag<CameraControl>("CameraSystem").layers, l => l.layerNumber == 1 && l.weight > 0);
 	}
 
 	[Fact]
@@ -275,18 +291,23 @@ public class CombatTests {
 		int a = 0, b = 0;
 		GameObject.Find("A").GetComponent<CharacterEvents>().damageEvent.Subscribe(d => a++);
 		GameObject.Find("B").GetComponent<CharacterEvents>().damageEvent.Subscribe(d => b++);
-		Play("press Select5", "press Fire1", "wait 1");
+		Play("press Select5", "press Fire1", "wait 0.5");
+		HitPlayer(GameObject.Find("A").GetComponent<Combatant>(), DamageType.melee, 10);
+		Play("wait 0.5");
 		Assert.Equal(8, Count("FakeTarget"));
 		Play("wait 3");
 		Assert.Equal(0, Count("FakeTarget"));
 		Assert.Equal(1f, Time.timeScale);
 		Assert.True(a + b > 0);
 		a = b = 0;
-		Play("press Select6", "press Fire1", "wait 4");
+		Play("press Select6", "press Fire1", "wait 0.3");
+		HitPlayer(GameObject.Find("A").GetComponent<Combatant>(), DamageType.melee, 10);
+		Play("wait 3.7");
 		Assert.Equal(1, a);
 		Assert.Equal(1, b);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.False(Hierarchy.GetComponentWithTag<CutsceneManager>().inCutscene);
+		Assert.True(player.GetComponent<CharacterInput>().inputEnabled);
 	}
 
 	[Fact]
