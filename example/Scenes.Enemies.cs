@@ -208,9 +208,8 @@ public static partial class Scenes {
 		getHit.chanceAtHitResponse = 0.3f;
 		var audio = root.AddComponent<AudioPlayer>();
 
-		var push = Obj("Push", root.transform).AddComponent<CapsuleCollider>();
-		push.height = 3f;
-		push.radius = 0.8f;
+		var push = Obj("Push", root.transform).AddComponent<BoxCollider>();
+		push.size = new Vector3(1.6f, 3f, 1.6f);
 		push.center = Vector3.up * 1.5f;
 		var wall = root.AddComponent<AI_I_WallCheck>();
 		wall.wallLayers = 1 << GroundLayer;
@@ -265,6 +264,7 @@ public static partial class Scenes {
 		butt.animation = anim;
 		butt.attackAnimations = Arr("headbutt");
 		var headWeapon = EnemyWeapon(root, "HeadButt", new Vector3(0, 3.2f, 0), 1f, 10, events);
+		headWeapon.weapon.damageType = DamageType.minotaur_headtoss;
 		Clip(anim, "headbutt", 0.8f, WrapMode.Once);
 		var onHead = root.AddComponent<AI_B_StrikeTargetOnMyHead>();
 		onHead.onTopChecker = head.AddComponent<AI_I_PlayerOnTop>();
@@ -353,7 +353,8 @@ public static partial class Scenes {
 	static void SpiceUpKronos(Vector3 at) {
 		GameObject kronos = Obj("Kronos");
 		kronos.transform.position = at;
-		Clip(Obj("Model", kronos.transform).AddComponent<Animation>(), "Run", 2f, WrapMode.Loop);
+		var anim = Obj("Model", kronos.transform).AddComponent<Animation>();
+		anim.clip = Clip(anim, "Run", 2f, WrapMode.Loop);
 		var spice = kronos.AddComponent<SpiceUpKronos>();
 		spice.kronos = kronos;
 		spice.animations = Arr("Run");
@@ -477,6 +478,7 @@ public static partial class Scenes {
 		view.attackSounds = roar;
 		view.rootTransform = root.transform;
 		view.attackDistance = 20;
+		view.minDistanceToGround = 3;
 		var fly = root.AddComponent<AI_A_Fly>();
 		fly.terrainLayers = 1 << GroundLayer;
 		fly.animation = anim;

@@ -35,6 +35,8 @@ public class AI_A_AttackMelee : AI_Action {
     private IEnumerator DoAttack() {
         currentAnimation = Arrays.PickRandom(attackAnimations) as string;
         AnimationState anis = animation[currentAnimation];
+        // Layer 1, as the stun clips: the movement clips cross-faded on layer 0 cannot cut it short.
+        anis.layer = 1;
         // Rewinds the clip so a repeated pick restarts from the beginning.
         anis.normalizedTime = 0.0f;
         animation.CrossFade(currentAnimation);

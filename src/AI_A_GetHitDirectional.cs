@@ -23,6 +23,8 @@ public class AI_A_GetHitDirectional : AI_A_GetHit {
         string[] hurtAnimations = GetDirectionalAnimations(damageInfo);
         currentAnimation = Arrays.PickRandom(hurtAnimations) as string;
         AnimationState anis = animation[currentAnimation];
+        // Layer 1, as the stun clips: the movement clips cross-faded on layer 0 cannot cut it short.
+        anis.layer = 1;
         anis.normalizedTime = 0.0f;
         animation.CrossFade(currentAnimation);
 

@@ -11,6 +11,8 @@ public class AI_A_GetHit_Simple : AI_A_GetHit {
     protected override IEnumerator DoGetHit(DamageInfo damageInfo) {
         currentAnimation = Arrays.PickRandom(hurtAnimations) as string;
         AnimationState anis = animation[currentAnimation];
+        // Layer 1, as the stun clips: the movement clips cross-faded on layer 0 cannot cut it short.
+        anis.layer = 1;
         anis.normalizedTime = 0.0f;
         animation.CrossFade(currentAnimation);
 

@@ -32,6 +32,8 @@ public class AI_A_GetStuck : AI_Action {
 
         currentAnimation = Arrays.PickRandom(stuckAnimations) as string;
         AnimationState anis = animation[currentAnimation];
+        // Layer 1, as the stun clips: the movement clips cross-faded on layer 0 cannot cut it short.
+        anis.layer = 1;
         anis.normalizedTime = 0.0f;
         animation.CrossFade(currentAnimation, 0.1f);
 

@@ -18,6 +18,8 @@ public class AI_B_Dead : AI_Behaviour
 	{
 		// One clip is picked per death and is then blended every frame.
 		currentAnimation = (string)deathAnimations.PickRandom();
+		// Layer 1 holds the death pose over the movement clips playing on layer 0.
+		animations[currentAnimation].layer = 1;
 		dead = true;
 	}
 

@@ -17,10 +17,11 @@ public class AI_B_GetHit : AI_Behaviour
 	
 	/// <summary>
 	/// Only a fraction of hits, set by chanceAtHitResponse, cause a reaction; 0.5 means about half.
+	/// A stunning hit always reacts when the enemy can be stunned.
 	/// </summary>
 	public void DoDamage(DamageInfo damageInfo)
 	{
-		if (Random.value > chanceAtHitResponse)
+		if (Random.value > chanceAtHitResponse && (getStunned == null || damageInfo.stunTime <= 0))
 			return;
 
 		lastDamageInfo = damageInfo.Copy();

@@ -21,6 +21,8 @@ public class AI_B_StrikeTargetOnMyHead : AI_Behaviour
 	public override void Behave()
 	{
 		base.Behave();
+		// Resets the collider before arming it, so each attack starts from a fresh lethal state.
+		headbuttCollider.SetUnlethal();
 		headbuttCollider.SetLethal();
 		attacking.StartAttack();
 	}

@@ -42,14 +42,18 @@ public class EnemiesTests {
 		GameObject s = Spawn(Scenes.MeleeEnemyPrefab(), new Vector3(8, 0, 0));
 		var anim = s.GetComponent<AIMovementAnimation>();
 		var attack = s.GetComponent<AI_A_AttackMelee>();
+		var clips = s.GetComponentInChildren<Animation>();
 		bool ran = false, attacked = false;
+		float strike = 0;
 		for (int i = 0; i < 300; i++) {
 			Host.Frame();
 			ran |= anim.currentAnimation == AIMovementAnimation.SpeedType.run || anim.currentAnimation == AIMovementAnimation.SpeedType.walk;
 			attacked |= attack.isPlaying;
+			strike = Mathf.Max(strike, clips["attack1"].weight + clips["attack2"].weight);
 		}
 		Assert.True(ran);
 		Assert.True(attacked);
+		Assert.True(strike > 0.99f);
 		Assert.InRange(s.transform.position.x, 0.5f, 2.5f);
 		Assert.True(playerStatus.health < playerStatus.maxHealth);
 		Assert.Equal(exceptions, Host.exceptions);
@@ -74,7 +78,9 @@ public class EnemiesTests {
 		Host.Frame();
 		Assert.True(getHit.isActive);
 		Assert.True(anim.IsPlaying("gethitleft1") || anim.IsPlaying("gethitleft2"));
-		PlayScript.Frames(0.6f);
+		PlayScript.Frames(0.3f);
+		Assert.True(anim["gethitleft1"].weight + anim["gethitleft2"].weight > 0.99f);
+		PlayScript.Frames(0.3f);
 		Assert.False(getHit.IsValid());
 		dc.GetHit(Hit(1, Vector3.back));
 		Host.Frame();
@@ -83,6 +89,7 @@ public class EnemiesTests {
 		var stun = s.GetComponent<AI_A_GetStunned>();
 		PlayScript.Frames(0.5f);
 		float x = s.transform.position.x;
+		getHit.chanceAtHitResponse = 0;
 		dc.GetHit(Hit(1, Vector3.right, 2, new Vector3(10, 0, 0)));
 		PlayScript.Frames(1.2f);
 		Assert.True(stun.isPlaying);
@@ -132,6 +139,8 @@ public class EnemiesTests {
 		float x = minotaur.transform.position.x;
 		for (int i = 0; i < 240 && !stuck.isActive; i++) Host.Frame();
 		Assert.True(stuck.isActive);
+		PlayScript.Frames(0.3f);
+		Assert.True(minotaur.GetComponentInChildren<Animation>()["Stuck"].weight > 0.99f);
 		Assert.True(minotaur.transform.position.x < x - 5);
 		Assert.True(playerStatus.health < playerStatus.maxHealth);
 		Assert.False(rage.rageAttackCollider.isLethal);
@@ -144,15 +153,18 @@ public class EnemiesTests {
 	}
 
 	[Fact]
-	public void PlayerOnItsHeadIsButtedOnceAndMinotaurDeathRaisesMinotaurDead() {
-		MinotaurArena(new Vector3(-3, 0, 0));
-		player.transform.position = minotaur.transform.position + Vector3.up * 3.05f;
+	public void PlayerOnItsHeadIsTossedOffAndMinotaurDeathRaisesMinotaurDead() {
+		MinotaurArena(new Vector3(-30, 0, 0));
+		Vector3 at = minotaur.transform.position;
+		player.transform.position = at + new Vector3(0.3f, 3.05f, 0);
 		float before = playerStatus.health;
-		PlayScript.Frames(0.1f);
+		PlayScript.Frames(0.3f);
 		Assert.True(minotaur.GetComponent<AI_B_StrikeTargetOnMyHead>().isActive);
-		PlayScript.Frames(0.6f);
-		player.transform.position = new Vector3(-3, 0, 0);
 		Assert.Equal(before - 10, playerStatus.health);
+		PlayScript.Frames(1.5f);
+		// tossed along +x, off the head down to the ground
+		Assert.True(player.transform.position.y < 1 && player.transform.position.x > at.x + 0.5f);
+		player.transform.position = new Vector3(-30, 0, 0);
 		var seen = new System.Collections.Generic.List<GameEventType>();
 		GameEvents.gameStateEvent.Subscribe(seen.Add);
 		minotaur.GetComponentInChildren<CombatDamageCollider>().GetHit(Hit(500, Vector3.right));
@@ -293,28 +305,29 @@ public class EnemiesTests {
 	[Fact]
 	public void ReadyChimerasTakeTurnsFlyingIntoViewAndBreathingFire() {
 		GameObject a = null, b = null;
-		Arena(Vector3.zero, () => { a = Scenes.Chimera(new Vector3(-3, 8, 5)); b = Scenes.Chimera(new Vector3(3, 8, 5)); });
+		Arena(Vector3.zero, () => { a = Scenes.Chimera(new Vector3(-3, 3, -5)); b = Scenes.Chimera(new Vector3(3, 3, -5)); });
 		var control = Hierarchy.GetComponentWithTag<ChimeraControl>();
 		control.minAttackerSwitchInterval = control.maxAttackerSwitchInterval = 7;
-		Camera.main.transform.position = new Vector3(0, 3, -12);
-		Camera.main.transform.rotation = Quaternion.identity;
+		// where the level's play camera sits: 3 up and 8 behind the hero's torso, looking at it
+		Camera.main.transform.position = new Vector3(0, 4.5f, 8);
+		Camera.main.transform.rotation = Quaternion.LookRotation(new Vector3(0, -3, -8));
 		var attackers = new System.Collections.Generic.HashSet<Combatant>();
 		var shots = new System.Collections.Generic.HashSet<FireProjectile>();
-		float minHeight = 100;
+		float top = 0;
 		bool emitting = false;
 		for (int i = 0; i < 60 * 20; i++) {
 			Host.Frame();
 			foreach (GameObject c in new[] { a, b }) {
 				if (c.GetComponent<AI_A_FireAtPlayer_Hovering>().attacking) {
 					attackers.Add(c.GetComponent<Combatant>());
-					minHeight = Mathf.Min(minHeight, c.transform.position.y);
+					top = Mathf.Max(top, Camera.main.WorldToViewportPoint(c.transform.position).y);
 					emitting |= c.GetComponentInChildren<ChimeraFireMouth>().emitters[0].emit;
 				}
 			}
 			foreach (FireProjectile p in Object.FindObjectsOfType(typeof(FireProjectile))) shots.Add(p);
 		}
 		Assert.Equal(2, attackers.Count);
-		Assert.True(minHeight >= 10f);
+		Assert.InRange(top, 0.5f, 0.95f);
 		Assert.True(emitting);
 		Assert.InRange(shots.Count, 6, 30);
 		var fm = a.GetComponentInChildren<ChimeraFireMouth>();
@@ -337,6 +350,7 @@ public class EnemiesTests {
 		Host.Frame();
 		Calm();
 		exceptions = Host.exceptions;
+		Assert.True(GameObject.Find("Kronos").GetComponentInChildren<Animation>().IsPlaying("Run"));
 		var phase = (MinotaurPhase)Object.FindObjectOfType(typeof(MinotaurPhase));
 		var hud = Hierarchy.GetComponentWithTag<HUDLayers>("HUD").hudlayers[0];
 		var combat = GameObject.FindWithTag("PlayerCharacter").GetComponent<CharacterCombatController>();
