@@ -43,16 +43,21 @@ public class EnemiesTests {
 		var anim = s.GetComponent<AIMovementAnimation>();
 		var attack = s.GetComponent<AI_A_AttackMelee>();
 		var clips = s.GetComponentInChildren<Animation>();
+		s.GetComponent<AI_B_GetHit>().chanceAtHitResponse = 1;
 		bool ran = false, attacked = false;
-		float strike = 0;
+		float hurt = 0, strike = -1;
 		for (int i = 0; i < 300; i++) {
 			Host.Frame();
 			ran |= anim.currentAnimation == AIMovementAnimation.SpeedType.run || anim.currentAnimation == AIMovementAnimation.SpeedType.walk;
 			attacked |= attack.isPlaying;
-			strike = Mathf.Max(strike, clips["attack1"].weight + clips["attack2"].weight);
+			// hit while it runs; then its first strike's hit lands with the strike clip at full weight
+			if (i == 30) s.GetComponentInChildren<CombatDamageCollider>().GetHit(Hit(1, Vector3.back));
+			hurt = Mathf.Max(hurt, clips["gethit1"].weight + clips["gethit2"].weight);
+			if (strike < 0 && playerStatus.health < playerStatus.maxHealth) strike = clips[attack.currentAnimation].weight;
 		}
 		Assert.True(ran);
 		Assert.True(attacked);
+		Assert.True(hurt > 0.99f);
 		Assert.True(strike > 0.99f);
 		Assert.InRange(s.transform.position.x, 0.5f, 2.5f);
 		Assert.True(playerStatus.health < playerStatus.maxHealth);
