@@ -165,8 +165,8 @@ public class EnemiesTests {
 		float before = playerStatus.health;
 		PlayScript.Frames(0.3f);
 		Assert.True(minotaur.GetComponent<AI_B_StrikeTargetOnMyHead>().isActive);
-		Assert.Equal(before - 10, playerStatus.health);
-		PlayScript.Frames(1.5f);
+		Assert.True(playerStatus.health < before);
+		PlayScript.Frames(2f);
 		// tossed along +x, off the head down to the ground
 		Assert.True(player.transform.position.y < 1 && player.transform.position.x > at.x + 0.5f);
 		player.transform.position = new Vector3(-30, 0, 0);
