@@ -28,7 +28,10 @@ public struct Timer {
 	/// </summary>
 	public float time { get { return Now(realtime) - start; } }
 
-	public float remaining { get { return Mathf.Max(0f, duration - time); } }
+	/// <summary>
+	/// Seconds left; below 0 once the timer has run over.
+	/// </summary>
+	public float remaining { get { return duration - time; } }
 
 	public bool expired { get { return time >= duration; } }
 

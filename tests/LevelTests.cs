@@ -206,6 +206,9 @@ public class LevelTests {
 		Assert.InRange(Player.transform.position.x, 13.5f, 14.5f);
 		Wait(1.5f);
 		Assert.InRange(slab.position.x, 11f, 13.9f);
+		float x = slab.position.x;
+		Wait(30);
+		Assert.Equal(x, slab.position.x, 2);
 	}
 
 	[Fact]
