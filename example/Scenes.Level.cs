@@ -4,12 +4,14 @@ using UnityEngine;
 
 public static partial class Scenes {
 	/// <summary>
-	/// "2. Level" along +x: start, coins, a welcome volume, checkpoint 0, a moving platform, the combat part's pickups and foes,
-	/// door A (to door B past the player part's props and ledge), checkpoint 1, the wave arena behind a barrier, the Minotaur arena.
+	/// "2. Level" along +x: west of the start a ledge, a slide and a pit; the start, coins, a welcome volume, checkpoint 0 with its
+	/// fire door, a moving platform, the combat part's pickups and foes, door A (to door B, or on foot past the player part's props
+	/// to the ledge), checkpoint 1 with its fire door, the wave arena behind a barrier, the Minotaur arena. Volumes and pickups sit
+	/// on the layer only the player touches.
 	/// </summary>
 	public static void LevelScene() {
 		Layers();
-		Box("Ground", null, new Vector3(50, -0.5f, 0), new Vector3(140, 1, 40), GroundLayer, TerrainTag);
+		Box("Ground", null, new Vector3(45, -0.5f, 0), new Vector3(150, 1, 40), GroundLayer, TerrainTag);
 		Obj("ActionAxis", null, "ActionAxis").AddComponent<ActionAxis>();
 		GameObject gm = Obj("GameManager", null, "GameManager");
 		gm.AddComponent<GameEvents>();
@@ -28,27 +30,31 @@ public static partial class Scenes {
 		var respawn = Obj("RespawnManager").AddComponent<RespawnManager>();
 		respawn.surfaceLayers = 1 << GroundLayer;
 		respawn.initialStartPosition = Point("Start", respawn.transform, Vector3.zero);
-		MovableBlockCloser fireDoor = PlayerPieces();
+		PlayerPieces();
 		LevelPhases(navBlock);
 		Coins(new Vector3(3, 0.5f, 0), new Vector3(4, 0.5f, 0), new Vector3(9.5f, 0.5f, 0), new Vector3(66, 0.5f, 0));
 		WelcomeVolume(new Vector3(6, 1, 0));
-		Checkpoint(0, new Vector3(8, 0, 0));
-		Volume("Pit", new Vector3(10, 1, -12), new Vector3(4, 2, 4)).AddComponent<TriggeredDeath>();
+		Checkpoint(0, new Vector3(8, 0, 0)).fireDoor = FireDoor("Fire Door 0", new Vector3(7, 0, 0));
 		Platform(new Vector3(11, -0.2f, 0), new Vector3(14, -0.2f, 0));
 		Destructable urn = Breakable(new Vector3(1.5f, 0, 0));
 		urn.name = "Urn";
 		urn.transform.rotation = Quaternion.Euler(0, 90, 0);
-		((PickupManager)Object.FindObjectOfType(typeof(PickupManager))).pickupPrefabs = new[] { Host.Prefab(HealthPickupAt(Vector3.zero).gameObject) };
-		HealthPickupAt(new Vector3(15.5f, 0, 0));
-		ManaPickupAt(new Vector3(16.2f, 0, 0));
-		AmmoPickupAt(new Vector3(16.9f, 0, 0));
-		TargetFoe(new Vector3(18.3f, 0, 0), "TargetFoe1");
+		GameObject drop = Host.Prefab(HealthPickupAt(Vector3.zero).gameObject);
+		((PickupManager)Object.FindObjectOfType(typeof(PickupManager))).pickupPrefabs = new[] { drop };
+		// Pickups, like the coins and volumes, touch only the player.
+		foreach (Component p in new Component[] { drop.transform, HealthPickupAt(new Vector3(15.5f, 0, 0)), ManaPickupAt(new Vector3(16.2f, 0, 0)),
+				AmmoPickupAt(new Vector3(16.9f, 0, 0)) })
+			p.gameObject.layer = PlayerTriggerLayer;
+		GameObject foe = TargetFoe(new Vector3(18.3f, 0, 0), "TargetFoe1");
+		var clean = foe.AddComponent<CleanUpAfterDeath>();
+		clean.characterEvents = foe.GetComponent<CharacterEvents>();
+		foe.GetComponentInChildren<Renderer>().gameObject.AddComponent<CleanUpOnBecameInvisible>().cleaner = clean;
 		TargetFoe(new Vector3(19, 0, 1.5f), "TargetFoe2");
 		Swinger(new Vector3(22.5f, 0, 0), "Swinger");
 		DoorTrigger a = Door("Door A", new Vector3(20, 0, 0)), b = Door("Door B", new Vector3(62, 0, 0));
 		a.connectedDoor = b;
 		b.connectedDoor = a;
-		Checkpoint(1, new Vector3(64, 0, 0)).fireDoor = fireDoor;
+		Checkpoint(1, new Vector3(64, 0, 0)).fireDoor = FireDoor("Fire Door 1", new Vector3(63, 0, 0));
 		var cam = Volume("CamSwitch", new Vector3(68, 1, 0), new Vector3(2, 3, 10)).AddComponent<TriggeredCamSwitcher>();
 		cam.switchTo = Spot("CamSwitchSpot", new Vector3(68, 6, -10), new Vector3(72, 1, 0));
 		cam.duration = 0.5f;
@@ -56,6 +62,7 @@ public static partial class Scenes {
 		DebugHelpers();
 		CameraProps();
 		LevelMetrics();
+		HeroProps(new Vector3(-2, 0, 3));
 	}
 
 	static Transform Point(string name, Transform parent, Vector3 at) {
@@ -73,9 +80,10 @@ public static partial class Scenes {
 		return go;
 	}
 
-	/// <summary>A trigger volume centred at `at`.</summary>
+	/// <summary>A trigger volume centred at `at`, on the layer only the player touches.</summary>
 	static GameObject Volume(string name, Vector3 at, Vector3 size, Transform parent = null) {
 		GameObject go = Obj(name, parent);
+		go.layer = PlayerTriggerLayer;
 		go.transform.position = at;
 		var box = go.AddComponent<BoxCollider>();
 		box.size = size;
@@ -93,22 +101,119 @@ public static partial class Scenes {
 
 	static T Evt<T>(GameObject on) where T : TriggeredEvent { return on.AddComponent<T>(); }
 
-	/// <summary>The player part's test pieces: a slide slope, a low ceiling and a Moveable box (skipped by doors A-B).</summary>
-	static MovableBlockCloser PlayerPieces() {
-		GameObject slope = Box("Slope", null, new Vector3(35, 1.6f, 0), new Vector3(10.7f, 0.5f, 10), GroundLayer, SlideTag);
-		slope.transform.rotation = Quaternion.Euler(0, 0, 20);
-		Box("Low Ceiling", null, new Vector3(46, 1.8f, 0), new Vector3(2, 1, 10), PlatformLayer, "Moveable").AddComponent<Rigidbody>().isKinematic = true;
-		Box("Moveable Box", null, new Vector3(52, 1, -1), new Vector3(1, 2, 1), PlatformLayer, "Moveable").AddComponent<Rigidbody>().isKinematic = true;
-		Box("Ledge", null, new Vector3(57, 1.5f, 0), new Vector3(4, 3, 10), GroundLayer, TerrainTag);
+	/// <summary>
+	/// The player part's pieces. West of the start: a ledge, a slide down from it and a deadly pit at its foot. East of door A,
+	/// on foot: the urn, the crushers' trigger, a crumbling block, a fireball cutscene with a rock pile blasted apart, a Moveable
+	/// block sliding in and out of the path (a side wall; it ragdolls a hero it pushes), a low ceiling (crouch under it) and a
+	/// crusher (it squashes a hero under it), a frozen camera over them, then the ledge before door B (a deadly drop from it).
+	/// </summary>
+	static void PlayerPieces() {
 		Box("Ledge West", null, new Vector3(-10, 1.5f, 0), new Vector3(8, 3, 10), GroundLayer, TerrainTag);
+		Box("Slope", null, new Vector3(-18.2f, 1.25f, 0), new Vector3(9, 0.5f, 10), GroundLayer, SlideTag).transform.rotation = Quaternion.Euler(0, 0, 20);
+		GameObject pit = Volume("Pit", new Vector3(-26, 1, 0), new Vector3(3, 2, 10));
+		pit.layer = 0;
+		pit.AddComponent<TriggeredDeath>();
+		Box("Wall West", null, new Vector3(-30, 2, 0), new Vector3(1, 4, 10), GroundLayer, TerrainTag);
+		Villager(new Vector3(-2, 0, 0), new Vector3(-5, 0, 0));
 		Breakable(new Vector3(26, 0, 0));
-		CrumblingBlock(new Vector3(30, 1, -2));
 		SimpleTrigger t = AnimationTrigger(new Vector3(24, 1, 0), new Vector3(1, 3, 10));
 		ScriptedBlock("Crusher B", new Vector3(29, 0, 4), t, 2f, "crushers");
-		return ScriptedBlock("Crusher A", new Vector3(27, 0, 4), t, 0.5f, "crushers");
+		ScriptedBlock("Crusher A", new Vector3(27, 0, 4), t, 0.5f, "crushers");
+		CrumblingBlock(new Vector3(30, 1, 0));
+		FireballCutscene(new Vector3(33, 1, 0), new Vector3(41, 10, 0), new Vector3(37, 0, -2));
+		Mover("Moveable Block", new Vector3(37, 1, -1.4f), new Vector3(37, 1, 0), new Vector3(1, 2, 1));
+		Box("Low Ceiling", null, new Vector3(41, 1.8f, 0), new Vector3(2, 1, 10), PlatformLayer, "Moveable").AddComponent<Rigidbody>().isKinematic = true;
+		Mover("Crusher", new Vector3(45, 1.85f, 0), new Vector3(45, 1.4f, 0), new Vector3(2, 1, 4));
+		var cam = Volume("FrozenCamSwitch", new Vector3(43, 1, 0), new Vector3(6, 3, 10)).AddComponent<TriggeredCamSwitcher>();
+		cam.switchTo = Obj("FrozenCam").AddComponent<FrozenCam>();
+		cam.switchTo.transform.position = new Vector3(43, 2.5f, 9);
+		cam.switchTo.transform.rotation = Quaternion.LookRotation(new Vector3(0, -0.1f, -1));
+		cam.duration = 0.5f;
+		Box("Ledge", null, new Vector3(57, 1.5f, 0), new Vector3(4, 3, 10), GroundLayer, TerrainTag);
 	}
 
-	/// <summary>Level readouts beside the HUD: score/XP labels, XP number, the door hint, the overview map's rects.</summary>
+	/// <summary>A Moveable box (layer Platform) that a moving platform carries between two points: 1 s moves, 2 s pauses.</summary>
+	static void Mover(string name, Vector3 from, Vector3 to, Vector3 size) {
+		GameObject root = Obj(name + " Mover");
+		var mp = root.AddComponent<MovingPlatform>();
+		mp.startPoint = Point("Start", root.transform, from).gameObject.AddComponent<MovingPlatformPoint>();
+		mp.targetPoint = Point("Target", root.transform, to).gameObject.AddComponent<MovingPlatformPoint>();
+		GameObject box = Box(name, root.transform, from, size, PlatformLayer, "Moveable");
+		box.AddComponent<Rigidbody>().isKinematic = true;
+		Mesh(box);
+		mp.platform = box.transform;
+		mp.moveDuration = 1;
+		mp.pauseDuration = 2;
+	}
+
+	/// <summary>A villager walking to and fro (carried like a platform), its clips following its speed (CharacterMovementAnimation).</summary>
+	static void Villager(Vector3 from, Vector3 to) {
+		GameObject root = Obj("Villager Path");
+		var mp = root.AddComponent<MovingPlatform>();
+		mp.startPoint = Point("Start", root.transform, from).gameObject.AddComponent<MovingPlatformPoint>();
+		mp.targetPoint = Point("Target", root.transform, to).gameObject.AddComponent<MovingPlatformPoint>();
+		GameObject npc = Obj("Villager", root.transform);
+		var ground = npc.AddComponent<SimpleGroundedChecker>();
+		ground.connectedTransform = npc.transform;
+		ground.raycastLayers = 1 << GroundLayer;
+		GameObject model = Obj("Model", npc.transform);
+		var anim = model.AddComponent<Animation>();
+		foreach (string c in new[] { "Idle", "Walk", "Run", "JumpUp", "Fall" }) Clip(anim, c, 1, WrapMode.Loop);
+		Mesh(Obj("Body", model.transform));
+		var m = npc.AddComponent<CharacterMovementAnimation>();
+		m.idleAnimation = "Idle"; m.walkAnimation = "Walk"; m.runAnimation = "Run"; m.jumpUp = "JumpUp"; m.fallDown = "Fall";
+		mp.platform = npc.transform;
+		mp.moveDuration = 3;
+		mp.pauseDuration = 2;
+	}
+
+	/// <summary>
+	/// A volume that takes the hero's input and the pega toggle, blasts a rock pile apart and starts a phase whose wave drops one
+	/// cutscene fireball from `from` to `impact` (the camera crosses to a spot on the impact; the impact hands control back).
+	/// </summary>
+	static void FireballCutscene(Vector3 at, Vector3 from, Vector3 impact) {
+		GameObject go = Volume("Fireball Volume", at, new Vector3(1, 3, 40));
+		var phase = Obj("FireballPhase", go.transform).AddComponent<AttackPhase>();
+		CutsceneFireball fireball = CutsceneFireball(impact);
+		Host.Prefab(fireball.gameObject).transform.rotation = Quaternion.LookRotation(impact - from);
+		fireball.gameObject.AddComponent<Combatant>().faction = CombatFaction.enemy;
+		var flight = fireball.gameObject.AddComponent<Projectile>();
+		flight.speed = 4;
+		flight.dropRate = 0;
+		flight.linecastMask = 1 << GroundLayer;
+		phase.wavesToStart.Add(Wave("FireballWave", go.transform, fireball.GetComponent<Combatant>(), from));
+		var start = Evt<TriggerStartLevelPhase>(go);
+		start.phaseToStart = phase;
+		var noInput = Evt<TriggeredPlayerBroadcast>(go);
+		noInput.message = "DisableInput";
+		GameObject rocks = Obj("Rocks");
+		rocks.transform.position = impact + Vector3.back;
+		for (int i = 0; i < 3; i++) {
+			GameObject rock = Bone("Rock" + i, rocks.transform, new Vector3(i * 0.6f - 0.6f, 0.2f, 0));
+			rock.AddComponent<BoxCollider>().size = Vector3.one * 0.4f;
+			rock.AddComponent<Rigidbody>();
+			rock.layer = RagdollLayer;
+		}
+		var blast = rocks.AddComponent<TriggeredAddExplodeForce>();
+		blast.explodeForce = 1000;
+		blast.explodePos = Point("Blast", rocks.transform, impact + Vector3.back + Vector3.down * 0.5f);
+		go.AddComponent<TriggeredEventsTrigger>().eventsToTrigger = new TriggeredEvent[] { noInput, Evt<TriggeredDisallowPlayerInput>(go), start, blast };
+	}
+
+	/// <summary>
+	/// A checkpoint's fire door across the path: open until the checkpoint's CloseOff holds its "Down" clip (a respawn there),
+	/// then shut (FireDoorPose stands in for the clip's art), so the way back to the coins and checkpoints behind stays closed.
+	/// </summary>
+	static MovableBlockCloser FireDoor(string name, Vector3 at) {
+		GameObject go = Box(name, null, at + Vector3.up * 1.5f, new Vector3(0.4f, 3, 10), GroundLayer);
+		go.GetComponent<Collider>().enabled = false;
+		var anim = Obj("Model", go.transform).AddComponent<Animation>();
+		Clip(anim, "Down", 1f, WrapMode.ClampForever);
+		go.AddComponent<FireDoorPose>().anim = anim;
+		return go.AddComponent<MovableBlockCloser>();
+	}
+
+	/// <summary>Level readouts beside the HUD: score/XP labels, XP number, the door hint, the overview map's rects, a Restart button (back to the last checkpoint).</summary>
 	static void LevelHud(GameObject hud) {
 		El(hud, "HUD_SCORE_TEXT", 90, 52, 100, 20);
 		El(hud, "HUD_XP", 200, 52, 60, 20);
@@ -129,6 +234,13 @@ public static partial class Scenes {
 		hint.elementName = "DOOR_HINT";
 		hint._texture = Tex("door_hint", 120, 30);
 		hint.layer = HudLayer;
+		El(hud, "HUD_RESTART", 800, 20, 120, 32);
+		El(hud, "HUD_RESTART_TEXT", 810, 24, 100, 24);
+		var restart = Button<TriggerGameEventButton>(hud, "Restart", "HUD_RESTART", "hud_restart", HudLayer, 1);
+		restart.elemText = "HUD_RESTART_TEXT";
+		restart.eventToTrigger = GameEventType.CleanupPlayer;
+		restart.leftTexture = restart.leftTextureHover = Tex("button_left", 16, 32);
+		restart.rightTexture = restart.rightTextureHover = Tex("button_right", 16, 32);
 		var notifier = hud.AddComponent<DoorNotifier>();
 		notifier.baseElement = "DOOR_HINT";
 		notifier.hudElements = new HUDElement[] { hint };
@@ -138,16 +250,24 @@ public static partial class Scenes {
 	static void LevelPhases(BlockNavMeshPolygon navBlock) {
 		GameObject phases = Obj("Phases");
 		var intro = Obj("IntroPhase", phases.transform).AddComponent<IntroPhase>();
-		intro._running = true;
 		intro.panSequence = PanSequence("Intro Pan", new Vector3(0, 1, 0), 1.5f, new Vector3(10, 8, -15), new Vector3(4, 4, -10));
 		var explore = Obj("ExplorationPhase", phases.transform).AddComponent<ExplorationPhase>();
+		explore._running = true;
 		explore.hudLayersToShow = new[] { HudLayer, ControlsLayer };
 		explore.hudLayersToHide = new string[0];
+		// The hero starts in this volume: the pega toggle is disallowed and, once exploration's fade-in holds the cutscene, the
+		// intro is started (it waits for the fade to end).
+		GameObject startVol = Volume("Level Start", new Vector3(0, 1, 0), new Vector3(1, 3, 40));
+		var startIntro = Evt<TriggerStartLevelPhase>(startVol);
+		startIntro.phaseToStart = intro;
+		var afterFade = Evt<TriggerEventsOnTimer>(startVol);
+		afterFade.triggerTime = 0.1f;
+		afterFade.eventsToTrigger = new List<TriggeredEvent> { startIntro };
+		startVol.AddComponent<TriggeredEventsTrigger>().eventsToTrigger = new TriggeredEvent[] { Evt<TriggeredDisallowPlayerInput>(startVol), afterFade };
 		var attack = Obj("AttackPhase", phases.transform).AddComponent<AttackPhase>();
 		var minotaur = Obj("MinotaurPhase", phases.transform).AddComponent<MinotaurPhase>();
 		var victory = Obj("VictoryPhase", phases.transform).AddComponent<VictoryPhase>();
 		var sky = Obj("SkyPhase", phases.transform).AddComponent<AttackPhase>();
-		intro.unlocks = new List<LevelPhase> { explore };
 		attack.unlocks = new List<LevelPhase> { minotaur };
 		minotaur.unlocks = new List<LevelPhase> { victory, Obj("LevelCompletePhase", phases.transform).AddComponent<LevelCompletePhase>() };
 		minotaur.deactivates = new List<LevelPhase> { sky };
@@ -197,7 +317,11 @@ public static partial class Scenes {
 		var calm = Obj("CalmChimera", arena.transform).AddComponent<AWE_ChangeChimeraAggressiveness>();
 		calm.wavesToMonitor.Add(wave);
 		attack.wavesToStart.Add(ChimeraWave(arena.transform, new Vector3(76, 3, -10), new Vector3(80, 3, -12)));
-		onDone.eventsToTrigger = new TriggeredEvent[] { barriers };
+		onDone.eventsToTrigger = new TriggeredEvent[] { barriers, Evt<TriggeredAllowPlayerInput>(onDone.gameObject) };
+		GameObject floor = Volume("Arena Floor", new Vector3(75, 1, 0), new Vector3(1, 3, 40), arena.transform);
+		var onEnter = floor.AddComponent<TriggerEnterEvent>();
+		onEnter.wavesToMonitor.Add(wave);
+		onEnter.eventsToTrigger = new TriggeredEvent[] { Evt<TriggeredDisallowPlayerInput>(floor) };
 		var bosses = Obj("BossPhase", phases.transform).AddComponent<AttackPhase>();
 		bosses.wavesToStart.Add(Wave("ChimeraBossWave", arena.transform, ChimeraEntrance(Vector3.zero, true).combatant, new Vector3(90, 0, 6)));
 		bosses.wavesToStart.Add(Wave("CyclopsWave", arena.transform, Cyclops(Vector3.zero, true).combatant, new Vector3(90, 0, -6)));
@@ -205,7 +329,7 @@ public static partial class Scenes {
 		var unblock = Obj("UnblockNav", arena.transform).AddComponent<AWE_UnblockPolygonsOnPhaseComplete>();
 		unblock.wavesToMonitor.Add(wave);
 		unblock.polyBlockersToRemove = new[] { navBlock };
-		attack.waveEventsToStart.AddRange(new AttackWaveEvent[] { goal, onStart, onDone, calm, firstKill, unblock });
+		attack.waveEventsToStart.AddRange(new AttackWaveEvent[] { goal, onStart, onDone, calm, firstKill, unblock, onEnter });
 
 		minotaur.hudLayersToShow = new[] { HudLayer };
 		minotaur.hudLayersToHide = new string[0];
@@ -216,7 +340,14 @@ public static partial class Scenes {
 		victory.hudLayersToHide = new[] { HudLayer, ControlsLayer };
 		victory.cameraScript = Spot("VictorySpot", new Vector3(100, 2, 6), new Vector3(100, 1, 0));
 		victory.waitTime = 1f;
-		Minotaur(new Vector3(100, 0, 0));
+		var final = Evt<TriggeredFinalCutscene>(victory.gameObject);
+		final.startPos = Point("FinalStart", victory.transform, new Vector3(100, 0, 0));
+		final.finalPos = Point("FinalEnd", victory.transform, new Vector3(102, 0, 0));
+		victory.triggersOnStart = new List<TriggeredEvent> { Evt<TriggeredKillAllRemaining>(victory.gameObject), final };
+		GameObject minotaurGo = Minotaur(new Vector3(100, 0, 0));
+		var stuckSound = minotaurGo.AddComponent<StuckSound>();
+		stuckSound.stuckAction = minotaurGo.GetComponent<AI_A_GetStuck>();
+		stuckSound.stuckImpactSound = SoundAsset("MinotaurStuckImpact");
 		PegasusRig(new Vector3(-60, 0, 0), sky);
 	}
 
@@ -349,4 +480,14 @@ public class GameEventLog : MonoBehaviour {
 		Debug.Log("game event " + e + " at " + Time.time.ToString("0.00") + " (coins " + Scoring.currentCoins + "/" + Scoring.totalCoins + ", time scale "
 			+ Time.timeScale + (player != null ? ", " + player.name + " at " + player.transform.position : "") + ")");
 	}
+}
+
+/// <summary>
+/// The host's stand-in for a fire door's art: its "Down" clip lowers the door into the path. The door's collider closes the way
+/// while that clip's state is on (a checkpoint's CloseOff holds it there).
+/// </summary>
+public class FireDoorPose : MonoBehaviour {
+	public Animation anim;
+
+	void LateUpdate() { collider.enabled = anim["Down"].enabled; }
 }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 public static partial class Scenes {
-	public const int PlayerLayer = 8, EnemyLayer = 9, GroundLayer = 10, RagdollLayer = 11, PegasusLayer = 12, PlatformLayer = 13;
+	public const int PlayerLayer = 8, EnemyLayer = 9, GroundLayer = 10, RagdollLayer = 11, PegasusLayer = 12, PlatformLayer = 13, PlayerTriggerLayer = 14;
 	public const string SlideTag = "Slide", TerrainTag = "Terrain";
 	/// <summary>Set by the combat part: adds the weapons to a new player prefab root.</summary>
 	public static System.Action<GameObject> equipPlayer;
@@ -16,8 +16,12 @@ public static partial class Scenes {
 		LayerMask.Host_SetLayer(RagdollLayer, "Ragdoll");
 		LayerMask.Host_SetLayer(PegasusLayer, "Pegasus");
 		LayerMask.Host_SetLayer(PlatformLayer, "Platform");
-		// The project's collision matrix: ragdolls and debris touch nothing on the default layer (pickups, volumes).
+		LayerMask.Host_SetLayer(PlayerTriggerLayer, "PlayerTrigger");
+		// The project's collision matrix: ragdolls and debris touch nothing on the default layer and do not block the player;
+		// the level's volumes and pickups (layer "PlayerTrigger") touch only the player.
 		Physics.IgnoreLayerCollision(RagdollLayer, 0, true);
+		Physics.IgnoreLayerCollision(RagdollLayer, PlayerLayer, true);
+		for (int i = 0; i < 32; i++) Physics.IgnoreLayerCollision(PlayerTriggerLayer, i, i != PlayerLayer);
 	}
 
 	public static void SetLayer(GameObject go, int layer) {
@@ -284,26 +288,46 @@ public static partial class Scenes {
 	}
 
 	/// <summary>
-	/// The title's character selection (tag "CharacterSelection"): the heroes, the camera clips that turn to
-	/// each, and a model per hero that only shows while it is selected.
+	/// The title's character selection (tag "CharacterSelection"): the heroes, the camera clips that pan between
+	/// their models (standing side by side, all shown), and the weapon icons that follow the selected hero.
 	/// </summary>
 	public static GameObject CharacterSelectionRig() {
 		GameObject go = Obj("CharacterSelection", null, "CharacterSelection");
 		var sel = go.AddComponent<CharacterSelection>();
 		sel.cameraAnimation = Obj("SelectionCamera", go.transform).AddComponent<Animation>();
-		var activator = go.AddComponent<CharacterBasedActivator>();
 		sel.characters = new CharacterSelectionInfo[heroes.Length];
-		activator.characterLinks = new CharacterBasedActivator.CharacterGameObjectLink[heroes.Length];
 		for (int i = 0; i < heroes.Length; i++) {
 			string n = HeroName(heroes[i]);
 			sel.characters[i] = new CharacterSelectionInfo { name = n, id = heroes[i], selectionAnimationLeft = n + "Left", selectionAnimationRight = n + "Right" };
 			Clip(sel.cameraAnimation, n + "Left", 1f, WrapMode.ClampForever);
 			Clip(sel.cameraAnimation, n + "Right", 1f, WrapMode.ClampForever);
 			GameObject model = Obj(n + "Model", go.transform);
+			model.transform.position = new Vector3(2 * i - 2, 0, 0);
 			Mesh(Obj("Body", model.transform));
-			activator.characterLinks[i] = new CharacterBasedActivator.CharacterGameObjectLink { character = heroes[i], gameObject = model };
 		}
+		GameObject hud = GameObject.FindWithTag("HUD");
+		var icons = Obj("Weapon Icons", hud.transform).AddComponent<MenuWeaponIcons>();
+		icons.layer = "controls";
+		var set = new MenuWeaponIcons.WeaponIconSettings();
+		foreach (string w in new[] { "SWORD", "BOW" }) {
+			El(hud, "MAINMENU_WEAPON_" + w, w == "SWORD" ? 430 : 490, 370, 40, 40);
+			set.icons.Add(new MenuWeaponIcons.IndividualElement { element2D = "MAINMENU_WEAPON_" + w,
+				perseusTexture = Tex("perseus_" + w.ToLower(), 40, 40), andromedaTexture = Tex("andromeda_" + w.ToLower(), 40, 40) });
+		}
+		icons.elementMappers.Add(set);
 		return go;
+	}
+
+	/// <summary>Objects of the level that belong to one hero: only the selected hero's is shown (CharacterBasedActivator, at Start).</summary>
+	static void HeroProps(Vector3 at) {
+		var activator = Obj("HeroProps").AddComponent<CharacterBasedActivator>();
+		activator.characterLinks = new CharacterBasedActivator.CharacterGameObjectLink[heroes.Length];
+		for (int i = 0; i < heroes.Length; i++) {
+			GameObject banner = Obj(HeroName(heroes[i]) + "Banner", activator.transform);
+			banner.transform.position = at;
+			Mesh(banner);
+			activator.characterLinks[i] = new CharacterBasedActivator.CharacterGameObjectLink { character = heroes[i], gameObject = banner };
+		}
 	}
 
 	/// <summary>A trigger box (kinematic body) that starts scripted animations when an object with the tag enters.</summary>
