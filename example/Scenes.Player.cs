@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 public static partial class Scenes {
-	public const int PlayerLayer = 8, EnemyLayer = 9, GroundLayer = 10, RagdollLayer = 11, PegasusLayer = 12, PlatformLayer = 13, PlayerTriggerLayer = 14;
+	public const int PlayerLayer = 8, EnemyLayer = 9, GroundLayer = 10, RagdollLayer = 11, PegasusLayer = 12, PlatformLayer = 13, PlayerTriggerLayer = 15;
 	public const string SlideTag = "Slide", TerrainTag = "Terrain";
 	/// <summary>Set by the combat part: adds the weapons to a new player prefab root.</summary>
 	public static System.Action<GameObject> equipPlayer;

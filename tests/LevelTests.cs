@@ -44,16 +44,20 @@ public class LevelTests {
 	}
 
 	[Fact]
-	public void IntroPanCompletesIntoExplorationWhichFadesTheHudIn() {
+	public void ExplorationFadesInThenTheIntroPanPlaysInSightWithThePegaToggleHeld() {
 		Level(0.5f);
+		Assert.True(Get<ExplorationPhase>("ExplorationPhase").running);
+		Assert.False(Get<IntroPhase>("IntroPhase").running);
+		Assert.InRange(Fader.color.a, 0.3f, 0.7f);
+		Assert.False((bool)Static(typeof(TogglePegasusMode), "allowed"));
+		Wait(1.1f);
 		Assert.True(Get<IntroPhase>("IntroPhase").running);
+		Assert.Equal(0f, Fader.color.a);
 		Assert.True(Hierarchy.GetComponentWithTag<CutsceneManager>().inCutscene);
-		Assert.Equal(0f, Hierarchy.GetComponentWithTag<HUDLayers>("HUD").GetAlpha(Scenes.HudLayer));
-		Wait(3.5f);
+		Wait(2.5f);
 		Assert.True(Get<IntroPhase>("IntroPhase").completed);
 		Assert.True(Get<ExplorationPhase>("ExplorationPhase").running);
 		Assert.Equal(1f, Hierarchy.GetComponentWithTag<HUDLayers>("HUD").GetAlpha(Scenes.HudLayer));
-		Assert.Equal(0f, Fader.color.a);
 		Assert.False(Hierarchy.GetComponentWithTag<CutsceneManager>().inCutscene);
 		Assert.Equal(GameEventType.EndCutScene, Seen.Last());
 	}
@@ -142,7 +146,7 @@ public class LevelTests {
 		Assert.Equal(0f, cam.layers.Single(l => l.layerNumber == 1).weight);
 		if (Player.GetComponentInChildren<CombatDamageCollider>() == null)
 			Player.AddComponent<CombatDamageCollider>().characterEvents = Player.GetComponent<CharacterEvents>();
-		Put(10, -12, 0.5f);
+		Put(-26, 0, 0.5f);
 		Assert.Equal(0f, Player.GetComponent<CharacterStatus>().health);
 		Assert.Contains(GameEventType.PlayerDead, Seen);
 	}
@@ -172,6 +176,12 @@ public class LevelTests {
 		Assert.InRange((Player.transform.position - new Vector3(8, 0.02f, 0)).magnitude, 0, 0.05f);
 		Assert.Equal(1, Scoring.currentCoins);
 		Assert.Equal(1f, GameObject.Find("Checkpoint 0").GetComponentInChildren<Light>().intensity);
+		Wait(3.5f);
+		Input.Host_SetAxis("Horizontal", -1);
+		Wait(1.5f);
+		Input.Host_SetAxis("Horizontal", 0);
+		Assert.InRange(Player.transform.position.x, 7.5f, 8f);
+		Assert.Equal(1, Scoring.currentCoins);
 	}
 
 	[Fact]
@@ -233,6 +243,9 @@ public class LevelTests {
 		Put(4, 0, 0.1f);
 		Assert.Equal(2, Scoring.currentCoins);
 		Assert.Null(GameObject.Find("Coin 0"));
+		GameObject.Find("TargetFoe1").transform.position = new Vector3(66, 0, 0);
+		Wait(0.1f);
+		Assert.NotNull(GameObject.Find("Coin 3"));
 		GameEvents.scoreEvent.Invoke(new ScoreInfo { score = 5, totalScore = 105 });
 		GameEvents.xpEvent.Invoke(new XPInfo());
 		Wait(0.3f);

@@ -219,15 +219,18 @@ public class PlayerTests {
 		PlayScript.Frames(1.2f);
 		Assert.Equal("PERSEUS", PlayerSaveData.lastSelectedCharacter);
 		sel.SelectChar(CharacterId.ANDROMEDA, SelectionMethod.DONT_ANIMATE);
+		Assert.NotNull(GameObject.Find("AndromedaModel"));
+		Assert.NotNull(GameObject.Find("PerseusModel"));
+		Assert.Equal("andromeda_sword", GameObject.Find("HUDICON: MAINMENU_WEAPON_SWORD").GetComponent<HUDIcon>().texture.name);
 
 		Program.Start();
 		PlayScript.Frames(0.2f);
 		Assert.Equal(CharacterId.ANDROMEDA, CharacterSelection.selectedCharacter.id);
-		Assert.False(GameObject.Find("PerseusModel") != null);
-		Assert.True(GameObject.Find("AndromedaModel") != null);
 		Application.LoadLevel(Scenes.Level);
 		PlayScript.Frames(0.5f);
 		Assert.Equal("Andromeda(Clone)", GameObject.FindWithTag("PlayerCharacter").name);
+		Assert.Null(GameObject.Find("PerseusBanner"));
+		Assert.NotNull(GameObject.Find("AndromedaBanner"));
 		CharacterSelection.selectedCharacter = null;
 		PlayerSaveData.lastSelectedCharacter = first.ToString();
 	}
