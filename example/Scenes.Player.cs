@@ -302,8 +302,8 @@ public static partial class Scenes {
 			Clip(sel.cameraAnimation, n + "Left", 1f, WrapMode.ClampForever);
 			Clip(sel.cameraAnimation, n + "Right", 1f, WrapMode.ClampForever);
 			GameObject model = Obj(n + "Model", go.transform);
-			model.transform.position = new Vector3(2 * i - 2, 0, 0);
 			Mesh(Obj("Body", model.transform));
+			model.transform.position = new Vector3(2 * i - 2, 0, 0);
 		}
 		GameObject hud = GameObject.FindWithTag("HUD");
 		var icons = Obj("Weapon Icons", hud.transform).AddComponent<MenuWeaponIcons>();
