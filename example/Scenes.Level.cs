@@ -111,7 +111,7 @@ public static partial class Scenes {
 		Box("Ledge West", null, new Vector3(-10, 1.5f, 0), new Vector3(8, 3, 10), GroundLayer, TerrainTag);
 		Box("Slope", null, new Vector3(-18.2f, 1.25f, 0), new Vector3(9, 0.5f, 10), GroundLayer, SlideTag).transform.rotation = Quaternion.Euler(0, 0, 20);
 		GameObject pit = Volume("Pit", new Vector3(-26, 1, 0), new Vector3(3, 2, 10));
-		pit.layer = 0;
+		pit.layer = 0; // the pit kills whatever falls in
 		pit.AddComponent<TriggeredDeath>();
 		Box("Wall West", null, new Vector3(-30, 2, 0), new Vector3(1, 4, 10), GroundLayer, TerrainTag);
 		Villager(new Vector3(-2, 0, 0), new Vector3(-5, 0, 0));
@@ -132,27 +132,29 @@ public static partial class Scenes {
 		Box("Ledge", null, new Vector3(57, 1.5f, 0), new Vector3(4, 3, 10), GroundLayer, TerrainTag);
 	}
 
-	/// <summary>A Moveable box (layer Platform) that a moving platform carries between two points: 1 s moves, 2 s pauses.</summary>
-	static void Mover(string name, Vector3 from, Vector3 to, Vector3 size) {
-		GameObject root = Obj(name + " Mover");
+	/// <summary>A moving platform carrying `platform` between two points.</summary>
+	static void Carrier(string name, Vector3 from, Vector3 to, Transform platform, float moveDuration, float pauseDuration) {
+		GameObject root = Obj(name);
 		var mp = root.AddComponent<MovingPlatform>();
 		mp.startPoint = Point("Start", root.transform, from).gameObject.AddComponent<MovingPlatformPoint>();
 		mp.targetPoint = Point("Target", root.transform, to).gameObject.AddComponent<MovingPlatformPoint>();
-		GameObject box = Box(name, root.transform, from, size, PlatformLayer, "Moveable");
+		platform.parent = root.transform;
+		mp.platform = platform;
+		mp.moveDuration = moveDuration;
+		mp.pauseDuration = pauseDuration;
+	}
+
+	/// <summary>A Moveable box (layer Platform) carried between two points: 1 s moves, 2 s pauses.</summary>
+	static void Mover(string name, Vector3 from, Vector3 to, Vector3 size) {
+		GameObject box = Box(name, null, from, size, PlatformLayer, "Moveable");
 		box.AddComponent<Rigidbody>().isKinematic = true;
 		Mesh(box);
-		mp.platform = box.transform;
-		mp.moveDuration = 1;
-		mp.pauseDuration = 2;
+		Carrier(name + " Mover", from, to, box.transform, 1, 2);
 	}
 
 	/// <summary>A villager walking to and fro (carried like a platform), its clips following its speed (CharacterMovementAnimation).</summary>
 	static void Villager(Vector3 from, Vector3 to) {
-		GameObject root = Obj("Villager Path");
-		var mp = root.AddComponent<MovingPlatform>();
-		mp.startPoint = Point("Start", root.transform, from).gameObject.AddComponent<MovingPlatformPoint>();
-		mp.targetPoint = Point("Target", root.transform, to).gameObject.AddComponent<MovingPlatformPoint>();
-		GameObject npc = Obj("Villager", root.transform);
+		GameObject npc = Obj("Villager");
 		var ground = npc.AddComponent<SimpleGroundedChecker>();
 		ground.connectedTransform = npc.transform;
 		ground.raycastLayers = 1 << GroundLayer;
@@ -162,9 +164,8 @@ public static partial class Scenes {
 		Mesh(Obj("Body", model.transform));
 		var m = npc.AddComponent<CharacterMovementAnimation>();
 		m.idleAnimation = "Idle"; m.walkAnimation = "Walk"; m.runAnimation = "Run"; m.jumpUp = "JumpUp"; m.fallDown = "Fall";
-		mp.platform = npc.transform;
-		mp.moveDuration = 3;
-		mp.pauseDuration = 2;
+		npc.transform.position = from;
+		Carrier("Villager Path", from, to, npc.transform, 3, 2);
 	}
 
 	/// <summary>
@@ -246,7 +247,11 @@ public static partial class Scenes {
 		notifier.hudElements = new HUDElement[] { hint };
 	}
 
-	/// <summary>Intro pan -> exploration -> (arena volume) waves -> Minotaur -> victory; a volume further in starts the boss entrances; the sky phase starts with Pegasus mode.</summary>
+	/// <summary>
+	/// Exploration (its fade-in) then the intro pan (started from the start volume) -> (arena volume) waves -> Minotaur -> victory
+	/// (which ends the remaining foes and runs the final cutscene to the results); a volume further in starts the boss entrances;
+	/// the sky phase starts with Pegasus mode.
+	/// </summary>
 	static void LevelPhases(BlockNavMeshPolygon navBlock) {
 		GameObject phases = Obj("Phases");
 		var intro = Obj("IntroPhase", phases.transform).AddComponent<IntroPhase>();
