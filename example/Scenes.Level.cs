@@ -352,7 +352,7 @@ public static partial class Scenes {
 		GameObject minotaurGo = Minotaur(new Vector3(100, 0, 0));
 		var stuckSound = minotaurGo.AddComponent<StuckSound>();
 		stuckSound.stuckAction = minotaurGo.GetComponent<AI_A_GetStuck>();
-		stuckSound.stuckImpactSound = SoundAsset("MinotaurStuckImpact");
+		stuckSound.stuckImpactSound = SoundAsset("MinotaurStuckImpact", 1f);
 		PegasusRig(new Vector3(-60, 0, 0), sky);
 	}
 

@@ -48,6 +48,6 @@ public static partial class Scenes {
 		foreach (Checkpoint c in Object.FindObjectsOfType(typeof(Checkpoint))) c.gameObject.AddComponent<MetricsCheckpoint>().checkpoint = c;
 		foreach (CoinPickup c in Object.FindObjectsOfType(typeof(CoinPickup))) c.gameObject.AddComponent<MetricsCoinPickup>().coin = c;
 		var victory = (VictoryPhase)Object.FindObjectOfType(typeof(VictoryPhase));
-		if (victory != null) victory.triggersOnStart = new List<TriggeredEvent> { victory.gameObject.AddComponent<MetricsGameFinishedEvent>() };
+		if (victory != null) victory.triggersOnStart.Add(victory.gameObject.AddComponent<MetricsGameFinishedEvent>());
 	}
 }
