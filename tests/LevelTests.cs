@@ -122,6 +122,9 @@ public class LevelTests {
 	[Fact]
 	public void TriggerVolumesFireOnceOrOnEachEntrySwitchCamerasAndKill() {
 		Level();
+		GameObject.Find("TargetFoe1").transform.position = new Vector3(72, 0, 0);
+		Wait(0.1f);
+		Assert.False(Get<AttackPhase>("AttackPhase").running);
 		TogglePegasusMode.DisallowPegaToggle();
 		Put(6, 0, 0.1f);
 		Assert.Single(Object.FindObjectsOfType(typeof(AudioPlayer)).Cast<AudioPlayer>().Where(p => p.name == "SoundBlast"));
