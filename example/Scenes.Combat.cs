@@ -248,6 +248,7 @@ public static partial class Scenes {
 		Mesh(Obj("Cloud", rod.transform));
 		GameObject bolt = Host.Prefab(Obj("Bolt"));
 		var arc = bolt.AddComponent<ElectricArc>();
+		arc.travelTime = 0.5f;
 		arc.particleLoc = Obj("End", bolt.transform).transform;
 		arc.particleLoc.localPosition = Vector3.forward * 20;
 		arc.sparks = Effect("Sparks");
