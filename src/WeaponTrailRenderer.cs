@@ -150,6 +150,12 @@ public class WeaponTrailRenderer : MonoBehaviour
 		trail.Remove(t);
 	}
 	
+	void OnDisable ()
+	{
+		// Deactivating the weapon stops its fades: their meshes go with them.
+		trail.Clear ();
+	}
+	
 	void OnRenderObject()
 	{
 		if (Camera.current.tag != cameraTag)

@@ -132,6 +132,9 @@ public class CombatTests {
 		Play("press Select1");
 		Assert.Equal(combat.sword, combat.currentWeapon);
 		Assert.Equal("RightHand", combat.sword.root.parent.name);
+		// Sheathing the sword while its swing's trail fades leaves no mesh behind.
+		Play("press Fire1", "wait 1.1", "press Select2", "press Select1", "press Fire1", "wait 2.5");
+		Assert.True(player.GetComponentInChildren<WeaponTrailRenderer>().empty);
 	}
 
 	[Fact]

@@ -222,6 +222,12 @@ public class LevelTests {
 		float x = slab.position.x;
 		Wait(30);
 		Assert.Equal(x, slab.position.x, 2);
+		// Unloading the level unparents the rider as the platform goes; the hero goes all the same.
+		GameObject hero = Player;
+		Assert.Same(GameObject.Find("Riders").transform, hero.transform.parent);
+		Application.LoadLevel(Scenes.Title);
+		Wait(0.5f);
+		Assert.True(hero == null);
 	}
 
 	[Fact]

@@ -375,8 +375,11 @@ namespace UnityEngine
 		internal static void LoadNow(int index)
 		{
 			var going = objects.FindAll(g => g.transform.parentT == null && !g.dontDestroy && !g.isPrefab);
+			var scene = objects.FindAll(g => going.Contains(g.transform.root.go));
 			Stop(c => going.Contains(c.owner.transform.root.go));
+			// An object unparented during the teardown goes too: the whole scene is unloaded.
 			foreach (GameObject g in going) DestroyNow(g);
+			foreach (GameObject g in scene) DestroyNow(g);
 			pendingDestroy.RemoveAll(o => !o);
 			pendingLevel = -1;
 			Application.level = index;
