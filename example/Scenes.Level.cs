@@ -109,7 +109,7 @@ public static partial class Scenes {
 	/// </summary>
 	static void PlayerPieces() {
 		Box("Ledge West", null, new Vector3(-10, 1.5f, 0), new Vector3(8, 3, 10), GroundLayer, TerrainTag);
-		Box("Slope", null, new Vector3(-18.2f, 1.25f, 0), new Vector3(9, 0.5f, 10), GroundLayer, SlideTag).transform.rotation = Quaternion.Euler(0, 0, 20);
+		Box("Slope", null, new Vector3(-18.1f, 1.2f, 0), new Vector3(9, 0.5f, 10), GroundLayer, SlideTag).transform.rotation = Quaternion.Euler(0, 0, 20);
 		GameObject pit = Volume("Pit", new Vector3(-26, 1, 0), new Vector3(3, 2, 10));
 		pit.layer = 0; // the pit kills whatever falls in
 		pit.AddComponent<TriggeredDeath>();

@@ -377,7 +377,7 @@ public static partial class Scenes {
 		for (int i = 0; i < 3; i++) {
 			GameObject piece = Bone("Piece" + i, root.transform, new Vector3(i - 1, 0.3f + 0.2f * i, 0));
 			piece.AddComponent<BoxCollider>().size = Vector3.one * 0.3f;
-			piece.AddComponent<Rigidbody>();
+			piece.AddComponent<Rigidbody>().mass = debris ? 30 : 1;
 			Mesh(piece);
 			if (debris) piece.AddComponent<Debris>();
 			piece.layer = RagdollLayer;
