@@ -86,6 +86,7 @@ public static partial class Scenes {
 		GameObject hud = HudRoot(HudLayer, ControlsLayer, PauseLayer);
 		// The level's HUD is played by mouse: walking and jumping must not select or click its buttons.
 		hud.GetComponent<ButtonManager>().selectKeys.Clear();
+		hud.GetComponent<ButtonManager>().allowKeyboardSelect = false;
 		hud.GetComponent<HUDLayers>().hudlayers[2].startAlpha = 0;
 		El(hud, "HUD_FRAME", 10, 10, 300, 90);
 		El(hud, "HUD_CHARACTER", 20, 20, 64, 64);

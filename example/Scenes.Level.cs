@@ -26,7 +26,8 @@ public static partial class Scenes {
 		BlockNavMeshPolygon navBlock = EnemyPieces();
 		GameObject hud = Hud();
 		LevelHud(hud);
-		PlayerSpawner(Vector3.zero);
+		// Each load's hero stands a frame at the spawner before RespawnManager places it, so the spawner is outside "Level Start".
+		PlayerSpawner(new Vector3(-1.5f, 0, 0));
 		var respawn = Obj("RespawnManager").AddComponent<RespawnManager>();
 		respawn.surfaceLayers = 1 << GroundLayer;
 		respawn.initialStartPosition = Point("Start", respawn.transform, Vector3.zero);

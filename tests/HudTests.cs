@@ -178,8 +178,8 @@ public class HudTests {
 		Assert.NotEqual(fullScreen, Screen.fullScreen);
 		Assert.Equal("button_click", player.source.clip.name);
 		Run("axis Horizontal -1", "axis Horizontal 0");
-		Assert.Equal("button_hover", player.source.clip.name);
-		Assert.Equal(HUDButton.State.Hover, Get<HUDButton>("Audio").state);
+		Assert.Equal("button_click", player.source.clip.name);
+		Assert.NotEqual(HUDButton.State.Hover, Get<HUDButton>("Audio").state);
 		AudioMode mode = GameSettings.audioMode;
 		// The level's HUD is played by mouse: Space (the jump key) clicks none of its buttons.
 		Run("press Space", "wait 0.1");
