@@ -68,6 +68,7 @@ public static partial class Scenes {
 		combat.weapons = new[] { sword, Bow(root, anim, storage, targeting), Lightning(root, anim, storage, hand),
 			Field(root, anim, storage, field, hand), Storm(root, anim, storage, targeting, combatant), Quake(root, anim, storage) };
 		SetLayer(root, PlayerLayer);
+		SetLayer(sword.transform.Find("Blade").gameObject, 0); // the blade hits foes and urns, not the volumes only the body enters
 		AttackLayer(root.transform.Find("ForceField/FieldDamage").gameObject);
 	}
 
@@ -379,7 +380,7 @@ public static partial class Scenes {
 		model.AddComponent<AnimationProperties>();
 		model.AddComponent<CharacterAnimationSets>();
 		Mesh(Obj("Body", model.transform));
-		var limbs = model.AddComponent<LimbLookup>();
+		var limbs = root.AddComponent<LimbLookup>();
 		limbs.limbs = new List<LimbLookup.Limb> { new LimbLookup.Limb { name = "Torso", bone = Bone("Torso", model.transform, Vector3.up * 1.2f).transform } };
 		Bone("Conductor", model.transform, Vector3.up * 1.8f).AddComponent<LightningConductor>();
 		GameObject hitBox = Obj("DamageCollider", root.transform);
@@ -404,16 +405,17 @@ public static partial class Scenes {
 	}
 
 	/// <summary>
-	/// A target foe that swings a claw every 1.5 s (clip "Swing": SetLethal at 0.5 s, SetUnlethal at 0.7 s, forwarded
-	/// from its model), hitting what stands within about 1.5 m in front of it (melee, 10).
+	/// A target foe that swings a claw every 1.5 s while the player stands alive within 2.2 in front of it (clip "Swing": SetLethal
+	/// at 0.5 s, SetUnlethal at 0.7 s, forwarded from its model), hitting what stands within about 1.5 m in front of it (melee, 10).
+	/// Its brain is the soldiers': dead, it plays "Death" and swings no more.
 	/// </summary>
 	public static GameObject Swinger(Vector3 at, string name = "Swinger") {
 		GameObject root = TargetFoe(at, name);
 		Transform model = root.transform.Find("Model");
 		var anim = model.GetComponent<Animation>();
-		anim.clip = Clip(anim, "Swing", 1.5f, WrapMode.Loop);
-		ClipEvent(anim.clip, 0.5f, "Forward", "SetLethal");
-		ClipEvent(anim.clip, 0.7f, "Forward", "SetUnlethal");
+		AnimationClip swing = Clip(anim, "Swing", 1.5f, WrapMode.Once);
+		ClipEvent(swing, 0.5f, "Forward", "SetLethal");
+		ClipEvent(swing, 0.7f, "Forward", "SetUnlethal");
 		model.gameObject.AddComponent<PlayerAnimationEvents>();
 		GameObject claw = Obj("Claw", root.transform);
 		claw.transform.localPosition = new Vector3(0, 1, 0.8f);
@@ -430,6 +432,21 @@ public static partial class Scenes {
 		finder.ownerTransform = root.transform;
 		finder.impactLayers = 1 << PlayerLayer;
 		attack.impactFinder = finder;
+		var th = root.AddComponent<AI_I_Thresholds>();
+		th.thresholds = Arr(Th(ThresholdType.MELEE_RANGE, 2.2f));
+		var targets = root.AddComponent<AI_I_Targets>();
+		root.AddComponent<AI_I_TargetStates>().targets = targets;
+		var swings = root.AddComponent<AI_A_AttackMelee>();
+		swings.animation = anim;
+		swings.attackAnimations = Arr("Swing");
+		AI_B_StrikeTarget strike = Strike(root, th, swings, 0f);
+		strike.coolDownVariation = 0f;
+		Clip(anim, "Death", 1f, WrapMode.ClampForever);
+		var dead = root.AddComponent<AI_B_Dead>();
+		dead.characterEvents = attack.characterEvents;
+		dead.animations = anim;
+		dead.deathAnimations = Arr("Death");
+		root.AddComponent<AI_BehaviourPrioritizer>().behaviours = Arr<AI_Behaviour>(dead, strike);
 		SetLayer(root, EnemyLayer);
 		return root;
 	}

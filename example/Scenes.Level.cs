@@ -49,7 +49,6 @@ public static partial class Scenes {
 		GameObject foe = TargetFoe(new Vector3(18.3f, 0, 0), "TargetFoe1");
 		var clean = foe.AddComponent<CleanUpAfterDeath>();
 		clean.characterEvents = foe.GetComponent<CharacterEvents>();
-		foe.GetComponentInChildren<Renderer>().gameObject.AddComponent<CleanUpOnBecameInvisible>().cleaner = clean;
 		TargetFoe(new Vector3(19, 0, 1.5f), "TargetFoe2");
 		Swinger(new Vector3(22.5f, 0, 0), "Swinger");
 		DoorTrigger a = Door("Door A", new Vector3(20, 0, 0)), b = Door("Door B", new Vector3(62, 0, 0));
