@@ -405,6 +405,33 @@ public static partial class Scenes {
 	}
 
 	/// <summary>
+	/// A target foe's CleanUpAfterDeath with the ragdoll prefab `foe name`Ragdoll: its torso bone (body of mass 70) takes the hit's
+	/// push and the lightning conductor, which follows the foe's torso till then; its body flashes on a player's kill and is
+	/// removed, with the ragdoll, once out of view.
+	/// </summary>
+	public static CleanUpAfterDeath RagdollCleanUp(GameObject foe) {
+		var clean = foe.AddComponent<CleanUpAfterDeath>();
+		clean.characterEvents = foe.GetComponent<CharacterEvents>();
+		clean.lightningConductor = foe.GetComponentInChildren<LightningConductor>();
+		clean.lightningConductor.gameObject.AddComponent<FollowBone>().boneName = "Torso";
+		clean.ragdoll = Host.Prefab(Obj(foe.name + "Ragdoll"));
+		var inert = clean.ragdoll.AddComponent<InertRagdoll>();
+		inert.baseTransform = Bone("Torso", Obj("Model", clean.ragdoll.transform).transform, Vector3.up * 1.2f).transform;
+		inert.baseBody = inert.baseTransform.gameObject.AddComponent<Rigidbody>();
+		inert.baseBody.mass = 70;
+		inert.baseTransform.gameObject.AddComponent<BoxCollider>().size = new Vector3(0.6f, 0.8f, 0.4f);
+		GameObject body = Bone("Body", inert.baseTransform, Vector3.down * 1.2f);
+		var flash = body.AddComponent<BasicHitFlash>();
+		flash.renderer = Mesh(body);
+		flash.glowMaterials = foe.GetComponent<CharacterHitFlash>().glowMaterials;
+		var cleaner = clean.ragdoll.AddComponent<CleanUpAfterDeath>();
+		cleaner.enabled = false;
+		body.AddComponent<CleanUpOnBecameInvisible>().cleaner = cleaner;
+		SetLayer(clean.ragdoll, RagdollLayer);
+		return clean;
+	}
+
+	/// <summary>
 	/// A target foe that swings a claw every 1.5 s while the player stands alive within 2.2 in front of it (clip "Swing": SetLethal
 	/// at 0.5 s, SetUnlethal at 0.7 s, forwarded from its model), hitting what stands within about 1.5 m in front of it (melee, 10).
 	/// Its brain is the soldiers': dead, it plays "Death" and swings no more.

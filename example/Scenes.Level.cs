@@ -46,9 +46,7 @@ public static partial class Scenes {
 		foreach (Component p in new Component[] { drop.transform, HealthPickupAt(new Vector3(15.5f, 0, 0)), ManaPickupAt(new Vector3(16.2f, 0, 0)),
 				AmmoPickupAt(new Vector3(16.9f, 0, 0)) })
 			p.gameObject.layer = PlayerTriggerLayer;
-		GameObject foe = TargetFoe(new Vector3(18.3f, 0, 0), "TargetFoe1");
-		var clean = foe.AddComponent<CleanUpAfterDeath>();
-		clean.characterEvents = foe.GetComponent<CharacterEvents>();
+		RagdollCleanUp(TargetFoe(new Vector3(18.3f, 0, 0), "TargetFoe1"));
 		TargetFoe(new Vector3(19, 0, 1.5f), "TargetFoe2");
 		Swinger(new Vector3(22.5f, 0, 0), "Swinger");
 		DoorTrigger a = Door("Door A", new Vector3(20, 0, 0)), b = Door("Door B", new Vector3(62, 0, 0));

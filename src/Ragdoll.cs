@@ -36,7 +36,8 @@ public static class Ragdoll {
 			}
 		}
 
+		// Handed back once its Start has run, which the engine does before the next frame.
+		yield return null;
 		returner.ragdoll = ragdoll;
-		yield break;
 	}
 }

@@ -79,6 +79,23 @@ public class CombatTests {
 	}
 
 	[Fact]
+	public void AKillLeavesAGlowingRagdollPushedAlongTheHitAndRemovedOutOfView() {
+		Arena(() => { Scenes.RagdollCleanUp(Foe("Foe", 1.6f)); Foe("Live", 3, 3); });
+		int exceptions = Host.exceptions;
+		Play("press Fire1", "wait 0.6", "press Fire1", "wait 0.6", "press Fire1", "wait 0.3");
+		Assert.Null(GameObject.Find("Foe"));
+		Transform torso = GameObject.Find("FoeRagdoll(Clone)").GetComponent<InertRagdoll>().baseTransform;
+		Assert.Equal("HitGlow", torso.Find("Body").GetComponent<Renderer>().sharedMaterial.name);
+		Assert.Equal(exceptions, Host.exceptions);
+		Play("wait 1");
+		Assert.InRange(torso.position.x, 0.3f, 1f);
+		player.transform.position = new Vector3(40, 0, 0);
+		Play("wait 2");
+		Assert.Null(GameObject.Find("FoeRagdoll(Clone)"));
+		Assert.NotNull(GameObject.Find("Live"));
+	}
+
+	[Fact]
 	public void DamageColliderAppliesModifiersInOrderAndGraceTime() {
 		Arena(() => Foe("Foe", 5));
 		var cdc = GameObject.Find("Foe").GetComponentInChildren<CombatDamageCollider>();
