@@ -26,8 +26,8 @@ public class SimpleImpactFinder : CombatImpactFinder {
 
 		RaycastHit hit;
 		if (Physics.Linecast(playerPos, exwPos, out hit, impactLayers)) {
-			// On a hit, the surface normal is returned as the direction, not the player's facing.
-			return new CombatImpactInfo(hit.point, hit.normal);
+			// On a hit, the direction points into the struck surface, the way the blow travels.
+			return new CombatImpactInfo(hit.point, -hit.normal);
 		}
 		
 		// With nothing in between, this finder's own position and forward are used.

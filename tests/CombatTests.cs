@@ -81,6 +81,7 @@ public class CombatTests {
 	[Fact]
 	public void AKillLeavesAGlowingRagdollPushedAlongTheHitAndRemovedOutOfView() {
 		Arena(() => { Scenes.RagdollCleanUp(Foe("Foe", 1.6f)); Foe("Live", 3, 3); });
+		Object.DestroyImmediate(Camera.main.gameObject); // the title's camera: the one following the hero is the main one now
 		int exceptions = Host.exceptions;
 		Play("press Fire1", "wait 0.6", "press Fire1", "wait 0.6", "press Fire1", "wait 0.3");
 		Assert.Null(GameObject.Find("Foe"));
@@ -88,7 +89,7 @@ public class CombatTests {
 		Assert.Equal("HitGlow", torso.Find("Body").GetComponent<Renderer>().sharedMaterial.name);
 		Assert.Equal(exceptions, Host.exceptions);
 		Play("wait 1");
-		Assert.InRange(torso.position.x, 0.3f, 1f);
+		Assert.InRange(torso.position.x, 1.9f, 4f);
 		player.transform.position = new Vector3(40, 0, 0);
 		Play("wait 2");
 		Assert.Null(GameObject.Find("FoeRagdoll(Clone)"));
