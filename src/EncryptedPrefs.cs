@@ -105,8 +105,8 @@ public class EncryptedPrefs {
 	
 	private static void Load() {
 		if (!loaded) {
-			// Loading happens once per run. A missing hash or a wrong one leaves the store empty,
-			// and the next Save overwrites the old data.
+			// Loading happens once per run and again after SetData. A missing hash or a wrong one
+			// leaves the store empty, and the next Save overwrites the old data.
 			content.Clear();
 			if (PlayerPrefs.HasKey(key) && PlayerPrefs.HasKey(hash)) {
 				string val = PlayerPrefs.GetString(key);
@@ -163,8 +163,8 @@ public class EncryptedPrefs {
 		}
 		PlayerPrefs.SetString(key, split[0]);
 		PlayerPrefs.SetString(hash, split[1]);
-		// Load does nothing once it has already run, so the imported data only reaches memory if
-		// the store was not loaded yet.
+		// The store is read again, so the imported data replaces what is in memory.
+		loaded = false;
 		Load ();
 	}
 }

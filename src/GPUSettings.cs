@@ -62,8 +62,8 @@ public class GPUSettings : Initializer {
             yield return WaitUntilReady();
         } else {
             loading = true;        
-            // The download can end early on timeout or error; system info is still logged and
-            // loadingFinished still set, leaving the previous settings in place.
+            // The download can end early on timeout, error or an invalid file; system info is still
+            // logged and loadingFinished still set, leaving the previous settings in place.
             yield return StartCoroutine(DownloadSettingsFile());        
             OutputSystemSettings();
             loading = false;
@@ -122,7 +122,11 @@ public class GPUSettings : Initializer {
             yield break;
         }
 
-        GetSettings(www.text);
+        try {
+            GetSettings(www.text);
+        } catch (Exception e) {
+            Debug.LogError("Invalid GPUSettings from: " + address + "\n" + e.Message);
+        }
     }
 
     private void GetSettings(string text) {

@@ -40,7 +40,8 @@ public abstract class JSRequest<T> : Request<T>
 		{
 			if (_id < 0)
 			{
-				// Each request takes a new id once, giving its receiver object a distinct name.
+				// Each request takes a new id once. The counter is kept per result type, so the
+				// receiver's name joins the type to the id to stay distinct.
 				_id = lastId++;
 			}
 			return _id;
@@ -59,7 +60,7 @@ public abstract class JSRequest<T> : Request<T>
 	{
 		waiting = true;
 		cancelled = false;
-		gameObject = new GameObject("JSRequest_" + Support.GetHash(id.ToString()));
+		gameObject = new GameObject("JSRequest_" + Support.GetHash(typeof(T).FullName + id));
 		gameObject.transform.parent = groupingObject.transform;
 		receiver = gameObject.AddComponent<JSReceiver>();
 		receiver.SetCallback(OnResponse);

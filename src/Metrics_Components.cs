@@ -100,6 +100,7 @@ public class MetricsCoinPickup : MonoBehaviour
 	void Awake()
 	{
 		coin.onPickUp.Subscribe(OnPickup);
+		Metrics.onReset.Unsubscribe(OnReset);
 		Metrics.onReset.Subscribe(OnReset);
 	}
 	
@@ -158,6 +159,9 @@ public class MetricsPlayerDeathEvent : MonoBehaviour
 	void Start()
 	{
 		playerEvents.deathEvent.Subscribe(LogEvent);
+		// The static handler stays after the component is gone, so the next game's reset still
+		// clears the count; it is listed once, however often the scene is loaded.
+		Metrics.onReset.Unsubscribe(OnReset);
 		Metrics.onReset.Subscribe(OnReset);
 	}
 	

@@ -130,12 +130,14 @@ public class Person
 		{
 			www.LoadImageIntoTexture(picture);
 		}
+		www.Dispose();
 		
 		picLoaded = true;
 	}
 	
 	public static bool IsValidPictureUrl(string url)
 	{
+		url = url.Split('?')[0].ToLowerInvariant();
 		int p = url.LastIndexOf('.');
 		
 		if (p < 0) { return false; }

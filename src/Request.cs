@@ -77,7 +77,7 @@ public abstract class Request<T>
 	
 	protected static int[] ParseInts(string str)
 	{
-		string[] words = str.Split(',');
+		string[] words = str.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 
 		int size = words.Length;
 		int[] ints = new int[size];

@@ -14,7 +14,7 @@ public class SupportImageEffects : MonoBehaviour
 	
 	public MonoBehaviour[] unsupportedEffects;
 	
-	private List<Type> unsupportedTypes;
+	private List<Type> unsupportedTypes = new List<Type>();
 	
 	public bool supportedWhenFullscreen = true;
 	

@@ -1,3 +1,4 @@
+using System.Collections;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -87,21 +88,52 @@ public class OnlineTests {
 		Assert.Equal("1,3,4,5 Prev off Next on", page("click LeaderboardPrev"));
 	}
 
+	/// <summary>A page request of another result type, answered through the page's login.</summary>
+	class UidRequest : JSRequest<string> {
+		protected override string CreateRequest() {
+			return "var gameObject = '" + gameObject.name + "'; var callback = 'OnJSResponse'; FBS.login('', '', '', gameObject, callback);";
+		}
+
+		protected override string ParseResponse(string message) { return message; }
+	}
+
 	[Fact]
-	public void LoginGivesNullWhenCancelledElseThePageUser() {
+	public void LoginGivesNullWhenCancelledElseThePageUserAlongsideARequestOfAnotherType() {
 		Start();
 		WebPage.user = null;
 		var cancelled = new FB_LoginRequest(Localization.GetTranslator());
 		Run(cancelled);
 		Assert.Null(cancelled.result);
 		WebPage.user = new WebUser("2001", "Sam Player", "Sam");
+		// Both request types at their first request of a run.
+		foreach (var t in new[] { typeof(JSRequest<Person>), typeof(JSRequest<string>) })
+			t.GetField("lastId", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
+		var other = new UidRequest();
+		other.Start();
 		var login = new FB_LoginRequest(Localization.GetTranslator());
 		Run(login);
+		Assert.StartsWith("{\"uid\":\"2001\"", other.result);
 		Person me = login.result;
 		Assert.Equal(new[] { "2001", "Sam Player", "Sam" }, new[] { me.id, me.name, me.firstName });
 		PlayScript.Frames(0.1f);
 		Assert.Equal(8, me.picture.width);
 		Assert.Equal(0, GameObject.Find("JavaScript Requests").transform.childCount);
+	}
+
+	/// <summary>Reads back the upgrades list as a save joins it.</summary>
+	class UpgradesRead : Request<int[]> {
+		protected override IEnumerator DoHandle() {
+			result = ParseInts(JoinInts(new int[0]));
+			yield break;
+		}
+	}
+
+	[Fact]
+	public void NoUpgradesJoinedReadBackAsNone() {
+		Start();
+		var read = new UpgradesRead();
+		Run(read);
+		Assert.Empty(read.result);
 	}
 
 	[Fact]
@@ -155,7 +187,7 @@ public class OnlineTests {
 	}
 
 	[Fact]
-	public void ChosenCharacterIsReadBackNextRunAndTamperedPrefsGiveTheDefault() {
+	public void ChosenCharacterIsReadBackNextRunOrOnImportAndTamperedPrefsGiveTheDefault() {
 		Start();
 		PlayerPrefs.Host_path = Path.Combine(Path.GetTempPath(), "online-tests-prefs.json");
 		PlayerPrefs.DeleteAll();
@@ -163,6 +195,13 @@ public class OnlineTests {
 		Assert.Equal(CharacterId.PERSEUS, CharacterSelection.selectedCharacter.id);
 		((CharacterSelection)Object.FindObjectOfType(typeof(CharacterSelection))).NextCharacter();
 		NewRun();
+		Assert.Equal(CharacterId.ANDROMEDA, CharacterSelection.selectedCharacter.id);
+		// Data exported, another character chosen, then the data imported again.
+		string exported = EncryptedPrefs.GetData();
+		((CharacterSelection)Object.FindObjectOfType(typeof(CharacterSelection))).NextCharacter();
+		EncryptedPrefs.SetData(exported);
+		Application.LoadLevel(Scenes.Title);
+		Host.Frame();
 		Assert.Equal(CharacterId.ANDROMEDA, CharacterSelection.selectedCharacter.id);
 		PlayerPrefs.SetString("_ep", "_lastchar_|Hands|");
 		NewRun();
