@@ -36,7 +36,11 @@ public class AttackPhase : LevelPhase
 
         foreach (AttackWaveEvent waveEvent in waveEventsToStart)
         {
-            if (waveEvent == null) Debug.Break();
+            if (waveEvent == null)
+            {
+                Debug.Break();
+                continue;
+            }
             waveEvent.Activate();
         }
     }

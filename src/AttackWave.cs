@@ -61,7 +61,15 @@ public class AttackWave : MonoBehaviour
 	public void Complete()
 	{
 		StopCoroutine("MonitorCombatants");
+		GameEvents.damageEvent.Unsubscribe(OnCombatantDamage);
+		GameEvents.deathEvent.Unsubscribe(OnCombatantDeath);
 		OnStateChanged(AttackWaveState.Completed);
+	}
+	
+	private void OnDestroy()
+	{
+		GameEvents.damageEvent.Unsubscribe(OnCombatantDamage);
+		GameEvents.deathEvent.Unsubscribe(OnCombatantDeath);
 	}
 	
 	public enum AttackWaveState{

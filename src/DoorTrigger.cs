@@ -128,6 +128,7 @@ public class DoorTrigger : MonoBehaviour
 	
 	private IEnumerator MonitorInput ()
 	{
+		bool assigned = false;
 		while (true)
 		{
 			// Waits out any cutscene, keeping the door prompt unassigned.
@@ -137,7 +138,10 @@ public class DoorTrigger : MonoBehaviour
 				continue;
 			}
 			
-			doorNotifier.AssignDoor (this);
+			// Assigned once, so the prompt's fade-in is not restarted every frame.
+			if (!assigned)
+				doorNotifier.AssignDoor (this);
+			assigned = true;
 			// The door can only be entered while grounded.
 			if (groundedChecker.isGroundedRaw)
 			{

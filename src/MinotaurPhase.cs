@@ -73,6 +73,11 @@ public class MinotaurPhase : LevelPhase
         firstTrigger = false;
     }
 
+    private void OnDestroy()
+    {
+        GameEvents.gameStateEvent.Unsubscribe(this.OnGameEvent);
+    }
+
     void OnGameEvent(GameEventType eventType)
     {
         if (eventType == GameEventType.MinotaurDead)

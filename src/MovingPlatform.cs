@@ -113,9 +113,9 @@ public class MovingPlatform : MonoBehaviour
 			start = end;
 			end = temp;
 			SendMessage("Resume", SendMessageOptions.DontRequireReceiver);
-
-			running = false;
 		}
+
+		running = false;
 	}
 	
 	private void Update()

@@ -72,6 +72,10 @@ public class RespawnManager : MonoBehaviour {
 		}
 	}
 	
+	void OnDestroy() {
+		GameEvents.gameStateEvent.Unsubscribe(OnGameEvent);
+	}
+	
 	
 
 	/// <summary>

@@ -17,6 +17,11 @@ public class Scoring : MonoBehaviour {
 		GameEvents.gameStateEvent.Subscribe(OnGameEvent);
 	}
 	
+	void OnDestroy ()
+	{
+		GameEvents.gameStateEvent.Unsubscribe(OnGameEvent);
+	}
+	
 	public void OnGameEvent(GameEventType eventType)
 	{	
 		if (eventType == GameEventType.CheckPointReached)

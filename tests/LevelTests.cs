@@ -117,6 +117,12 @@ public class LevelTests {
 		Wait(0.1f);
 		Assert.Null(GameObject.Find("Wave Barrier"));
 		Assert.True(Get<MinotaurPhase>("MinotaurPhase").running);
+		// A completed wave passes on no more damage to its live combatants.
+		AttackWave chimeras = Get<AttackWave>("ChimeraWave");
+		bool forwarded = false;
+		chimeras.combatantDamageEvent.Subscribe(d => forwarded = true);
+		chimeras.combatants[0].GetComponent<CharacterStatus>().DoHarm(Hit(chimeras.combatants[0], 1, hero));
+		Assert.False(forwarded);
 	}
 
 	[Fact]
@@ -185,6 +191,13 @@ public class LevelTests {
 		Input.Host_SetAxis("Horizontal", 0);
 		Assert.InRange(Player.transform.position.x, 7.5f, 8f);
 		Assert.Equal(1, Scoring.currentCoins);
+		// A removed respawn manager reloads the level no more on the next cleanup.
+		GameObject checkpoint = GameObject.Find("Checkpoint 0");
+		Object.Destroy(GameObject.Find("RespawnManager"));
+		Wait(0.1f);
+		GameEvents.OnGameStateEvent(GameEventType.CleanupPlayer);
+		Wait(0.1f);
+		Assert.True(checkpoint != null);
 	}
 
 	[Fact]
@@ -222,6 +235,13 @@ public class LevelTests {
 		float x = slab.position.x;
 		Wait(30);
 		Assert.Equal(x, slab.position.x, 2);
+		// Reset and a start again while the loop runs leave one loop: one Pause a leg.
+		var mover = GameObject.Find("Moving Platform").GetComponent<MovingPlatform>();
+		var pauses = mover.gameObject.AddComponent<PauseCounter>();
+		mover.Reset();
+		typeof(MovingPlatform).GetMethod("OnActivate", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(mover, null);
+		Wait(6);
+		Assert.Equal(2, pauses.count);
 		// Unloading the level unparents the rider as the platform goes; the hero goes all the same.
 		GameObject hero = Player;
 		Assert.Same(GameObject.Find("Riders").transform, hero.transform.parent);
@@ -359,4 +379,9 @@ public class LevelTests {
 		Wait(0.5f);
 		Assert.Equal(TogglePegasusMode.GamePlayMode.groundMode, toggle.GetMode());
 	}
+}
+
+public class PauseCounter : MonoBehaviour {
+	public int count;
+	void Pause() { count++; }
 }
