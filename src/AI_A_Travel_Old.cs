@@ -77,7 +77,8 @@ public abstract class AI_A_Travel_Old : AI_Action
 	}
 
 	/// <summary>
-	/// Returns the point on the edges of the reachable polygon closest to target.
+	/// Returns the point on the edges of the reachable polygon closest to target; with no reachable
+	/// polygon, the navigator's own position and a null polygon.
 	/// </summary>
 	/// <param name="target">Target.</param>
 	/// <param name="closestPoly">The reachable polygon closest to target.</param>
@@ -87,7 +88,12 @@ public abstract class AI_A_Travel_Old : AI_Action
 		// squared distances.
 		var reachablePolygons = pathing.reachablePolygons;
 
-		if (reachablePolygons == null) Debug.Log("No reachables");
+		closestPoly = null;
+		if (reachablePolygons == null)
+		{
+			Debug.Log("No reachables");
+			return navigationEntity.position;
+		}
 
 		// find closest reachable poly
 		var secondClosestDist = float.PositiveInfinity; 
@@ -105,6 +111,7 @@ public abstract class AI_A_Travel_Old : AI_Action
 		closestPoly = secondClosestPoly;
 
 		// find closest position on edge
+		if (secondClosestPoly == null) return navigationEntity.position;
 		return secondClosestPoly.GetClosestPointOnEdges(target);
 	}
 

@@ -71,7 +71,7 @@ public class AI_B_Rage : AI_Behaviour
 			}
 			
 			// Charges straight ahead along the flattened facing rather than toward the target.
-			Vector3 dir = Math.FlattenZ(mover.rootTransform.forward);
+			Vector3 dir = Math.FlattenY(mover.rootTransform.forward);
 			mover.MoveAlong(dir);
 		}
 	}

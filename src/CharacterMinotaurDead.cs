@@ -31,9 +31,8 @@ public class CharacterMinotaurDead : MonoBehaviour {
 		desiDir = desiDir.normalized;
 		
 		RaycastHit hit;
-		// The line starts behind the body and ends in front of it, so a wall on either side
-		// counts.
-		Vector3 rayStart = trans.position + Vector3.up - desiDir * wallCastDistance;
+		// The line starts at the body and ends in front of it, so only a wall ahead counts.
+		Vector3 rayStart = trans.position + Vector3.up;
 		Vector3 rayEnd = trans.position + Vector3.up + desiDir * wallCastDistance;
 		if(Physics.Linecast(rayStart, rayEnd, out hit, wallLayers)) {
 			// Flipping x mirrors the direction within the play plane.

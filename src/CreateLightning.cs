@@ -178,18 +178,20 @@ public class CreateLightning : MonoBehaviour {
 
 			fakeConductors.Add(fakeConductor);
 		}
-		// All fakes share one root, so one delayed cleanup removes them after fakeCleanupTime.
+		// A cast's fakes share one root, so one delayed cleanup removes them after fakeCleanupTime.
 		StartCoroutine("CleanupFakes");
 		return fakeConductors;
 	}
 	
 	IEnumerator CleanupFakes()
 	{
+		// The root is let go here, so the next fake spawn creates a fresh one via the getter.
+		var root = fakeConductorRoot;
+		_fakeConductorRoot = null;
 		var timer = new Timer(fakeCleanupTime);
 		while(timer) yield return null;
 		
-		// The root is cleared here, so the next fake spawn creates a fresh one via the getter.
-		Hierarchy.SafeDestroy(fakeConductorRoot.gameObject);
+		Hierarchy.SafeDestroy(root.gameObject);
 	}
 		
 	

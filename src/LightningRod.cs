@@ -168,6 +168,7 @@ public class LightningRod : MonoBehaviour
 		
 			// Damage managment!
 			var boltArcs = new List<ElectricArc>();
+			float lastDelay = 0;
 			foreach(LightningConductor hc in targetConductors) 
 			{	
 				// Visual effect of spark jumping between items
@@ -186,6 +187,7 @@ public class LightningRod : MonoBehaviour
 							// Get damage time according to travel speed
 							float delay = (cdc.transform.position - caster.cachedTransform.position).magnitude / travelSpeed;
 							var dinfo = damageInfo;
+							lastDelay = Mathf.Max(lastDelay, delay);
 							
 							// Perform same damage after travel time
 							StartCoroutine("DelayedDamage", new DamageDelay(cdc, dinfo, delay));
@@ -201,6 +203,9 @@ public class LightningRod : MonoBehaviour
 			foreach(ElectricArc bt in boltArcs) {
 				Destroy(bt.gameObject);
 			}
+			
+			// Keep the rod until the farthest victim's delayed damage has landed
+			if(lastDelay>boltLifeTime) yield return new WaitForSeconds(lastDelay-boltLifeTime);
 					
 		}
 		// Otherwise just wait for the bolts

@@ -126,7 +126,8 @@ public class EnemiesTests {
 
 	[Fact]
 	public void FullRageTauntsThenChargesIntoTheWallAndStuckTakesTenfold() {
-		MinotaurArena(new Vector3(-3, 0, 0));
+		// the hero stands off the line in depth: the taunt turns the Minotaur to him and it charges along that facing
+		MinotaurArena(new Vector3(-3, 0, -2));
 		var dc = minotaur.GetComponentInChildren<CombatDamageCollider>();
 		var status = minotaur.GetComponent<CharacterStatus>();
 		var rage = minotaur.GetComponent<AI_A_Rage>();
@@ -147,6 +148,7 @@ public class EnemiesTests {
 		PlayScript.Frames(0.3f);
 		Assert.True(minotaur.GetComponentInChildren<Animation>()["Stuck"].weight > 0.99f);
 		Assert.True(minotaur.transform.position.x < x - 5);
+		Assert.True(minotaur.transform.position.z < -2);
 		Assert.True(playerStatus.health < playerStatus.maxHealth);
 		Assert.False(rage.rageAttackCollider.isLethal);
 		float health = status.health;
@@ -285,6 +287,10 @@ public class EnemiesTests {
 			blocker = Scenes.NavBlocker(new Vector3(6, 0, 0));
 			t = Scenes.Traveller(new Vector3(2, 0, 0));
 		});
+		// before any path search nothing is known reachable: the second best is where it stands
+		NavigationPolygon poly;
+		Assert.Equal(t.transform.position, t.GetSecondBest(new Vector3(14, 0, 0), out poly));
+		Assert.Null(poly);
 		float maxOff = 0;
 		for (int i = 0; i < 300 && t.transform.position.x < 13.5f; i++) {
 			t.MoveTo(new Vector3(14, 0, 0));
@@ -338,6 +344,23 @@ public class EnemiesTests {
 		var fm = a.GetComponentInChildren<ChimeraFireMouth>();
 		Assert.Equal(fm.referenceEmitter2.maxEnergy * 0.7f, fm.referenceEmitter2.minEnergy, 3);
 		Assert.False(a.GetComponentInChildren<ChimeraFireMouth>().emitters[0].emit && b.GetComponentInChildren<ChimeraFireMouth>().emitters[0].emit);
+		Assert.Equal(exceptions, Host.exceptions);
+	}
+
+	[Fact]
+	public void LightningReachesAFoeBeyondTheBoltsLifetimeAndLeavesNoBolt() {
+		Arena(Vector3.zero);
+		GameObject s = Spawn(Scenes.MeleeEnemyPrefab(), new Vector3(25, 0, 0));
+		Host.Frame();
+		var cast = player.GetComponentsInChildren<CreateLightning>(true)[0];
+		cast.attackRadius = 30;
+		cast.DoCreateLightning();
+		cast.DoSpawnBolts();
+		// 25 away at the bolt's 20 u/s its damage lands after 1.25 s, past the bolts' 1 s
+		PlayScript.Frames(2f);
+		Assert.True(s.GetComponent<CharacterStatus>().health < 30);
+		Assert.Null(Object.FindObjectOfType(typeof(ElectricArc)));
+		Assert.Null(Object.FindObjectOfType(typeof(LightningRod)));
 		Assert.Equal(exceptions, Host.exceptions);
 	}
 
