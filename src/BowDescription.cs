@@ -29,11 +29,11 @@ public class BowDescription : ProjectileWeaponDescription
 	
 	/// <summary>
 	/// Restarts the volley from scratch; stopping first keeps two ShootArrows coroutines from
-	/// spawning two sets of arrows.
+	/// spawning two sets of arrows, and drops the arrows still held from the last one.
 	/// </summary>
 	public void PrepareArrow()
 	{
-		StopCoroutine("ShootArrows");
+		StopAttack();
 		StartCoroutine("ShootArrows");
 	}
 	

@@ -141,6 +141,7 @@ public class CharacterCombatController : CharacterScript {
 		AnimationState aState = character.animations[anim];
     if(aState == null) {
       Debug.Log(anim);
+      yield break;
     }
 		// Clips with WrapMode.Once are waited on until they stop; others until one full loop, then
 		// faded out.

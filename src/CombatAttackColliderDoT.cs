@@ -12,8 +12,8 @@ public class CombatAttackColliderDoT : MonoBehaviour {
 	
 	public float damageInterval = 1f;
 	/// <summary>
-	/// Targets currently inside the trigger; a target's damage loop runs while it stays in this
-	/// list.
+	/// Targets currently inside the trigger; a target's damage loop runs while its entry stays in
+	/// this list.
 	/// </summary>
 	LinkedList<CombatDamageCollider> insiders = new LinkedList<CombatDamageCollider>();
 	
@@ -74,10 +74,9 @@ public class CombatAttackColliderDoT : MonoBehaviour {
 				return;
 			}
 			if (!insiders.Contains(cdc)) {
-				insiders.AddLast(cdc);
-				// One coroutine per target; the first hit lands at once, then one every
+				// One coroutine per entry; the first hit lands at once, then one every
 				// damageInterval seconds.
-				StartCoroutine(DoHitsOn(cdc));
+				StartCoroutine(DoHitsOn(insiders.AddLast(cdc)));
 			}
 		}
 	}
@@ -93,13 +92,16 @@ public class CombatAttackColliderDoT : MonoBehaviour {
 		}
 	}
 	
-	IEnumerator DoHitsOn(CombatDamageCollider target)
+	IEnumerator DoHitsOn(LinkedListNode<CombatDamageCollider> entry)
 	{
-		while(insiders.Contains(target)) {
+		CombatDamageCollider target = entry.Value;
+		// A removed entry leaves the list for good, so a target that left, or was cleared, and came
+		// back is hit by its new entry's loop alone.
+		while(entry.List != null) {
 			// A destroyed target compares equal to null in Unity, so it is dropped here rather
 			// than hit.
 			if (target == null) {
-				insiders.Remove(target);
+				insiders.Remove(entry);
 				break;
 			}
 			DoHit(target);

@@ -40,6 +40,11 @@ public class CombatDamageCollider : MonoBehaviour {
 		graceTimer = new Timer(graceTime);
 	}
 	
+	void OnDestroy()
+	{
+		characterEvents.statusChangeEvent.Unsubscribe(OnStatusChanged);
+	}
+	
 	public void OnStatusChanged(CharacterGameStatus newStatus)
 	{
 		// Guards against the event firing after this object is destroyed.

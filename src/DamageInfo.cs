@@ -68,8 +68,8 @@ public struct DamageInfo
 	/// </returns>
 	public DamageInfo Copy()
 	{
-		// effectiveDamage is not copied; the constructor sets it back to damage.
 		return new DamageInfo(damageType, damage, damager) {
+			effectiveDamage = effectiveDamage,
 			damageResult = damageResult,
 			victim = victim,
 			stunTime = stunTime,

@@ -42,14 +42,14 @@ public class FireProjectile : MonoBehaviour {
 			// If entity, do damage. Otherwise, do visual effect thats a fireball.
 			var cdc = hit.collider.GetComponent<CombatDamageCollider>();
 			// Hitting its own mouth's combatant, the projectile passes through and keeps flying.
-			if (cdc != null && cdc.owner == fireMouth.combatant) {
+			if (cdc != null && fireMouth != null && cdc.owner == fireMouth.combatant) {
 				trans.position = newPosition;
 			}
 			else {
 				if (cdc != null) {
 					// Damage is applied before the visual impact; the projectile is then destroyed
 					// at the hit point.
-					cdc.GetHit(new DamageInfo(damageType, damage, fireMouth.combatant));
+					cdc.GetHit(new DamageInfo(damageType, damage, fireMouth != null ? fireMouth.combatant : null));
 				}
 				trans.position = hit.point;
 				if (fireMouth != null) {

@@ -152,8 +152,8 @@ public class Shield : MonoBehaviour {
 		StopCoroutine("Swell");
 		StopCoroutine("ArcSpawner");
 
-		// Reads this transform's scale, not the sphere's, as the starting point of the shrink.
-		Vector3 fullScale = transform.localScale;
+		// The shrink starts from the sphere's current scale.
+		Vector3 fullScale = sphere.localScale;
 		Timer t = new Timer(0.5f);
 		while(t) {
 			

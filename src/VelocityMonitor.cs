@@ -9,7 +9,8 @@ public class VelocityMonitor : MonoBehaviour {
 	}
 	
 	void Start () {
-		trackTransform = trackTransform ?? this.transform;
+		if(trackTransform == null)
+			trackTransform = this.transform;
 		tracker = new VelocityTracker(trackTransform);
 	}
 	

@@ -37,11 +37,11 @@ public class WeaponTrailRenderer : MonoBehaviour
 		
 		public TrailMesh (int maxTrailQuads, int quads)
 		{
-			// One extra slot so the capacity covers the requested quad count; AddVertex caps the
-			// list at this many vertices.
+			// One extra pair so the capacity covers the requested quad count; AddVertex caps the
+			// list at two vertices a pair.
 			maxTrailQuads++;
 			vertices = new LinkedList<Vector3>();
-			max = maxTrailQuads;
+			max = maxTrailQuads * 2;
 			quadsPerFrame = quads;
 		}
 		

@@ -112,6 +112,12 @@ public class CombatTests {
 		Assert.Equal(20, first.damage);
 		Assert.Equal(DamageResult.Ignored, cdc.GetHit(new DamageInfo(DamageType.melee, 10, me)).damageResult);
 		Assert.Equal(30, Health("Foe").health);
+		// A removed damage collider no longer answers its character's status changes.
+		Collider box = cdc.collider;
+		Object.Destroy(cdc);
+		Host.Frame();
+		GameObject.Find("Foe").GetComponent<CharacterEvents>().OnStatusChanged(CharacterGameStatus.dead);
+		Assert.True(box.enabled);
 	}
 
 	[Fact]
@@ -258,6 +264,36 @@ public class CombatTests {
 		Play("press Fire1", "wait 1.5");
 		Assert.Equal(0, Count("Arrow(Clone)"));
 		Assert.True(Health("Near").health < 50);
+		// Drawing again before the release keeps one volley in hand.
+		var bow = (BowDescription)combat.currentWeapon;
+		bow.PrepareArrow();
+		bow.PrepareArrow();
+		Host.Frame();
+		Assert.Equal(5, Count("Arrow(Clone)"));
+	}
+
+	[Fact]
+	public void FireWithoutAMouthBurnsAndVanishesAndAMonitorTracksItself() {
+		Arena();
+		var fire = Scenes.Obj("Fire").AddComponent<FireProjectile>();
+		fire.impactLayers = 1 << Scenes.PlayerLayer;
+		fire.transform.position = new Vector3(3, 1, 0);
+		fire.Launch(new Vector3(-10, 0, 0));
+		int exceptions = Host.exceptions;
+		Play("wait 0.3");
+		Assert.Equal(exceptions, Host.exceptions);
+		Assert.Equal(90, status.health);
+		Assert.Equal(0, Count("Fire"));
+		// A tracked transform that is gone leaves the monitor on its own object.
+		Transform gone = Scenes.Obj("Gone").transform;
+		Object.DestroyImmediate(gone.gameObject);
+		var monitor = Scenes.Obj("Mover").AddComponent<VelocityMonitor>();
+		monitor.trackTransform = gone;
+		for (int i = 0; i < 10; i++) {
+			Host.Frame();
+			monitor.transform.position += Vector3.right * 0.1f;
+		}
+		Assert.InRange(monitor.velocity.x, 5f, 7f);
 	}
 
 	[Fact]
@@ -297,7 +333,17 @@ public class CombatTests {
 		Assert.Equal(DamageResult.Ignored, HitPlayer(foe.GetComponent<Combatant>(), DamageType.melee, 10).damageResult);
 		Assert.Equal(90, status.health);
 		Assert.True(Health("Foe").health < 500);
-		Play("wait 9");
+		// Stepping out and back in between two burns leaves one burn a second.
+		int burns = 0;
+		foe.GetComponent<CharacterEvents>().damageEvent.Subscribe(d => burns++);
+		while (burns == 0) Host.Frame();
+		foe.transform.position = new Vector3(10, 0, 0);
+		Play("wait 0.4");
+		foe.transform.position = new Vector3(2, 0, 0);
+		burns = 0;
+		Play("wait 2.9");
+		Assert.Equal(3, burns);
+		Play("wait 4.7");
 		Assert.Equal(0, Count("Shield(Clone)"));
 		float after = Health("Foe").health;
 		Play("wait 3");
