@@ -13,6 +13,9 @@ public class CameraLayer {
 	
 	public bool						fading;
 	
+	// Counts hard cuts, so a fade still running when one comes ends without undoing it.
+	private int						cuts;
+	
 	public CameraLayer (MonoBehaviour runner, int number) {
 		coroutineRunner = runner;
 		layerNumber = number;
@@ -48,6 +51,7 @@ public class CameraLayer {
 		if (c)
 			c.StartMoving();
 		ForceTo(c);
+		cuts++;
 		
 		return null;
 	}
@@ -73,6 +77,7 @@ public class CameraLayer {
 	IEnumerator CrossFadeScript (CameraScript c, float duration, EasingType easingType, bool useTimeScale) {
 		fading = true;
 		crossFadeScript = c;
+		int cut = cuts;
 		
 		Timer timer = new Timer(duration, useTimeScale);
 		
@@ -89,6 +94,8 @@ public class CameraLayer {
 			
 			crossfadeFrac = easedValue;
 			yield return null;
+			if(cut != cuts)
+				yield break;
 		}
 		
 		crossFadeScript = null;
@@ -99,10 +106,13 @@ public class CameraLayer {
 	IEnumerator FadeLayer (float w, float duration, bool useTimeScale) {
 		float from = weight;
 		float to = w;
+		int cut = cuts;
 		Timer t = new Timer(duration, useTimeScale);
 		while(t) {
 			weight = Mathf.Lerp(from, to, t.progress);
 			yield return null;
+			if(cut != cuts)
+				yield break;
 		}
 		
 		weight = w;

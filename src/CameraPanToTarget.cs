@@ -34,7 +34,8 @@ public class CameraPanToTarget : TargetedCameraScript {
 			origin.position = overrideStartPos.position;
 			origin.rotation = overrideStartPos.rotation;
 		}
-		if(overrideEndPos != null) {
+		// Without a destination there is nothing for the end override to move.
+		if(overrideEndPos != null && destination != null) {
 			destination.position = overrideEndPos.position;
 			destination.rotation = overrideEndPos.rotation;
 		}

@@ -46,6 +46,9 @@ public class Channel : MonoBehaviour {
 	}
 
 	Dictionary<UnityEngine.Object, float> volumeModifiers = new Dictionary<UnityEngine.Object, float>();
+	// The newest fade of each caller; an earlier fade of the same caller stops once replaced.
+	Dictionary<UnityEngine.Object, int> fades = new Dictionary<UnityEngine.Object, int>();
+	int fadeCount;
 
 	static Channel(){
 		InitChannelMap();
@@ -73,12 +76,13 @@ public class Channel : MonoBehaviour {
 
 	public Coroutine FadeVolume(UnityEngine.Object caller, float toVolume, float duration) {
 		
-		//If there's a fade already going on.
-		StopCoroutine("_FadeVolume");
+		//If this caller's fade is already going on, it is replaced; other callers' fades go on.
+		fades[caller] = ++fadeCount;
 		return StartCoroutine("_FadeVolume", new FadeData(caller, toVolume, duration));
 	}
 
 	IEnumerator _FadeVolume(FadeData fade) {
+		int id = fades[fade.caller];
 		// The fade starts from the combined channel volume, not from this caller's own earlier
 		// modifier.
 		float src = volume;
@@ -88,6 +92,8 @@ public class Channel : MonoBehaviour {
 			// callers' modifiers.
 			AddVolumeModifier(fade.caller, Mathf.Lerp(src, fade.volume, t.progress));
 			yield return null;
+			if (fades[fade.caller] != id)
+				yield break;
 		}
 		AddVolumeModifier(fade.caller, fade.volume);
 	}

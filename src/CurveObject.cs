@@ -152,6 +152,7 @@ public class CurveObject : MonoBehaviour {
 	}
 	
 	public void Center() {
+		MarkDirty();
 		Vector3 midPoint = Vector3.zero;
 		foreach (var cp in points)
 			midPoint += cp.position;
@@ -165,6 +166,7 @@ public class CurveObject : MonoBehaviour {
 	}
 	
 	public void Scale() {
+		MarkDirty();
 		Vector3 scale = transform.localScale;
 		
 		foreach (var cp in points) {

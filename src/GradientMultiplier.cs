@@ -24,6 +24,8 @@ public class GradientMultiplier : MonoBehaviour {
 			// is gone; otherwise the cached one is reused every frame.
 			if (top != _gt || bottom != _gb || !_grad || _gs != gradientSize) 
 			{
+				if (_grad)
+					DestroyImmediate(_grad);
 				_grad = new Texture2D(1, gradientSize, TextureFormat.ARGB32, false);
 				
 				Color[] cols = new Color[gradientSize];

@@ -32,6 +32,10 @@ public class PlayCam : CameraScript {
 		GameEvents.gameStateEvent.Subscribe(OnGameEvent);
 	}
 	
+	void OnDestroy() {
+		GameEvents.gameStateEvent.Unsubscribe(OnGameEvent);
+	}
+	
 	public void OnGameEvent(GameEventType eventType) {
 		switch(eventType) {
 			case GameEventType.FinishRespawnPlayer:

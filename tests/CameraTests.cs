@@ -52,6 +52,12 @@ public class CameraTests {
 		Host.Frame();
 		Vector3 offset = new Vector3(0, 3, 8);
 		Near(cam.position, focus + offset - offset.normalized);
+		// a destroyed camera no longer answers a respawn
+		var play = (PlayCam)control.mainScript;
+		Object.Destroy(control.gameObject);
+		Host.Frame();
+		GameEvents.OnGameStateEvent(GameEventType.FinishRespawnPlayer);
+		Assert.False((bool)typeof(PlayCam).GetField("wasReset", Flags | System.Reflection.BindingFlags.Instance).GetValue(play));
 		Assert.Equal(0, Host.exceptions);
 	}
 
@@ -99,6 +105,20 @@ public class CameraTests {
 		// the last layer fading out leaves the camera where it is
 		control.CrossFade(null, 1f, 0);
 		for (int i = 0; i < 60; i++) { Host.Frame(); Near(cam.position, new Vector3(0, 10, 0)); }
+		// a hard cut during a cross-fade or a fade-out stays when the fade would have ended
+		control.HardCut(spot);
+		control.CrossFade(frozen, 1f);
+		PlayScript.Frames(0.5f);
+		control.HardCut(spot);
+		PlayScript.Frames(0.6f);
+		Near(cam.position, new Vector3(0, 10, 0));
+		control.CrossFade(frozen, 1f, 1);
+		PlayScript.Frames(1.05f);
+		control.CrossFade(null, 1f, 1);
+		PlayScript.Frames(0.5f);
+		control.HardCut(frozen, 1);
+		PlayScript.Frames(0.6f);
+		Near(cam.position, new Vector3(10, 2, 0));
 		Assert.Equal(0, Host.exceptions);
 	}
 
@@ -242,6 +262,27 @@ public class CameraTests {
 		new GameObject("FadeOut").AddComponent<TriggeredAudioFadeOut>().OnTriggerEnter();
 		PlayScript.Frames(5.1f);
 		Assert.Equal(0f, GameObject.Find("MusicB").GetComponent<AudioSource>().volume);
+		// one caller's channel fade runs to its end while another caller fades
+		Channel sfx = Make<Channel>("Channel", Vector3.zero);
+		sfx.FadeVolume(control, 0.2f, 1f);
+		PlayScript.Frames(0.5f);
+		sfx.FadeVolume(player, 1f, 0.2f);
+		PlayScript.Frames(0.6f);
+		Assert.Equal(0.2f, sfx.GetVolume(), 4);
+	}
+
+	[Fact]
+	public void CurveFollowsItsPointsWhenCenteredAndScaled() {
+		Rig();
+		var curve = Make<CurveObject>("Curve", new Vector3(0, 0, 10));
+		curve.points.Add(new CurveControlPoint(Vector3.zero, Vector3.forward));
+		curve.points.Add(new CurveControlPoint(new Vector3(0, 0, 10), Vector3.forward));
+		Near(curve.curve.Evaluate(0), Vector3.zero);
+		curve.Center();
+		Near(curve.curve.Evaluate(0), new Vector3(0, 0, 5));
+		curve.transform.localScale = new Vector3(2, 2, 2);
+		curve.Scale();
+		Near(curve.curve.Evaluate(0), new Vector3(0, 0, 10));
 	}
 
 	[Fact]
