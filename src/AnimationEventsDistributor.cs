@@ -11,8 +11,12 @@ public class AnimationEventsDistributor : MonoBehaviour {
     private void Start() {
         foreach (DistributionDescription desc in entries) {
             // Each identifier may appear only once; a duplicate in the inspector list makes
-            // Dictionary.Add throw here. The list is stored by reference, so later merges through
-            // Add also change the serialized entry.
+            // Dictionary.Add throw here. One added through Add before Start is indexed already.
+            // The list is stored by reference, so later merges through Add also change the
+            // serialized entry.
+            if (indexed.ContainsKey(desc.identifier) && indexed[desc.identifier] == desc.forwardTo) {
+                continue;
+            }
             indexed.Add(desc.identifier, desc.forwardTo);
         }
     }

@@ -155,13 +155,11 @@ public class AnimationProperties : MonoBehaviour {
     }
 
     public void CopyFrom(AnimationProperties other) {
-        if (_indexByName != null) {
-            _indexByName.Clear();
-        }
+        _indexByName = null;
 
         var entries = new List<AnimationEntry>();
-        // Only animations this object also has are copied; the name index was cleared first so
-        // HasAnimation rebuilds it.
+        // Only animations this object also has are copied; the name index was dropped first so
+        // HasAnimation rebuilds it, and is dropped again once the copies replace the list.
         foreach (AnimationEntry entry in other.propertyList) {
             if (HasAnimation(entry.name)) {
                 entries.Add(new AnimationEntry(entry, this));
@@ -169,5 +167,6 @@ public class AnimationProperties : MonoBehaviour {
         }
 
         propertyList = entries;
+        _indexByName = null;
     }
 }

@@ -135,7 +135,7 @@ public class AnimationScript : MonoBehaviour {
 	}
 
 	private void PlayEventAnimation(AnimationEvent e) {
-		if(e.animation != null && animator != null) {
+		if(e.animation != null && animator != null && props != null) {
 			props.MultiplyAnimSpeed(e.animationSpeed, e.animation.name);
 			animator.Play(e.animation.name);
 		}

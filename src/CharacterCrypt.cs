@@ -47,7 +47,9 @@ public class CharacterCrypt : MonoBehaviour {
     private Vector3 previousPegaPosition;
 
     private void Start() {
-        // The pegasus starts at the crypt spot, where the player is placed when entombed.
+        // The pegasus starts at the crypt spot, where the player is placed when entombed; its
+        // place in the scene is where the first entomb sends it.
+        previousPegaPosition = pegaTrans.position;
         pegaTrans.position = playerPosition.position;
     }
 

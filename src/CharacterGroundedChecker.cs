@@ -54,6 +54,10 @@ public class CharacterGroundedChecker : GroundedChecker {
 		GameEvents.gameStateEvent.Subscribe (OnGameEvent);
 	}
 
+	void OnDestroy() {
+		GameEvents.gameStateEvent.Unsubscribe(OnGameEvent);
+	}
+
 	public bool isControllerGroundedDebug;
 	void OnGameEvent(GameEventType et) {
 		if (et == GameEventType.ApplyRespawnPlayer) {
@@ -100,9 +104,9 @@ public class CharacterGroundedChecker : GroundedChecker {
 			groundCollider = hit.collider;
 			if(currentSurfaceTag == slidableTag) {
 				slidable = true;
-				// Crossing forward with the normal gives the downhill direction in the XY plane,
-				// since movement happens in that plane.
-				slideDirection = Vector3.Cross(Vector3.forward, hit.normal);
+				// Crossing forward (back, on a slope that falls toward +x) with the normal gives the
+				// downhill direction in the XY plane, since movement happens in that plane.
+				slideDirection = Vector3.Cross(hit.normal.x > 0 ? Vector3.back : Vector3.forward, hit.normal);
 			}
 		}
 		else {

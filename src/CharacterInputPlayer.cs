@@ -8,6 +8,10 @@ public class CharacterInputPlayer : CharacterInput {
 		GameEvents.gameStateEvent.Subscribe(OnStateChange);
 	}
 
+	void OnDestroy() {
+		GameEvents.gameStateEvent.Unsubscribe(OnStateChange);
+	}
+
 
 	/// <summary>
 	/// After death, cutscene and level events can no longer change input.

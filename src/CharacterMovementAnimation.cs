@@ -114,10 +114,14 @@ public class CharacterMovementAnimation: MonoBehaviour {
         if (dir == jumpDir) {
             return;
         }
+        // The jump clips' crossfade fades the movement clip out, so it is marked as not running
+        // and SwitchTo fades it back in after landing.
         if (dir == JumpDirection.up) {
             animations.CrossFade(jumpUp);
+            runningAnimation = SpeedType.none;
         } else if (dir == JumpDirection.down) {
             animations.CrossFade(fallDown);
+            runningAnimation = SpeedType.none;
         } else {
             // Landing fades out whichever jump clip was last active.
             if (jumpDir == JumpDirection.up) {

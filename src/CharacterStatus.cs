@@ -34,6 +34,7 @@ public class CharacterStatus : MonoBehaviour
 
 	private void ChangeGameStatus( CharacterGameStatus newStatus )
 	{
+		gameStatus = newStatus;
 		characterEvents.OnStatusChanged( newStatus );
 	}
 

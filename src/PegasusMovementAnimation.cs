@@ -41,7 +41,7 @@ public class PegasusMovementAnimation : MonoBehaviour
     public WeightedAnimation downAnimation = new WeightedAnimation("Flying-Down");
 
     /// <summary>
-    /// Vertical speed in units per second at which the up or down blend reaches full weight.
+    /// Vertical speed in units per second at which the up or down blend reaches its maxWeight.
     /// </summary>
     public float verticalAnimationLimit = 3f;
     public float turningAnimationLimit = 90f;
@@ -91,12 +91,12 @@ public class PegasusMovementAnimation : MonoBehaviour
             idle -= forward;
 
             float speed = veloTracker.velocity.y;
-            // Example: rising at 1.5 with limit 3 gives up 0.5; speeds at or above the limit cap
-            // at 1.
-            float up = Mathf.Clamp(speed / verticalAnimationLimit, 0f, 1f);
+            // Example: rising at 1.5 with limit 3 and maxWeight 1 gives up 0.5; speeds at or above
+            // the limit cap at maxWeight.
+            float up = Mathf.Clamp(speed / verticalAnimationLimit, 0f, 1f) * upAnimation.maxWeight;
             idle -= up;
             
-            float down = -Mathf.Clamp(speed / verticalAnimationLimit, -1f, 0f);
+            float down = -Mathf.Clamp(speed / verticalAnimationLimit, -1f, 0f) * downAnimation.maxWeight;
             idle -= down;
 
             // The separate weights can add up to more than 1, so idle is clamped at 0 instead of

@@ -52,6 +52,11 @@ public class PlatformChecker : MonoBehaviour
 
 	}
 
+	void OnDestroy()
+	{
+		GameEvents.gameStateEvent.Unsubscribe(OnGameEvent);
+	}
+
 	private void OnGameEvent(GameEventType eventType)
 	{
 		if (eventType == GameEventType.StartCutScene) enabled = false;

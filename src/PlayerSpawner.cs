@@ -76,6 +76,11 @@ public class PlayerSpawner : MonoBehaviour
 		GameEvents.gameStateEvent.Subscribe(OnStateChange);
 	}
 
+	void OnDestroy()
+	{
+		GameEvents.gameStateEvent.Unsubscribe(OnStateChange);
+	}
+
 	public void OnStateChange(GameEventType eventType)
 	{
 		if (eventType == GameEventType.CleanupPlayer)

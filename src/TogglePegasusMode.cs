@@ -135,6 +135,7 @@ public class TogglePegasusMode : MonoBehaviour
         camControl.HardCut(pegaCam);
         gamePlayMode = GamePlayMode.pegaMode;
         rider.Activate();
+        SpawnChimera();
         Transform playerHead = GameObject.FindGameObjectWithTag("PlayerCharacter").transform;
         CharacterStatus status = playerHead.GetComponentInChildren<CharacterStatus>();
         // The rider takes over the ground character's current health.

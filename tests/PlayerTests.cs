@@ -115,6 +115,15 @@ public class PlayerTests {
 		Assert.Equal(1, started);
 		Assert.Equal(1, stopped);
 		Assert.True(player.transform.position.x < 15f);
+
+		Arena(new Vector3(19, 3, 0), () => {
+			Box("Slope", new Vector3(20, 1, 0), new Vector3(8, 0.5f, 10), Scenes.GroundLayer, Scenes.SlideTag).transform.rotation = Quaternion.Euler(0, 0, -20);
+		});
+		for (int i = 0; i < 120 && !rmc.sliding; i++) Host.Frame();
+		x = player.transform.position.x;
+		PlayScript.Frames(0.2f);
+		Assert.True(rmc.sliding);
+		Assert.True(player.transform.position.x > x + 1f);
 	}
 
 	[Fact]
@@ -157,6 +166,11 @@ public class PlayerTests {
 		Assert.True(player.transform.position.magnitude < 0.01f);
 		Assert.Equal(CharacterGameStatus.active, status.gameStatus);
 		Assert.Same(player.transform, ((PlayCam)control.mainScript).target);
+		Object.Destroy(GameObject.Find("PlayerSpawner"));
+		Host.Frame();
+		GameEvents.OnGameStateEvent(GameEventType.CleanupPlayer);
+		Host.Frame();
+		Assert.True(player != null);
 	}
 
 	[Fact]
@@ -241,10 +255,13 @@ public class PlayerTests {
 		LevelPhase phase = null;
 		Arena(Vector3.zero, () => {
 			phase = Scenes.Obj("AirPhase").AddComponent<ExplorationPhase>();
-			Scenes.PegasusRig(new Vector3(-60, 0, 0), phase);
+			Scenes.PegasusRig(new Vector3(-60, 0, 0), phase).transform.position = new Vector3(5, 0, 20);
 		});
 		Transform pega = GameObject.FindWithTag("Pegasus").transform;
 		GameObject rider = GameObject.Find("PerseusRider(Clone)");
+		var toggle = GameObject.Find("PegasusToggle").GetComponent<TogglePegasusMode>();
+		toggle.chimera = Host.Prefab(Scenes.Obj("ChimeraDummy"));
+		toggle.chimeraSpawnpoints = new[] { Scenes.Obj("ChimeraSpot").transform };
 		status.health = 70;
 		player.transform.position = new Vector3(3, 0, 0);
 		Host.Frame();
@@ -256,6 +273,8 @@ public class PlayerTests {
 		Input.Host_SetAxis("Vertical", 1);
 		Input.Host_SetAxis("Horizontal", -1);
 		Vector3 from = pega.position;
+		Assert.True(Vector3.Distance(from, new Vector3(5, 0, 20)) < 0.5f);
+		Assert.NotNull(GameObject.Find("ChimeraDummy(Clone)"));
 		PlayScript.Frames(1f);
 		Assert.Equal(8f, Vector3.Distance(Math.FlattenY(from), Math.FlattenY(pega.position)), 0);
 		Assert.Equal(-3f, Mathf.DeltaAngle(0, pega.eulerAngles.y), 0);
@@ -273,6 +292,7 @@ public class PlayerTests {
 		Assert.True(player.GetComponent<CharacterCombatInput>().enabled);
 		Assert.False(rider.GetComponent<CharacterInput>().inputEnabled);
 		Assert.Equal(-60f, pega.position.x, 1);
+		Assert.Null(GameObject.Find("ChimeraDummy(Clone)"));
 	}
 
 	[Fact]
@@ -280,9 +300,13 @@ public class PlayerTests {
 		Arena(Vector3.zero, () => {
 			Scenes.PegasusRig(new Vector3(-60, 0, 0), Scenes.Obj("AirPhase").AddComponent<ExplorationPhase>());
 			Box("Stone", new Vector3(10, -0.2f, 0), new Vector3(10, 0.5f, 10), Scenes.GroundLayer, "Stone");
+			GameObject copy = Scenes.Obj("Copy");
+			Scenes.Clip(copy.AddComponent<Animation>(), "Running", 0.8f, WrapMode.Loop);
+			copy.AddComponent<AnimationProperties>();
 		});
 		var source = player.GetComponent<AudioSource>();
 		var dust = player.transform.Find("Dust").GetComponent<ParticleSystem>();
+		Scenes.Obj("Distributor").AddComponent<AnimationEventsDistributor>().Add("PlayWingBeat", GameObject.FindWithTag("Pegasus"));
 		int exceptions = Host.exceptions;
 		Input.Host_SetAxis("Horizontal", 1);
 		PlayScript.Frames(1f);
@@ -301,6 +325,11 @@ public class PlayerTests {
 		Assert.Equal(6f, State("Running").speed, 3);
 		var props = player.GetComponentInChildren<AnimationProperties>();
 		Assert.Equal(0.1f * 0.8f / 1f, props.GetFadeInTime("Running"), 3);
+		props.properties.Find(e => e.name == "Running").speed = 0.5f;
+		var copied = GameObject.Find("Copy").GetComponent<AnimationProperties>();
+		Assert.True(copied.HasAnimation("Running"));
+		copied.CopyFrom(props);
+		Assert.Equal(0.5f, copied.GetBaseSpeed("Running"));
 		var pegaAudio = GameObject.FindWithTag("Pegasus").GetComponent<AudioSource>();
 		PlayScript.Frames(1f);
 		Assert.Equal("WingBeat", pegaAudio.clip.name);
@@ -328,6 +357,8 @@ public class PlayerTests {
 		moveAndExpect(6f, "Run");
 		npc.transform.position += Vector3.up * 20;
 		moveAndExpect(0f, "Fall");
+		npc.transform.position += Vector3.down * 20;
+		moveAndExpect(6f, "Run");
 	}
 
 	[Fact]
