@@ -73,9 +73,9 @@ public class Aspect {
                 break;
             case AspectType.scaleSmart:
                 float newRatio = newContext.width / newContext.height;
-                // Smart picks the axis that has become relatively scarcer: a narrower new context
-                // scales by height, otherwise by width.
-                if (newRatio < aspectRatio) {
+                // Smart picks the axis that has become relatively scarcer: a new context narrower
+                // than the old scales by width, otherwise by height.
+                if (newRatio >= oldContext.width / oldContext.height) {
                     scaleMultiplier.y = Mathf.Pow((1 + aspect.scalePercentage), Mathf.Log((newContext.height / oldContext.height), 2)) * (scaleWithDPI ? aspect.dpiFactor : 1);
                     scaleMultiplier.x = (oldPixelRect.height * scaleMultiplier.y) * aspectRatio / oldPixelRect.width;
                 } else {

@@ -173,9 +173,12 @@ public class HUDButton : HUDElement {
 	}
 
 	protected virtual void SetState(State state) {
+		// A button without a normalBackground has no background icon to swap.
+		if(background == null) {
+			return;
+		}
 		switch(state) {
 		case State.Normal:
-			// Assumes background exists; without a normalBackground this would run on a null icon.
 			background.texture = normalBackground;
 			break;
 		case State.Hover:

@@ -100,10 +100,7 @@ public class HUDNotifications : HUDElement {
 			return StartCoroutine("DisplayScreens", screens);
 		}
 		else {
-			// displayingPriority is set to the waiting priority right away, so later kill checks
-			// compare against it.
-			displayingPriority = priority;
-			
+			// displayingPriority keeps the shown priority; WaitForDisplay sets it once this one shows.
 			return StartCoroutine(WaitForDisplay(priority, screens));
 		}
 	}
@@ -161,6 +158,10 @@ public class HUDNotifications : HUDElement {
 			// Figure out how long the screen needs to be displayed
 			float waitTime = screen.time;
 			if(waitTime <= 0) {
+				// displayText is set once the text component is ready.
+				while(!text.ready) {
+					yield return null;
+				}
 				// With timePerChar 0.1, a 30-character text shows for 3 seconds.
 				waitTime = text.displayText.Length * timePerChar;
 			}

@@ -39,10 +39,9 @@ public class HUDTextButton : HUDButton
 			hudtxt.shadowColor = shadowColor;
 			hudtxt.useDropShadows = useDropShadows;
 			hudtxt.depth = textDepth;
-			// Overflow lets the label widen past its element; startText is emptied so the label
-			// stays blank until the button sets its text.
+			// Overflow lets the label widen past its element; the label starts with the button's text.
 			hudtxt.overflow = true;
-			hudtxt.startText = string.Empty;
+			hudtxt.startText = text;
 		}
 		base.Start();
 	}

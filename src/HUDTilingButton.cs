@@ -60,7 +60,7 @@ public abstract class HUDTilingButton : HUDTextButton
 		Rect rect = new Rect(textRect.x + spacing.x, textRect.y + spacing.y, textRect.width + spacing.width, textRect.height + spacing.height);
 		float minWidth = GetWidth(rect, leftTexture) + GetWidth(rect, rightTexture);
 		// If the caps alone exceed the width, the rect grows around its centre and no centre
-		// pieces are drawn; CheckState and Initialize are then skipped too.
+		// pieces are drawn.
 		if (rect.width < minWidth)
 		{
 			float dif = minWidth - rect.width;
@@ -74,6 +74,8 @@ public abstract class HUDTilingButton : HUDTextButton
 		rightIcon = PositionImage(Side.Right, out right, rect, rightTexture);
 		if (!useCenter)
 		{
+			CheckState();
+			Initialize();
 			yield break;
 		}
 		float xl = left.x + left.width;

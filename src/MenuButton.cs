@@ -61,7 +61,7 @@ public class MenuButton : MonoBehaviour
 	public static bool RenderButtonWithIcon(ButtonManager manager, string backgroundElement2D, string iconElement2D, string textElement2D, GUIContent content, bool active)
 	{
 		bool selected = manager.IsSelected(backgroundElement2D);
-		bool result = RenderButton(manager, backgroundElement2D, string.Empty);
+		bool result = RenderButton(manager, backgroundElement2D, string.Empty, active);
 		
 		GUI.DrawTexture(
 			Master2D.Rectangle(iconElement2D),

@@ -51,7 +51,7 @@ public class VideoObject : MonoBehaviour
 	}
 	
 	private IEnumerator WaitForReady() {
-		while (!ready)
+		while (!ready && !_isError)
 			yield return null;
 	}
 	

@@ -1,3 +1,4 @@
+using System.Collections;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -107,6 +108,19 @@ public class HudTests {
 		Page("{\"unsupportedCards\":{},\"overrideDisable\":\"0\",\"allowGraphicsConsole\":\"0\"}");
 		Load(Scenes.IntroVideo, 1);
 		Assert.Equal(Scenes.Level, Application.loadedLevelName);
+		// A video that cannot load lets its waiters go on.
+		VideoObject video = null;
+		Host.Build(() => video = Scenes.Obj("Missing Video").AddComponent<VideoObject>());
+		bool waited = false;
+		video.StartCoroutine(Then(video.WaitUntilReady(), () => waited = true));
+		Wait(1);
+		Assert.True(video.isError);
+		Assert.True(waited);
+	}
+
+	static IEnumerator Then(Coroutine c, System.Action done) {
+		yield return c;
+		done();
 	}
 
 	[Fact]
@@ -162,10 +176,30 @@ public class HudTests {
 		Assert.Equal("urgent", text.displayText);
 		Wait(3);
 		Assert.Equal("urgent", text.displayText);
+		// A lower one queued behind it leaves its priority: a medium one that kills lower ones queues too, first.
+		notes.DisplayNotification(0, new NotificiationInfo("low", 1));
+		notes.DisplayNotification(3, true, new NotificiationInfo("medium", 1));
+		Wait(0.1f);
+		Assert.Equal("urgent", text.displayText);
 		Run("press Return", "wait 0.5");
 		Assert.Equal("0123456789", text.displayText);
 		Wait(1.2f);
+		Assert.Equal("medium", text.displayText);
+		Wait(1);
+		Assert.Equal("low", text.displayText);
+		Wait(1.2f);
 		Assert.Equal(0f, notes.visualAlpha);
+		// One asked for before its text is ready is timed by its text once it is, and fades out.
+		HUDNotifications early = null;
+		Host.Build(() => {
+			early = Scenes.Obj("Early Notifications", GameObject.Find("HUD").transform).AddComponent<HUDNotifications>();
+			early.elemBackground = "NOTIFY_BG";
+			early.elemText = "NOTIFY_TEXT";
+		});
+		early.DisplayNotification(0, new NotificiationInfo("early"));
+		Wait(1.5f);
+		Assert.Equal("early", early.GetComponent<HUDText>().displayText);
+		Assert.Equal(0f, early.visualAlpha);
 	}
 
 	[Fact]
@@ -180,16 +214,50 @@ public class HudTests {
 		Run("axis Horizontal -1", "axis Horizontal 0");
 		Assert.Equal("button_click", player.source.clip.name);
 		Assert.NotEqual(HUDButton.State.Hover, Get<HUDButton>("Audio").state);
+		// The mouse moving onto a button plays the hover sound.
+		Rect audio = Master2D.Rectangle("AV_AUDIO");
+		Input.Host_SetMousePosition(new Vector3(audio.center.x, Screen.height - audio.center.y, 0));
+		Host.Frame();
+		Assert.Equal("button_hover", player.source.clip.name);
+		Host.Build(() => Scenes.Obj("Menu Button").AddComponent<MenuButton>());
 		AudioMode mode = GameSettings.audioMode;
 		// The level's HUD is played by mouse: Space (the jump key) clicks none of its buttons.
 		Run("press Space", "wait 0.1");
 		Assert.Equal(mode, GameSettings.audioMode);
-		Run("click Audio", "wait 0.1");
+		// Clicked (the mouse is on it): an inactive icon button drawn on its place counts the click for nothing.
+		Run("hold mouse");
+		Input.Host_SetMouseButton(0, false);
+		Assert.False(MenuButton.RenderButtonWithIcon(Hierarchy.GetComponentWithTag<ButtonManager>(), "AV_AUDIO", "AV_AUDIO", "AV_AUDIO", new GUIContent("Audio"), false));
+		Run("wait 0.1");
 		Assert.NotEqual(mode, GameSettings.audioMode);
 		Assert.Equal(GameSettings.audioMode == AudioMode.Muted ? "audio_off" : "audio_hover", Get<HUDButton>("Audio").GetComponentInChildren<HUDIcon>().texture.name);
 		Run("click Audio", "wait 0.1", "press F");
 		Assert.Equal(mode, GameSettings.audioMode);
 		Assert.Equal(fullScreen, Screen.fullScreen);
+		// A button with a label and no background texture shows its text and takes clicks; so does a
+		// tiling button whose end caps are wider than its label.
+		HUDButtonGeneric label = null;
+		HUDTilingButtonGeneric narrow = null;
+		Host.Build(() => {
+			var hud = GameObject.Find("HUD");
+			HUDUtils.CreateElement2D(hud.GetComponent<Master2D>(), hud, "Label", "LABEL", new Rect(400, 100, 160, 30));
+			HUDUtils.CreateElement2D(hud.GetComponent<Master2D>(), hud, "Narrow", "NARROW", new Rect(400, 200, 60, 40));
+			HUDUtils.CreateElement2D(hud.GetComponent<Master2D>(), hud, "Narrow Text", "NARROW_TEXT", new Rect(405, 205, 50, 30));
+			label = Scenes.Obj("Label", hud.transform).AddComponent<HUDButtonGeneric>();
+			label.elemBackground = label.elemText = "LABEL";
+			label.text = "hud_continue";
+			narrow = Scenes.Obj("Narrow", hud.transform).AddComponent<HUDTilingButtonGeneric>();
+			narrow.elemBackground = "NARROW";
+			narrow.elemText = "NARROW_TEXT";
+			narrow.text = "hud_quit";
+			narrow.normalBackground = narrow.leftTexture = narrow.rightTexture = new Texture2D(64, 32);
+		});
+		int clicks = 0;
+		label.clickEvent.Subscribe(() => clicks++);
+		narrow.clickEvent.Subscribe(() => clicks++);
+		Run("wait 0.2", "click Label", "click Narrow");
+		Assert.Equal("Continue", label.GetComponent<HUDText>().displayText);
+		Assert.Equal(2, clicks);
 		Load(Scenes.Result, 1.2f);
 		Run("click Sound Icon", "wait 0.1");
 		Assert.NotEqual(mode, GameSettings.audioMode);
