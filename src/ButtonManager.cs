@@ -67,14 +67,14 @@ public class ButtonManager : MonoBehaviour {
 		
 		public ButtonInfo(HUDIcon.RectangleSettings rs) : this(rs, SoundType.Normal, null, null, 0) {}
 		
-		public ButtonInfo(HUDIcon.RectangleSettings rect, SoundType soundType, AudioAsset hoverSound, AudioAsset clickSound, int layer) {
+		public ButtonInfo(HUDIcon.RectangleSettings settings, SoundType soundType, AudioAsset hoverSound, AudioAsset clickSound, int layer) {
 			this.soundType = soundType;
 			this.hoverSound = hoverSound;
 			this.clickSound = clickSound;
 			// The name includes the column and row, 0 where they are unused, so cells of one
 			// element get distinct names such as "grid(2,0)".
-			this.name = rect.element2DName + "(" + (rect.getColumn? rect.column: 0) + "," + (rect.getRow? rect.row: 0) + ")";
-			rectangleSettings = rect;
+			this.name = settings.element2DName + "(" + (settings.getColumn? settings.column: 0) + "," + (settings.getRow? settings.row: 0) + ")";
+			rectangleSettings = settings;
 			this.layer = layer;
 		}
 	}
@@ -182,8 +182,8 @@ public class ButtonManager : MonoBehaviour {
 		return newButton.name;		
 	}
 	
-	public string SubscribeButton(HUDIcon.RectangleSettings rect, SoundType soundType, AudioAsset hoverSound, AudioAsset clickSound, int layer, bool allowKeyboardSelect) {
-		ButtonInfo newButton = new ButtonInfo(rect, soundType, hoverSound, clickSound, layer);
+	public string SubscribeButton(HUDIcon.RectangleSettings settings, SoundType soundType, AudioAsset hoverSound, AudioAsset clickSound, int layer, bool allowKeyboardSelect) {
+		ButtonInfo newButton = new ButtonInfo(settings, soundType, hoverSound, clickSound, layer);
 		newButton.allowKeyboardSelect = allowKeyboardSelect;
 		buttons.Add(newButton);
 		buttons.Sort(CompareButtonInfo);
@@ -243,11 +243,11 @@ public class ButtonManager : MonoBehaviour {
 		return result;
 	}
 
-		private float Sign(float num)
+		private float Sign(float value)
 		{
-		    if(num < 0)
+		    if(value < 0)
 		        return -1f;
-		    if(num > 0)
+		    if(value > 0)
 		        return 1f;
 		    return 0f;
 		}
@@ -357,7 +357,7 @@ public class ButtonManager : MonoBehaviour {
 			activeButton = ((mousePosition - lastMouse).sqrMagnitude > 1f || !allowKeyboardSelect)?
 				GetMouseSelect() : GetKeyboardSelect();
 			// The hover sound plays only when the selection changes to a non-null button.
-			if((object)lastButton != (object)activeButton && activeButton != null)
+			if(lastButton != activeButton && activeButton != null)
 				PlayHoverSound(activeButton);
 			
 			lastButton = activeButton;
