@@ -29,12 +29,12 @@ public static class HUDUtils
 
 	public static HUDIcon CreateHUDIcon(GameObject parent, string elem, float depth, HUDIcon.Sorting sorting)
 	{
-		HUDIcon hUDIcon = CreateHUDIcon(parent, elem);
-		hUDIcon.rectangleSettings.useElement2D = true;
-		hUDIcon.rectangleSettings.element2DName = elem;
-		hUDIcon.depth = depth;
-		hUDIcon.sorting = sorting;
-		return hUDIcon;
+		HUDIcon icon = CreateHUDIcon(parent, elem);
+		icon.rectangleSettings.useElement2D = true;
+		icon.rectangleSettings.element2DName = elem;
+		icon.depth = depth;
+		icon.sorting = sorting;
+		return icon;
 	}
 
 	public static HUDIcon CreateHUDIcon(GameObject parent, string elem, float depth, Texture2D texture)
@@ -70,17 +70,16 @@ public static class HUDUtils
 		// The object stays inactive while settings are applied, so the icon's own startup code
 		// sees the final texture, blending and material rather than defaults.
 		gameObject.active = false;
-		HUDIcon hUDIcon = gameObject.AddComponent<HUDIcon>();
-		hUDIcon.rectangleSettings.useElement2D = true;
-		hUDIcon.rectangleSettings.element2DName = elem;
-		hUDIcon.depth = depth;
-		System.Action<HUDIcon>[] array = setSettings;
-		foreach (System.Action<HUDIcon> action in array)
+		HUDIcon icon = gameObject.AddComponent<HUDIcon>();
+		icon.rectangleSettings.useElement2D = true;
+		icon.rectangleSettings.element2DName = elem;
+		icon.depth = depth;
+		foreach (System.Action<HUDIcon> action in setSettings)
 		{
-			action(hUDIcon);
+			action(icon);
 		}
 		gameObject.active = true;
-		return hUDIcon;
+		return icon;
 	}
 
 	public static Element2D CreateElement2D(Master2D master, GameObject parent, string name, string id, Rect rect)
