@@ -152,27 +152,27 @@ public class HUDText : HUDElement
 		Rect result = Master2D.Rectangle(element2D);
 		// Height is scaled to the lines actually used, e.g. a 60 px element with maxLines 3 and
 		// one line used gives a 20 px strip.
-		float num = result.height / (float)maxLines * (float)actualLines;
+		float usedHeight = result.height / maxLines * actualLines;
 		switch (verAlign)
 		{
 			case VerticalAlign.Upper:
-				result = new Rect(result.x, result.y, result.width, num);
+				result = new Rect(result.x, result.y, result.width, usedHeight);
 				break;
 			case VerticalAlign.Center:
-				result = new Rect(result.x, result.y + (result.height - num) * 0.5f, result.width, num);
+				result = new Rect(result.x, result.y + (result.height - usedHeight) * 0.5f, result.width, usedHeight);
 				break;
 			case VerticalAlign.Lower:
-				result = new Rect(result.x, result.y + result.height - num, result.width, num);
+				result = new Rect(result.x, result.y + result.height - usedHeight, result.width, usedHeight);
 				break;
 		}
 		// In overflow mode the width follows the texture's aspect ratio and grows evenly around
 		// the centre, e.g. a 200x50 texture at 20 px high gives 80 px width.
 		if (overflow)
 		{
-			float num2 = (float)icon.texture.width / (float)icon.texture.height;
-			float num3 = result.height * num2;
-			result.x -= (num3 - result.width) * 0.5f;
-			result.width = num3;
+			float aspect = (float)icon.texture.width / icon.texture.height;
+			float width = result.height * aspect;
+			result.x -= (width - result.width) * 0.5f;
+			result.width = width;
 		}
 		icon.rectangleSettings.rect = result;
 		return result;

@@ -47,12 +47,12 @@ public abstract class HUDTilingButton : HUDTextButton
 		}
 		bool useCenter = true;
 		Rect textRect = hudtxt.SetText(text);
-		Rect input = Master2D.Rectangle(elemText);
+		Rect textElementRect = Master2D.Rectangle(elemText);
 		// Text narrower than its element is widened to the element, keeping it centred.
-		if (textRect.width < input.width)
+		if (textRect.width < textElementRect.width)
 		{
-			textRect.x -= (input.width - textRect.width) / 2f;
-			textRect.width = input.width;
+			textRect.x -= (textElementRect.width - textRect.width) / 2f;
+			textRect.width = textElementRect.width;
 		}
 		// The offset between background and text elements is added so the background keeps the
 		// same margins around the text.
@@ -87,10 +87,10 @@ public abstract class HUDTilingButton : HUDTextButton
 		int textures = Mathf.Max(Mathf.FloorToInt(percentage * tiling), 1);
 		// Each tile gets one extra pixel and every later tile is shifted one pixel left so
 		// neighbours overlap and no gaps show from rounding.
-		int textureWidth = Mathf.CeilToInt(totalCenterWidth / (float)textures) + 1;
+		int textureWidth = Mathf.CeilToInt(totalCenterWidth / textures) + 1;
 		for (int i = 0; i < textures; i++)
 		{
-			float x = Mathf.Floor(xl - 1f + (float)(textureWidth * i)) - (float)i;
+			float x = Mathf.Floor(xl - 1f + textureWidth * i) - i;
 			float width = textureWidth;
 			if (i == textures - 1)
 			{
@@ -114,9 +114,9 @@ public abstract class HUDTilingButton : HUDTextButton
 
 	private Rect GetSpacing()
 	{
-		Rect rect = Master2D.Rectangle(elemBackground);
-		Rect rect2 = Master2D.Rectangle(elemText);
-		return new Rect(rect.x - rect2.x, rect.y - rect2.y, rect.width - rect2.width, rect.height - rect2.height);
+		Rect backgroundRect = Master2D.Rectangle(elemBackground);
+		Rect textRect = Master2D.Rectangle(elemText);
+		return new Rect(backgroundRect.x - textRect.x, backgroundRect.y - textRect.y, backgroundRect.width - textRect.width, backgroundRect.height - textRect.height);
 	}
 
 	/// <summary>
@@ -124,8 +124,8 @@ public abstract class HUDTilingButton : HUDTextButton
 	/// </summary>
 	private int GetWidth(Rect rect, Texture2D texture)
 	{
-		float num = rect.height / (float)texture.height;
-		return (int)((float)texture.width * num);
+		float scale = rect.height / texture.height;
+		return (int)(texture.width * scale);
 	}
 
 	private HUDIcon PositionImage(Side side, out Rect placedPos, Rect rect, Texture2D texture)
@@ -145,13 +145,13 @@ public abstract class HUDTilingButton : HUDTextButton
 
 	private HUDIcon PlaceImage(Rect rect, Texture2D texture)
 	{
-		Master2D componentWithTag = Hierarchy.GetComponentWithTag<Master2D>();
-		Element2D element2D = Master2D.GetElement2D(elemBackground);
+		Master2D master = Hierarchy.GetComponentWithTag<Master2D>();
+		Element2D backgroundElement = Master2D.GetElement2D(elemBackground);
 		// Each placed piece gets its own Element2D with a running index so the identifiers stay
 		// unique.
-		Element2D parent = HUDUtils.CreateElement2D(componentWithTag, element2D.gameObject, texture.name, elemBackground + "_HUDButton_" + index, rect);
+		Element2D pieceElement = HUDUtils.CreateElement2D(master, backgroundElement.gameObject, texture.name, elemBackground + "_HUDButton_" + index, rect);
 		index++;
-		return HUDUtils.CreateHUDIcon(base.gameObject, parent.identifier, backgroundDepth, texture);
+		return HUDUtils.CreateHUDIcon(base.gameObject, pieceElement.identifier, backgroundDepth, texture);
 	}
 
 	protected override void UpdateAlpha(float alpha)
