@@ -17,8 +17,7 @@ public class FB_LoginRequest : JSRequest<Person>
 	{
 		// The script calls back into this request's own object by name; if FBS is missing it sends
 		// a plain message, which then fails parsing and yields null.
-		string result = string.Format("(function() {{\n\t\t\tvar gameObject\t= '{0}';\n\t\t\tvar callback\t= '{1}';\n\t\t\t\n\t\t\tif (typeof(FBS) == 'undefined') {{\n\t\t\t\tGetUnity().SendMessage(gameObject, callback, 'FBS undefined');\n\t\t\t}}\n\t\t\telse {{\n\t\t\t\tFBS.login('{2}', '{3}', '{4}', gameObject, callback);\n\t\t\t}}\n\t\t}})();", gameObject.name, JSReceiver.ResponseFunction, translator.Translate("fb_login_message"), translator.Translate("fb_login_connect"), translator.Translate("fb_login_cancel"));
-		return result;
+		return string.Format("(function() {{\n\t\t\tvar gameObject\t= '{0}';\n\t\t\tvar callback\t= '{1}';\n\t\t\t\n\t\t\tif (typeof(FBS) == 'undefined') {{\n\t\t\t\tGetUnity().SendMessage(gameObject, callback, 'FBS undefined');\n\t\t\t}}\n\t\t\telse {{\n\t\t\t\tFBS.login('{2}', '{3}', '{4}', gameObject, callback);\n\t\t\t}}\n\t\t}})();", gameObject.name, JSReceiver.ResponseFunction, translator.Translate("fb_login_message"), translator.Translate("fb_login_connect"), translator.Translate("fb_login_cancel"));
 	}
 
 	protected override Person ParseResponse(string message)

@@ -57,28 +57,27 @@ public class HighscoreRequest : WWWRequest<List<ScoreEntry>>
 				// their position, so skipping leaves a gap in ranks.
 				try
 				{
-					Hashtable hashtable2 = arrayList[i] as Hashtable;
-					int s = int.Parse(hashtable2["score"].ToString());
-					Hashtable hashtable3 = hashtable2["user"] as Hashtable;
-					string uid = hashtable3["uid"].ToString();
-					string name = hashtable3["name"].ToString();
-					string nickname = hashtable3["first_name"].ToString();
-					string text = hashtable3["pic_square"].ToString();
-					Person person = Person.Create(uid, name, nickname, text);
+					Hashtable entry = arrayList[i] as Hashtable;
+					int score = int.Parse(entry["score"].ToString());
+					Hashtable user = entry["user"] as Hashtable;
+					string uid = user["uid"].ToString();
+					string name = user["name"].ToString();
+					string nickname = user["first_name"].ToString();
+					string pictureUrl = user["pic_square"].ToString();
+					Person person = Person.Create(uid, name, nickname, pictureUrl);
 					person.LoadPicture();
 					// Ranks are global: with offset 20, the first entry is rank 21.
 					int rank = offset + i + 1;
-					ScoreEntry item = new ScoreEntry(rank, s, person);
-					list.Add(item);
+					list.Add(new ScoreEntry(rank, score, person));
 				}
 				catch (System.Exception)
 				{
 					Debug.LogWarning("[HS] - Invalid score entry found.");
 				}
 			}
-			int num = int.Parse(hashtable["total"].ToString());
+			int total = int.Parse(hashtable["total"].ToString());
 			// E.g. total 35, offset 20, count 10 means more entries follow.
-			hasNext = num > offset + count;
+			hasNext = total > offset + count;
 			// Extra entries beyond the requested count are dropped.
 			if (list.Count > count)
 			{

@@ -138,11 +138,11 @@ public class Person
 	public static bool IsValidPictureUrl(string url)
 	{
 		url = url.Split('?')[0].ToLowerInvariant();
-		int p = url.LastIndexOf('.');
+		int dot = url.LastIndexOf('.');
 		
-		if (p < 0) { return false; }
+		if (dot < 0) { return false; }
 		
-		string ext = url.Substring(p, url.Length - p);
+		string ext = url.Substring(dot, url.Length - dot);
 		
 		return Array.IndexOf(supportedImages, ext) >= 0;
 	}
