@@ -94,10 +94,10 @@ public class EncryptedPrefs {
 	public static void DebugContent(string pre) {
 		StringBuilder sB = new StringBuilder(pre);
 		 
-		foreach (KeyValuePair<string, string> var in content) {
-			sB.Append(var.Key);
+		foreach (KeyValuePair<string, string> pair in content) {
+			sB.Append(pair.Key);
 			sB.Append(":");
-			sB.Append(var.Value);
+			sB.Append(pair.Value);
 			sB.Append("\n");
 		}
 		Debug.Log (sB.ToString());
@@ -110,9 +110,9 @@ public class EncryptedPrefs {
 			content.Clear();
 			if (PlayerPrefs.HasKey(key) && PlayerPrefs.HasKey(hash)) {
 				string val = PlayerPrefs.GetString(key);
-				string krc = PlayerPrefs.GetString(hash);
+				string storedHash = PlayerPrefs.GetString(hash);
 				
-				if (Support.GetHash(val + Support.GetHash(pass)) == krc) {
+				if (Support.GetHash(val + Support.GetHash(pass)) == storedHash) {
 					string[] split = val.Split(mainSep);
 					// Pairs are read two at a time, so the empty entry after the trailing
 					// separator is dropped. A key or value containing '|' shifts the pairs.
@@ -125,10 +125,10 @@ public class EncryptedPrefs {
 	
 	private static void Save() {
 		StringBuilder sB = new StringBuilder();
-		foreach (KeyValuePair<string, string> var in content) {
-			sB.Append(var.Key);
+		foreach (KeyValuePair<string, string> pair in content) {
+			sB.Append(pair.Key);
 			sB.Append(mainSep);
-			sB.Append(var.Value);
+			sB.Append(pair.Value);
 			sB.Append(mainSep);
 		}
 		PlayerPrefs.SetString(key, sB.ToString());

@@ -135,13 +135,13 @@ public class GPUSettings : Initializer {
             // Entries must be string to string; any other value type makes the cast throw.
             unsupportedCards = MakeDictionary((Hashtable)settings["unsupportedCards"]);
 
-            string overrideDisable = (string)settings["overrideDisable"];
+            string value = (string)settings["overrideDisable"];
             // Only the exact string "1" turns a switch on; anything else, including a number,
             // leaves it off.
-            _alwaysDisableForMac = overrideDisable == "1" ? true : false;
+            _alwaysDisableForMac = value == "1" ? true : false;
 
-            overrideDisable = (string)settings["allowGraphicsConsole"];
-            _allowGraphicsConsole = overrideDisable == "1" ? true : false;
+            value = (string)settings["allowGraphicsConsole"];
+            _allowGraphicsConsole = value == "1" ? true : false;
             Debug.Log("Always disable for mac: " + _alwaysDisableForMac);
         } else {
             Debug.Log("TextAsset '" + name + "' is invalid!\n\"" + text + "\"\n");
@@ -159,12 +159,12 @@ public class GPUSettings : Initializer {
         if (doc == null || !JSON.LastDecodeSuccessful()) {
             Debug.LogError(JSON.GetLastErrorIndex() + ": " + JSON.GetLastErrorSnippet());
         } else if (doc is Hashtable) {
-            var obj = (Hashtable)doc;
-            if (obj.Contains("unsupportedCards")) {
-                if (obj["unsupportedCards"] is Hashtable) {
-                    if (obj.Contains("allowGraphicsConsole")) {
-                        if (obj.Contains("overrideDisable")) {                            
-                            return obj;
+            var table = (Hashtable)doc;
+            if (table.Contains("unsupportedCards")) {
+                if (table["unsupportedCards"] is Hashtable) {
+                    if (table.Contains("allowGraphicsConsole")) {
+                        if (table.Contains("overrideDisable")) {                            
+                            return table;
                         }
                     }
                 }

@@ -15,11 +15,11 @@ public static class PlayerSaveData
 		get
 		{
 			// Without a stored value the default character is returned.
-			return EncryptedPrefs.Get("_lastchar_", "PERSEUS");
+			return EncryptedPrefs.Get(LAST_CHAR, DEFAULT_CHAR);
 		}
 		set
 		{
-			EncryptedPrefs.Set("_lastchar_", value);
+			EncryptedPrefs.Set(LAST_CHAR, value);
 		}
 	}
 }
