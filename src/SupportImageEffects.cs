@@ -94,19 +94,18 @@ public class SupportImageEffects : MonoBehaviour
 		
 	private float GetUnityVersion ()
 	{
-		string v = String.Empty;
+		string digits = String.Empty;
 		
 		string raw = Application.unityVersion;
 		foreach (char c in raw)
 		{
 			int result;
 			if (int.TryParse(c.ToString(), out result))
-				v+=c;
+				digits+=c;
 		}
 		
 		// Keeps only the digits and puts the point after the first, so digits 5 3 1 become 5.31.
-		float r = int.Parse(v) / Mathf.Pow(10, v.Length - 1);
-		return r;
+		return int.Parse(digits) / Mathf.Pow(10, digits.Length - 1);
 	}
 	
 	/// <summary>

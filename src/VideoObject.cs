@@ -32,8 +32,8 @@ public class VideoObject : MonoBehaviour
 		if (Application.platform == RuntimePlatform.OSXEditor || Application.platform == RuntimePlatform.WindowsEditor)
 			baseURL = "file://" + Application.dataPath + "/";
 
-		string p = ParameterGetter.GetParameter("language", language);
-		if (!string.IsNullOrEmpty(p))
+		string languageParameter = ParameterGetter.GetParameter("language", language);
+		if (!string.IsNullOrEmpty(languageParameter))
 			language = ParameterGetter.GetParameter("language", language);
 		else Debug.LogError("Could not retrieve language parameter! Defaulting to '" + language + "'");
 		
@@ -63,11 +63,11 @@ public class VideoObject : MonoBehaviour
 		Master2D.SubscribeToResolutionUpdates(this);
 		WWW www = new WWW(url);
 		this.movieTexture = www.movie;
-		this.guiTexture = this.gameObject.AddComponent<GUITexture>() as GUITexture;
+		this.guiTexture = this.gameObject.AddComponent<GUITexture>();
 		
 		GameObject Piet = new GameObject("VideoAudio");
 		Piet.transform.position = Camera.main.transform.position;
-		this.audio = Piet.AddComponent<AudioSource>() as AudioSource;
+		this.audio = Piet.AddComponent<AudioSource>();
 		
 		// Wait for the movie to be loaded
 		while (!this.movieTexture.isReadyToPlay) {
@@ -110,8 +110,8 @@ public class VideoObject : MonoBehaviour
 	{
 		Rect r = Master2D.Rectangle("MAINMENU_VIDEO");
 		
-		float x = ((r.x + r.width/2) / (float)Screen.width); //centered x,y
-		float y =  ((r.y + r.height/2) / (float)Screen.height);
+		float x = ((r.x + r.width/2) / Screen.width); //centered x,y
+		float y =  ((r.y + r.height/2) / Screen.height);
 		
 		transform.localScale = new Vector3(0, 0, 0);
 		Rect newPos = r;
