@@ -50,14 +50,14 @@ public class HighscoreRequest : WWWRequest<List<ScoreEntry>>
 		try
 		{
 			Hashtable hashtable = JSON.JsonDecode(message) as Hashtable;
-			ArrayList arrayList = hashtable["highscores"] as ArrayList;
-			for (int i = 0; i < arrayList.Count; i++)
+			ArrayList highscores = hashtable["highscores"] as ArrayList;
+			for (int i = 0; i < highscores.Count; i++)
 			{
 				// A bad entry is skipped alone so the rest of the page still loads; ranks keep
 				// their position, so skipping leaves a gap in ranks.
 				try
 				{
-					Hashtable entry = arrayList[i] as Hashtable;
+					Hashtable entry = highscores[i] as Hashtable;
 					int score = int.Parse(entry["score"].ToString());
 					Hashtable user = entry["user"] as Hashtable;
 					string uid = user["uid"].ToString();

@@ -84,8 +84,8 @@ public class MetricsCheckpoint : MonoBehaviour
 	
 	void OnTrigger()
 	{
-		string str = string.Format("checkpoint {0}", checkpoint.ordering);
-		Metrics.LogEvent(Metrics.Action.CHECKPOINT, str);
+		string label = string.Format("checkpoint {0}", checkpoint.ordering);
+		Metrics.LogEvent(Metrics.Action.CHECKPOINT, label);
 	}
 	
 }
@@ -120,10 +120,10 @@ public class MetricsCoinPickup : MonoBehaviour
 			pickups.Add(coin.id, 1);
 		}
 		
-		string str = string.Format("Coin {0}", coin.id);
+		string label = string.Format("Coin {0}", coin.id);
 		Metrics.LogEvent(
 			Metrics.Action.COIN_PICKUP,
-			str, pickups[coin.id]
+			label, pickups[coin.id]
 		);
 	}
 
