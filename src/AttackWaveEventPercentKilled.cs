@@ -54,11 +54,11 @@ public abstract class AttackWaveEventPercentKilled : AttackWaveEvent
 			
 			GameObject go = wave.combatantPrefab.gameObject;
 			CharacterStatus cs = go.GetComponent<CharacterStatus>();
-			float health = (float)cs.health;
+			float health = cs.health;
 			
 			// Prefab health is used, so the goal takes no account of health that changes at
 			// runtime.
-			meanDamage += (float)health;
+			meanDamage += health;
 			
 		}
 		

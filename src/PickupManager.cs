@@ -11,7 +11,7 @@ public class PickupManager : MonoBehaviour {
 	public void SpawnPickups(Destructable destructable) {
 		if(pickupPrefabs.Length == 0)
 			return;
-		GameObject prefab = (GameObject)Arrays.PickRandom(pickupPrefabs);
+		GameObject prefab = Arrays.PickRandom(pickupPrefabs);
 		GameObject go = (GameObject)Instantiate(prefab, destructable.transform.position, prefab.transform.rotation);
 		if(currentPickupRespawnGroup != null)
 			go.transform.parent = currentPickupRespawnGroup.transform;
