@@ -63,26 +63,22 @@ class Bez2D {
             t = Mathf.Clamp(t, 0, 1);
         }
 
-        float y = yFromT(t);
-        return y;
+        return yFromT(t);
     }
 
     /// <summary>
     /// Returns dt/dx, the reciprocal of dx/dt, not dy/dx.
     /// </summary>
     public float slopeFromT(float t) {
-        float dy = 1f / ((3 * this.A * t * t) + (2 * this.B * t) + C);
-        return dy;
+        return 1f / ((3 * this.A * t * t) + (2 * this.B * t) + C);
     }
 
     public float xFromT(float t) {
-        float x = this.A * (t * t * t) + this.B * (t * t) + this.C * t + this.D;
-        return x;
+        return this.A * (t * t * t) + this.B * (t * t) + this.C * t + this.D;
     }
 
     public float yFromT(float t) {
-        float y = this.E * (t * t * t) + this.F * (t * t) + this.G * t + this.H;
-        return y;
+        return this.E * (t * t * t) + this.F * (t * t) + this.G * t + this.H;
     }
 }
 public class EasingFunction {
