@@ -66,15 +66,15 @@ public class PlayableAreaManager : MonoBehaviour
 
 	public bool AddMember(IPlayableAreaMember member)
 	{
-		bool mem = members.AddUnique(member);
-		if(mem)
+		bool added = members.AddUnique(member);
+		if(added)
 		{
 			PlayableArea pa = GetBestPlayableArea(member);
 			// If no playable area is registered yet, this stores null, and Manage then fails on
 			// that member.
 			memberLocations.Add(member, pa);
 		}
-		return mem;
+		return added;
 	}
 	
 	public bool RemoveMember(IPlayableAreaMember member)
@@ -90,9 +90,9 @@ public class PlayableAreaManager : MonoBehaviour
 	
 	public bool RemovePlayableArea(PlayableArea area)
 	{
-		bool pa = playableAreas.Remove(area);
+		bool removed = playableAreas.Remove(area);
 
-		if (pa)
+		if (removed)
 		{
 			// The cast to PlayableAreaMember means every member must be that concrete class while
 			// areas are being removed.
@@ -105,7 +105,7 @@ public class PlayableAreaManager : MonoBehaviour
 			}
 		}
 
-		return pa;
+		return removed;
 	}
 
 

@@ -32,10 +32,10 @@ public class TimeManager : MonoBehaviour {
 	}
 	
 	public static bool RemoveTimeModifier(MonoBehaviour caller) {
-		bool r = timeModifiers.Remove(caller);
-		if (r)
+		bool removed = timeModifiers.Remove(caller);
+		if (removed)
 			AdjustTimeScale();		
-		return r;
+		return removed;
 	}
 	
 	/// <summary>

@@ -9,11 +9,11 @@ public class TriggeredDeath : MonoBehaviour {
 	
 	void OnTriggerEnter(Collider other) {
 		CharacterStatus status = other.GetComponentInChildren<CharacterStatus>();
-		CombatDamageCollider collider = other.GetComponentInChildren<CombatDamageCollider>();
+		CombatDamageCollider damageCollider = other.GetComponentInChildren<CombatDamageCollider>();
 		
 		// Acts only when the object has both a status and a damage collider.
-		if(status != null && collider != null) {
-			collider.GetHit(new DamageInfo( damageType, status.maxHealth+1, null ));
+		if(status != null && damageCollider != null) {
+			damageCollider.GetHit(new DamageInfo( damageType, status.maxHealth+1, null ));
 		}
 	}
 

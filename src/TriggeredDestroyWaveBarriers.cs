@@ -5,8 +5,8 @@ public class TriggeredDestroyWaveBarriers : TriggeredEvent {
 	public WaveBarrier[] barriersToDestroy;
 	
 	public override void Trigger() {
-		foreach(WaveBarrier wave in barriersToDestroy) {
-			wave.Destroy();
+		foreach(WaveBarrier barrier in barriersToDestroy) {
+			barrier.Destroy();
 		}
 	}
 }
