@@ -60,18 +60,18 @@ public class CurveObject : MonoBehaviour {
 		return bez;
 	}
 	
-	CompoundedCurve GenerateCurve(List<CurveControlPoint> ccpl) {
-		if (ccpl.Count >= 2) {
+	CompoundedCurve GenerateCurve(List<CurveControlPoint> controlPoints) {
+		if (controlPoints.Count >= 2) {
 			var comp = new CompoundedCurve();
-			var start = ccpl[0];
+			var start = controlPoints[0];
 			// n points give n-1 segments, plus one closing segment when circle is set. For
 			// example, 4 points give 3 or 4 segments.
-			for (int i = 1; i < ccpl.Count; i++) {
-				comp.Add(CreateCurveFromPoints(start, ccpl[i]));
-				start = ccpl[i];
+			for (int i = 1; i < controlPoints.Count; i++) {
+				comp.Add(CreateCurveFromPoints(start, controlPoints[i]));
+				start = controlPoints[i];
 			}
 			if (circle) {
-				comp.Add(CreateCurveFromPoints(start, ccpl[0]));
+				comp.Add(CreateCurveFromPoints(start, controlPoints[0]));
 			}
 
 			return comp;
@@ -205,9 +205,9 @@ public class CurveObject : MonoBehaviour {
 			return;
 
 		// The gizmo is drawn as 200 straight pieces sampled over parameters 0 to 1.
-		float stepSize = 200f;
-		for (float testPos = 0f; testPos < stepSize;  testPos++) {
-			Gizmos.DrawLine(curve.Evaluate(testPos/stepSize), curve.Evaluate((testPos+1)/stepSize));
+		float steps = 200f;
+		for (float testPos = 0f; testPos < steps;  testPos++) {
+			Gizmos.DrawLine(curve.Evaluate(testPos/steps), curve.Evaluate((testPos+1)/steps));
 		}
 	}
 	#endregion
