@@ -55,9 +55,7 @@ public class CurveObject : MonoBehaviour {
 	ICurve CreateCurveFromPoints(CurveControlPoint p1, CurveControlPoint p2) {
 		// Each segment is a cubic Bezier that leaves p1 along its out handle and enters p2 along
 		// its in handle.
-		var bez = new Bezier(p1.position, p1.outPoint, p2.inPoint, p2.position);
-
-		return bez;
+		return new Bezier(p1.position, p1.outPoint, p2.inPoint, p2.position);
 	}
 	
 	CompoundedCurve GenerateCurve(List<CurveControlPoint> controlPoints) {

@@ -81,8 +81,7 @@ public class DoorNotifier : MonoBehaviour {
 	{
 			if(cachedDoor != null)
 			{
-				Vector3 screenPos = mainCam.WorldToScreenPoint(cachedDoor.notifierPosition);
-				doorPos = screenPos;
+				doorPos = mainCam.WorldToScreenPoint(cachedDoor.notifierPosition);
 				Element2D bElement = Master2D.GetElement2D(baseElement);
 				Rect area = bElement.rect;
 				area.x = doorPos.x - area.width * 0.5f;
@@ -98,8 +97,7 @@ public class DoorNotifier : MonoBehaviour {
 	{	if(cachedDoor == null)
 			return;
 		Gizmos.color = Color.yellow;
-		Vector3 temp = doorPos;
-		temp = mainCam.ViewportToWorldPoint(temp);
-		Gizmos.DrawSphere(temp,0.5f);
+		Vector3 worldPos = mainCam.ViewportToWorldPoint(doorPos);
+		Gizmos.DrawSphere(worldPos,0.5f);
 	}
 }
