@@ -12,7 +12,7 @@ public class AverageList<T> where T : struct {
 	/// count as the default value: with length 4 and default 0, adding 8 gives 2.
 	/// </summary>
 	T[] elements;
-	int i;
+	int next;
 	public AverageList(int lenght)  : this(lenght, new T()) {
 		
 	}
@@ -25,9 +25,9 @@ public class AverageList<T> where T : struct {
 	}
 
 	public void AddValue(T val) {
-		elements[i] = val;
+		elements[next] = val;
 		// Wraps around so that the oldest value is overwritten.
-		i = (i + 1) % elements.Length;
+		next = (next + 1) % elements.Length;
 	}
 
 	/// <summary>
