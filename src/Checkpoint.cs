@@ -101,30 +101,30 @@ public class Checkpoint	: MonoBehaviour
         
         // The eight corners of the collider bounds are drawn as a wireframe box: the front face at
         // min z, the back face at max z, then the four connecting edges.
-        Vector3 orig0 = new Vector3(origin.x + ext.x, bounds.max.y, origin.z - ext.z);
-        Vector3 orig1 = new Vector3(origin.x + ext.x, bounds.min.y, origin.z - ext.z);
-        Vector3 orig2 = new Vector3(origin.x - ext.x, bounds.max.y, origin.z - ext.z);
-        Vector3 orig3 = new Vector3(origin.x - ext.x, bounds.min.y, origin.z - ext.z);
+        Vector3 corner0 = new Vector3(origin.x + ext.x, bounds.max.y, origin.z - ext.z);
+        Vector3 corner1 = new Vector3(origin.x + ext.x, bounds.min.y, origin.z - ext.z);
+        Vector3 corner2 = new Vector3(origin.x - ext.x, bounds.max.y, origin.z - ext.z);
+        Vector3 corner3 = new Vector3(origin.x - ext.x, bounds.min.y, origin.z - ext.z);
         
-        Gizmos.DrawLine(orig2, orig3);
-        Gizmos.DrawLine(orig0, orig1);
-        Gizmos.DrawLine(orig2, orig0);
-        Gizmos.DrawLine(orig3, orig1);
+        Gizmos.DrawLine(corner2, corner3);
+        Gizmos.DrawLine(corner0, corner1);
+        Gizmos.DrawLine(corner2, corner0);
+        Gizmos.DrawLine(corner3, corner1);
         
-        Vector3 orig4 = new Vector3(origin.x + ext.x, bounds.max.y, origin.z + ext.z);
-        Vector3 orig5 = new Vector3(origin.x + ext.x, bounds.min.y, origin.z + ext.z);
-        Vector3 orig6 = new Vector3(origin.x - ext.x, bounds.max.y, origin.z + ext.z);
-        Vector3 orig7 = new Vector3(origin.x - ext.x, bounds.min.y, origin.z + ext.z);
+        Vector3 corner4 = new Vector3(origin.x + ext.x, bounds.max.y, origin.z + ext.z);
+        Vector3 corner5 = new Vector3(origin.x + ext.x, bounds.min.y, origin.z + ext.z);
+        Vector3 corner6 = new Vector3(origin.x - ext.x, bounds.max.y, origin.z + ext.z);
+        Vector3 corner7 = new Vector3(origin.x - ext.x, bounds.min.y, origin.z + ext.z);
         
-        Gizmos.DrawLine(orig6, orig7);
-        Gizmos.DrawLine(orig4, orig5);
-        Gizmos.DrawLine(orig6, orig4);
-        Gizmos.DrawLine(orig7, orig5);
+        Gizmos.DrawLine(corner6, corner7);
+        Gizmos.DrawLine(corner4, corner5);
+        Gizmos.DrawLine(corner6, corner4);
+        Gizmos.DrawLine(corner7, corner5);
         
         
-        Gizmos.DrawLine(orig2, orig6);
-        Gizmos.DrawLine(orig0, orig4);
-        Gizmos.DrawLine(orig3, orig7);
-        Gizmos.DrawLine(orig1, orig5);
+        Gizmos.DrawLine(corner2, corner6);
+        Gizmos.DrawLine(corner0, corner4);
+        Gizmos.DrawLine(corner3, corner7);
+        Gizmos.DrawLine(corner1, corner5);
     }
 }
