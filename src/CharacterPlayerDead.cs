@@ -70,7 +70,7 @@ public class CharacterPlayerDead : CharacterScript
 		}
 
 		// Crushing always uses the crouched animation so it fits under the ceiling that caused it.
-		string death = deathDamageInfo.damageType == DamageType.environmental_crushing ? "CrouchedDeath" : Arrays.PickRandom( deathAnimations ) as string;
+		string death = deathDamageInfo.damageType == DamageType.environmental_crushing ? "CrouchedDeath" : Arrays.PickRandom( deathAnimations );
 
 		AnimationState anis = character.animations[death];
 		anis.normalizedTime = 0.0f;

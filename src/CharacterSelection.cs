@@ -115,12 +115,12 @@ public class CharacterSelection : MonoBehaviour
 	{
 		// Next plays the right animation and previous plays the left. Both throw while a selection
 		// is animating.
-		SelectChar( (CharacterId) selectedCharacter.id.CycleEnum(1), SelectionMethod.ANIMATE_RIGHT );
+		SelectChar( selectedCharacter.id.CycleEnum(1), SelectionMethod.ANIMATE_RIGHT );
 	}
 	
 	public void PreviousCharacter()
 	{
-		SelectChar( (CharacterId) selectedCharacter.id.CycleEnum(-1), SelectionMethod.ANIMATE_LEFT);
+		SelectChar( selectedCharacter.id.CycleEnum(-1), SelectionMethod.ANIMATE_LEFT);
 	}
 	
 	public static bool PrefabFinder (CharacterPrefabLink link)

@@ -38,7 +38,7 @@ public class Destructable : MonoBehaviour, IResettable
 		// Break sounds are optional. They play only when the array is non-empty, and effectPos
 		// must be set when they do.
 		if ( breakSounds != null && breakSounds.Length > 0 ) {
-			AudioAsset audioAsset = (AudioAsset)Arrays.PickRandom(breakSounds);		
+			AudioAsset audioAsset = Arrays.PickRandom(breakSounds);		
 			
 			AudioPlayer.Blast( audioAsset, effectPos.position );
 		}
