@@ -33,14 +33,14 @@ public class CharacterAnimationSets : MonoBehaviour, IEnumerable {
         public AnimationForMode[] animationsPerMode;
 
         public string Get(AnimationMode am, string def) {
-            foreach (AnimationForMode name in animationsPerMode) {
+            foreach (AnimationForMode forMode in animationsPerMode) {
                 // An ANY entry wins at once regardless of its position, so entries after it for
                 // specific modes are never reached.
-                if (name.mode == AnimationMode.ANY) {
-                    return name.name;
+                if (forMode.mode == AnimationMode.ANY) {
+                    return forMode.name;
                 }
-                if (name.mode == am) {
-                    return name.name;
+                if (forMode.mode == am) {
+                    return forMode.name;
                 }
             }
             return def;

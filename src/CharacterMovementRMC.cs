@@ -232,10 +232,10 @@ public class CharacterMovementRMC : CharacterScript {
 				}
 			}
 
-			bool _jumping = jumping && !prejumping;
+			bool jumpLaunched = jumping && !prejumping;
 			// Root motion moves the character on the ground. In the air, momentum and limited
 			// input move it instead.
-			if(character.ground.isGrounded && !_jumping) {
+			if(character.ground.isGrounded && !jumpLaunched) {
 				if(!computer.applyMotionToRootTransform) { //if the underlying computer won't take care of the motion, we do it
 					move += character.rootTransform.TransformDirection(computer.deltaPosition);
 				}

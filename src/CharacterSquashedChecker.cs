@@ -55,9 +55,9 @@ public class CharacterSquashedChecker : MonoBehaviour
 		int layers = collisionLayer.value & ~( 1 << gameObject.layer );
 
 		RaycastHit hitInfo;
-		bool hitGround = Physics.Raycast( footpoint, Vector3.up, out hitInfo, Mathf.Infinity, layers );
+		bool hitCeiling = Physics.Raycast( footpoint, Vector3.up, out hitInfo, Mathf.Infinity, layers );
 		
-		if( grounded.isGroundedRaw && hitGround )
+		if( grounded.isGroundedRaw && hitCeiling )
 		{
 			ceilingHeight = hitInfo.point.y - footpoint.y;
 			// Only a ceiling facing mostly downward kills, with a dot product over 0.85, about 32
@@ -90,7 +90,7 @@ public class CharacterSquashedChecker : MonoBehaviour
 
 			// Eases from the last forced amount back to 0 over the stand-up duration.
 			forcedCrouchAmount = Mathf.Lerp( lastForcedAmount, 0f, EasingFunction.easeInOutMild.Ease( standUpTimer.progress ) );
-			ceilingHeight = hitGround ? hitInfo.point.y - character.rootTransform.position.y : Mathf.Infinity;
+			ceilingHeight = hitCeiling ? hitInfo.point.y - character.rootTransform.position.y : Mathf.Infinity;
 		}
 	}
 

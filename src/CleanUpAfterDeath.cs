@@ -62,15 +62,15 @@ public class CleanUpAfterDeath : MonoBehaviour
 		yield return Ragdoll.CreateAlignedRagdoll( gameObject, ragdoll, ragret );
 	
 		GameObject ragpop = ragret.ragdoll;
-		InertRagdoll piet = ragpop.GetComponentInChildren<InertRagdoll>();
-		Rigidbody bob = piet.baseBody;
+		InertRagdoll inert = ragpop.GetComponentInChildren<InertRagdoll>();
+		Rigidbody baseBody = inert.baseBody;
 		// Example: 10 damage gives a horizontal force of 3500 along the impact direction.
 		Vector3 forceVec = Math.FlattenY( damageInfo.impactInfo.impactVector ).normalized * damageInfo.damage * 350f;
 
-		bob.AddForceAtPosition( forceVec, damageInfo.impactInfo.impactPoint );
+		baseBody.AddForceAtPosition( forceVec, damageInfo.impactInfo.impactPoint );
 		
 		// The lightning conductor is moved onto the ragdoll so it survives the destroy below.
-		lightningConductor.transform.parent = piet.baseTransform;
+		lightningConductor.transform.parent = inert.baseTransform;
 		FollowBone fb = lightningConductor.gameObject.GetComponent<FollowBone>();
 
 		if( damageInfo.damager != null && damageInfo.damager.combatantType == CombatantType.PlayerCharacter )

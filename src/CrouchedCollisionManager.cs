@@ -32,9 +32,9 @@ public class CrouchedCollisionManager : MonoBehaviour
 	{
 		// This is the top of the crouched capsule. For example, with y 0 and height 1, a box
 		// starting at 0.8 stays solid, while one starting at 1.2 is passed under.
-		float playerBottom = trans.position.y + squasher.crouchedCapsuleHeight;
+		float crouchedTop = trans.position.y + squasher.crouchedCapsuleHeight;
 		
-		return b.bounds.center.y - b.bounds.extents.y < playerBottom;
+		return b.bounds.center.y - b.bounds.extents.y < crouchedTop;
 	}
 	
 	void CheckCrouching()

@@ -65,13 +65,13 @@ public class PlatformChecker : MonoBehaviour
 
 	private Vector3 GetNormal(RaycastHit hit, Vector3 dir)
 	{
-		RaycastHit t;
+		RaycastHit normalHit;
 		
 		// Casts a short segment, 0.1 on each side of the hit, along the ray to get a surface
 		// normal at the contact. If nothing is hit, the original hit normal is used.
-		if (Physics.Linecast(hit.point - dir * 0.1f, hit.point + dir * 0.1f, out t, layerMask))
+		if (Physics.Linecast(hit.point - dir * 0.1f, hit.point + dir * 0.1f, out normalHit, layerMask))
 		{
-			return t.normal;
+			return normalHit.normal;
 		}
 
 		return hit.normal;

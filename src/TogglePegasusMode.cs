@@ -39,18 +39,18 @@ public class TogglePegasusMode : MonoBehaviour
         }
     }
 
-    private GameObject _playerPrefab;
+    private GameObject _riderPrefab;
     public GameObject riderPrefab
     {
         get
         {
-            if (_playerPrefab == null)
+            if (_riderPrefab == null)
             {
                 // The rider prefab is picked once from prefabs by the character selection and
                 // cached.
-                _playerPrefab = prefabs.Find(CharacterSelection.PrefabFinder).prefab;
+                _riderPrefab = prefabs.Find(CharacterSelection.PrefabFinder).prefab;
             }            
-            return _playerPrefab;
+            return _riderPrefab;
         }
     }
 
@@ -136,8 +136,8 @@ public class TogglePegasusMode : MonoBehaviour
         gamePlayMode = GamePlayMode.pegaMode;
         rider.Activate();
         SpawnChimera();
-        Transform playerHead = GameObject.FindGameObjectWithTag("PlayerCharacter").transform;
-        CharacterStatus status = playerHead.GetComponentInChildren<CharacterStatus>();
+        Transform player = GameObject.FindGameObjectWithTag("PlayerCharacter").transform;
+        CharacterStatus status = player.GetComponentInChildren<CharacterStatus>();
         // The rider takes over the ground character's current health.
         rider.SetHealth(status.health);
         rider.SetClothState(true);
