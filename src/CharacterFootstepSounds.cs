@@ -36,8 +36,8 @@ public class CharacterFootstepSounds : CharacterFootstepAction
 	{
 		// An empty or unknown surface tag falls back to the first set, so at least one set is
 		// required.
-		List<AudioAsset> list = !string.IsNullOrEmpty (this.surfaceTag) && this.footstepSoundsDic.ContainsKey (this.surfaceTag) ? this.footstepSoundsDic [this.surfaceTag] : this.footstepSoundSets [0].footstepSounds;
-		AudioAsset item = Arrays.PickRandom (list);
-		this.audioPlayer.PlayAsset (item);
+		List<AudioAsset> sounds = !string.IsNullOrEmpty (this.surfaceTag) && this.footstepSoundsDic.ContainsKey (this.surfaceTag) ? this.footstepSoundsDic [this.surfaceTag] : this.footstepSoundSets [0].footstepSounds;
+		AudioAsset sound = Arrays.PickRandom (sounds);
+		this.audioPlayer.PlayAsset (sound);
 	}
 }

@@ -134,17 +134,17 @@ public class PlatformChecker : MonoBehaviour
 		
 		Vector3 correction = Vector3.zero;
 
-		Vector3 p1 = trans.position + (ctrl.radius + d) * dir;
+		Vector3 probeStart = trans.position + (ctrl.radius + d) * dir;
 
 		// The vertical probe shrinks as the character crouches, so low platforms overhead are not
 		// treated as side walls.
 		float height = Mathf.Lerp(ctrl.height, squash.crouchedCapsuleHeight, rmc.crouchAmount);
 
-		RaycastHit[] h1 = Physics.RaycastAll(p1, Vector3.up, height, layerMask.value);
+		RaycastHit[] verticalHits = Physics.RaycastAll(probeStart, Vector3.up, height, layerMask.value);
 		
-		RaycastHit[] h2 = Physics.RaycastAll(trans.position + Vector3.up * ctrl.height * 0.15f, dir, ctrl.radius + d, layerMask.value);
+		RaycastHit[] sideHits = Physics.RaycastAll(trans.position + Vector3.up * ctrl.height * 0.15f, dir, ctrl.radius + d, layerMask.value);
 
-		var hits = Merge(h1, h2);
+		var hits = Merge(verticalHits, sideHits);
 
 		foreach (RaycastHit hit in hits)
 		{
@@ -155,7 +155,7 @@ public class PlatformChecker : MonoBehaviour
 			}
 			
 			Vector3 pos = trans.position;
-			Vector3 pos2 = pos;
+			Vector3 corrected = pos;
 			
 			// Along z, a correction is made only when the platform moves in +z. That case also
 			// ragdolls the character.
@@ -163,15 +163,15 @@ public class PlatformChecker : MonoBehaviour
 			{
 				if (allDiscoveredPlatforms[platform].velocity.z > 0)
 				{
-					pos2.z = BoundZ((BoxCollider)hit.collider, dir, pos2.z, ctrl.radius);
-					correction.z += pos2.z - pos.z;
+					corrected.z = BoundZ((BoxCollider)hit.collider, dir, corrected.z, ctrl.radius);
+					correction.z += corrected.z - pos.z;
 					gameObject.SendMessage("Ragdollify");
 				}
 			}
 			else if (Mathf.Abs(Vector3.Dot(dir.normalized, hit.normal)) > 0.5f)
 			{
-				pos2.x = BoundX((BoxCollider)hit.collider, dir, pos2.x, ctrl.radius);
-				correction.x += pos2.x - pos.x;
+				corrected.x = BoundX((BoxCollider)hit.collider, dir, corrected.x, ctrl.radius);
+				correction.x += corrected.x - pos.x;
 			}
 		}
 
