@@ -52,7 +52,7 @@ public class CharacterHitResponse : CharacterScript {
 	IEnumerator _GetHit(DamageInfo info) {
 		character.events.OnHurtResponse();
 		// hitAnimations must not be empty, or there is no clip to play.
-		string anim = (string)Arrays.PickRandom(hitAnimations);
+		string anim = Arrays.PickRandom(hitAnimations);
 		AnimationState aState = character.animations[anim];
 		aState.normalizedTime = 0;
 		aState.wrapMode = WrapMode.Once;

@@ -38,7 +38,7 @@ public class FireProjectile : MonoBehaviour {
 		// thin colliders.
 		Vector3 newPosition = lastPosition + velocity * Time.deltaTime;
 		RaycastHit hit;
-		if (Physics.Linecast(lastPosition, newPosition, out hit, (int) impactLayers)) {
+		if (Physics.Linecast(lastPosition, newPosition, out hit, impactLayers)) {
 			// If entity, do damage. Otherwise, do visual effect thats a fireball.
 			var cdc = hit.collider.GetComponent<CombatDamageCollider>();
 			// Hitting its own mouth's combatant, the projectile passes through and keeps flying.

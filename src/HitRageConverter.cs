@@ -23,7 +23,7 @@ public class HitRageConverter : MonoBehaviour
 		
 		// With 4 hits and maxRage 100, each hit adds 25, so the fourth hit fills the meter.
 		if (info.damageResult == DamageResult.Success)
-			rageMeter.AddRage(rageMeter.maxRage / (float)hitsBeforeFullRage);
+			rageMeter.AddRage(rageMeter.maxRage / hitsBeforeFullRage);
 	}
 	
 	private void OnDestroy()

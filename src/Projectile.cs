@@ -24,7 +24,7 @@ public class Projectile : Weapon {
 	
 	protected virtual void Start () {
 		if (throwSounds.Length > 0) {
-			AudioAsset asset = (AudioAsset)Arrays.PickRandom(throwSounds);
+			AudioAsset asset = Arrays.PickRandom(throwSounds);
 			AudioPlayer.Blast(asset, trans.position);		
 		}
 	}
