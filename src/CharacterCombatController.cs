@@ -126,7 +126,7 @@ public class CharacterCombatController : CharacterScript {
 		StopCoroutine("PlayAnimation");
 		// Repeating the same attack while another linked clip exists steps to the next clip;
 		// otherwise it starts at clip 0.
-		linkedAttacks = attack == currentAttack && hasLinkedAttack ? linkedAttacks += 1 : 0;
+		linkedAttacks = attack == currentAttack && hasLinkedAttack ? linkedAttacks + 1 : 0;
 		currentAttack = attack;
     currentWeapon.OnUsed();
 		string anim = attack.animations[linkedAttacks];

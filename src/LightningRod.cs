@@ -67,8 +67,7 @@ public class LightningRod : MonoBehaviour
 		yield return new WaitForSeconds(lifeTime);
 		
 		// The cast assumes every child renderer is a MeshRenderer; any other type throws.
-		Renderer[] renderers = GetComponentsInChildren<Renderer>();
-		foreach (MeshRenderer render in renderers) 
+		foreach (MeshRenderer render in GetComponentsInChildren<Renderer>()) 
 		{
 			render.enabled = false;
 		}
@@ -186,11 +185,10 @@ public class LightningRod : MonoBehaviour
 						if(cdc!=null) {				
 							// Get damage time according to travel speed
 							float delay = (cdc.transform.position - caster.cachedTransform.position).magnitude / travelSpeed;
-							var dinfo = damageInfo;
 							lastDelay = Mathf.Max(lastDelay, delay);
 							
 							// Perform same damage after travel time
-							StartCoroutine("DelayedDamage", new DamageDelay(cdc, dinfo, delay));
+							StartCoroutine("DelayedDamage", new DamageDelay(cdc, damageInfo, delay));
 						}
 					}
 				

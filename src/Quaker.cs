@@ -122,12 +122,10 @@ public class Quaker : MonoBehaviour
 	/// </summary>
 	Vector3 DrawAngle(float angle, float length)
 	{
-		float x = Mathf.Cos(angle * 0.01745329238f)*length;
-		float z = Mathf.Sin(angle * 0.01745329238f)*length;
+		float x = Mathf.Cos(angle * Mathf.Deg2Rad)*length;
+		float z = Mathf.Sin(angle * Mathf.Deg2Rad)*length;
 		
-		Vector3 direction = new Vector3(x, 0, z);
-		
-		return direction;
+		return new Vector3(x, 0, z);
 	}
 	
 	IEnumerator DebrisSpawn()

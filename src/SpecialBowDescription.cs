@@ -23,9 +23,7 @@ public class SpecialBowDescription : ProjectileWeaponDescription
 
     static int SortTargetDots(DottedTarget x, DottedTarget y)
     {
-        float xv = x.dot;
-        float yv = y.dot;
-        return xv.CompareTo(yv);
+        return x.dot.CompareTo(y.dot);
     }
 
     private Vector3 actionFwd;
