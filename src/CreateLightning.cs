@@ -157,21 +157,21 @@ public class CreateLightning : MonoBehaviour {
 		{
 			// A random sphere direction flattened onto XZ, then placed fakeSpawnDistance from the
 			// caster.
-			Vector3 vec = UnityEngine.Random.onUnitSphere;
-			vec = Math.FlattenY(vec).normalized;
-			vec *= fakeSpawnDistance;
-			vec+=transform.position;
+			Vector3 spawnPos = UnityEngine.Random.onUnitSphere;
+			spawnPos = Math.FlattenY(spawnPos).normalized;
+			spawnPos *= fakeSpawnDistance;
+			spawnPos+=transform.position;
 			
 			RaycastHit hit;
 			// Drops the point onto ground found below 100 above it; on a miss it stays at the
 			// caster's height.
-			if(Physics.Raycast(vec + Vector3.up*100, -Vector3.up, out hit, Mathf.Infinity, groundLayerForFakes)) {
-				vec = hit.point;
+			if(Physics.Raycast(spawnPos + Vector3.up*100, -Vector3.up, out hit, Mathf.Infinity, groundLayerForFakes)) {
+				spawnPos = hit.point;
 			}
 			
 			var ob = new GameObject("fakeConductor_" + i);				
 			var trans = ob.transform;
-			trans.position = vec;
+			trans.position = spawnPos;
 			trans.parent = fakeConductorRoot;
 			
 			LightningConductor fakeConductor = ob.AddComponent<LightningConductor>();

@@ -30,12 +30,12 @@ public class EarthQuakeDamager : MonoBehaviour
 	{
         get
         {
-            DamageInfo t = new DamageInfo(
+            DamageInfo info = new DamageInfo(
 				DamageType.environmental, 
 				damage,
 				caster);
-            t.stunTime = 2.5f;
-            return t;
+            info.stunTime = 2.5f;
+            return info;
         }
 	}
 

@@ -168,18 +168,18 @@ public class LightningRod : MonoBehaviour
 			// Damage managment!
 			var boltArcs = new List<ElectricArc>();
 			float lastDelay = 0;
-			foreach(LightningConductor hc in targetConductors) 
+			foreach(LightningConductor conductor in targetConductors) 
 			{	
 				// Visual effect of spark jumping between items
 				var boltOb = Instantiate(bolt, parent.position, trans.rotation) as GameObject;
 				var arc = boltOb.GetComponent<ElectricArc>();
 				boltArcs.Add(arc);
-				arc.target = hc.cachedTransform;
+				arc.target = conductor.cachedTransform;
 				arc.parent = parent;
 				arc.lifeTime = boltLifeTime;
 				
 				// Get relevant components from conductor
-					var victim = Hierarchy.GetComponentInParents<Combatant>(hc.transform);
+					var victim = Hierarchy.GetComponentInParents<Combatant>(conductor.transform);
 					if(victim!=null) {
 						var cdc = victim.GetComponentInChildren<CombatDamageCollider>();
 						if(cdc!=null) {				

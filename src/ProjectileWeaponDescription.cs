@@ -62,11 +62,11 @@ public abstract class ProjectileWeaponDescription : AmmoBasedWeaponDescription {
 			targetTransform = null;
 		} else {
 			var limb = targeting.currentTarget.cachedTransform;
-			var llk = Hierarchy.GetComponentInParents<LimbLookup>(limb);
-			if (llk == null) {
+			var limbLookup = Hierarchy.GetComponentInParents<LimbLookup>(limb);
+			if (limbLookup == null) {
 				targetTransform = limb;
 			} else {
-				targetTransform = (llk.GetLimb(targetLimbName) ?? limb);
+				targetTransform = (limbLookup.GetLimb(targetLimbName) ?? limb);
 			}
 		}
 	}

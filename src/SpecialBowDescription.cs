@@ -125,13 +125,13 @@ public class SpecialBowDescription : ProjectileWeaponDescription
                 this.character.rootTransform.forward = toTarg;
 
                 //spawn arrow here
-                var obj = (GameObject)Instantiate(projectilePrefab, spawnTrans.position, spawnTrans.rotation);
+                var arrow = (GameObject)Instantiate(projectilePrefab, spawnTrans.position, spawnTrans.rotation);
                 // The target is checked again because it can be destroyed during the turn.
                 if (target != null)
                 {
-                    obj.transform.forward = Math.FlattenY(target.position - spawnTrans.position);
+                    arrow.transform.forward = Math.FlattenY(target.position - spawnTrans.position);
                 }
-                var proj = obj.GetComponent<Projectile>();
+                var proj = arrow.GetComponent<Projectile>();
                 InitializeProjectile(proj);
                 LaunchProjectile(proj);
             }
@@ -160,7 +160,7 @@ public class SpecialBowDescription : ProjectileWeaponDescription
 
     void GetTargets(ref List<DottedTarget> targetList)
     {
-        List<Combatant> list = registration.GetOpposingForce(owner.faction);
+        List<Combatant> opponents = registration.GetOpposingForce(owner.faction);
 
         //get direction vectors in the x-z plane
         actionFwd = Math.FlattenY(actionAxis.forward).normalized;
@@ -174,7 +174,7 @@ public class SpecialBowDescription : ProjectileWeaponDescription
         targetList.Clear();
         //if they are within "range" prepare to launch that many arrows at that many targets
         float sqrAttackRadius = attackRadius * attackRadius;
-        foreach (Combatant target in list)
+        foreach (Combatant target in opponents)
         {
             Transform targetTrans = target.cachedTransform;
             
@@ -205,16 +205,16 @@ public class SpecialBowDescription : ProjectileWeaponDescription
         {
             while (targetList.Count < min)
             {
-                float haack = -1f;
+                float fakeDot = -1f;
 
                 Vector3 pos = Vector3.zero;
                 // Rejection sampling keeps only points with a positive dot against actionFwd, so
                 // fakes land in the front half-disc. About half the samples pass.
-                while (haack < 0) //tries until a decent dot production occurs
+                while (fakeDot < 0) //tries until a decent dot production occurs
                 {
                     Vector2 ins = UnityEngine.Random.insideUnitCircle;
                     pos = new Vector3(ins.x, 0, ins.y);
-                    haack = Vector3.Dot(pos, actionFwd);
+                    fakeDot = Vector3.Dot(pos, actionFwd);
                 }
                
                 // This scales the unit-disc point to at most 10 units from the owner.
@@ -223,7 +223,7 @@ public class SpecialBowDescription : ProjectileWeaponDescription
                 go.transform.position = pos + owner.cachedTransform.position;
                 fakies.Add(go);
 
-                targetList.Add(new DottedTarget(go.transform, haack));
+                targetList.Add(new DottedTarget(go.transform, fakeDot));
             }
         }
     }

@@ -72,13 +72,13 @@ public class WeaponTrailRenderer : MonoBehaviour
 				// handles.
 				float ao = (last.a - a).magnitude * 0.3f;
 				float bo = (last.b - b).magnitude * 0.3f;
-				float preComputed = Bezier.bezierLengthPrecision;
+				float savedPrecision = Bezier.bezierLengthPrecision;
 				// Zero precision is set only while building these two curves and the shared static
 				// value is restored right after.
 				Bezier.bezierLengthPrecision = 0f;
 				Bezier ab = new Bezier (last.a, last.a + ao * last.ta, a - ao * ta, a);
 				Bezier bb = new Bezier (last.b, last.b + bo * last.tb, b - bo * tb, b);
-				Bezier.bezierLengthPrecision = preComputed;
+				Bezier.bezierLengthPrecision = savedPrecision;
 				float max = quadsPerFrame;
 				for (float i = 0; i < max; i++)
 				{
