@@ -33,7 +33,7 @@ public class AI_A_AttackMelee : AI_Action {
     }
 
     private IEnumerator DoAttack() {
-        currentAnimation = Arrays.PickRandom(attackAnimations) as string;
+        currentAnimation = Arrays.PickRandom(attackAnimations);
         AnimationState anis = animation[currentAnimation];
         // Layer 1, as the stun clips: the movement clips cross-faded on layer 0 cannot cut it short.
         anis.layer = 1;

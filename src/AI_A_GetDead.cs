@@ -13,7 +13,7 @@ public class AI_A_GetDead : AI_Action {
     }
 
     private void Die() {
-        currentAnimation = Arrays.PickRandom(deathAnimations) as string;
+        currentAnimation = Arrays.PickRandom(deathAnimations);
         AnimationState anis = animation[currentAnimation];
         anis.normalizedTime = 0.0f;
         animation.CrossFade(currentAnimation);

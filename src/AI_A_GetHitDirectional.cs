@@ -21,7 +21,7 @@ public class AI_A_GetHitDirectional : AI_A_GetHit {
 
     protected override IEnumerator DoGetHit(DamageInfo damageInfo) {
         string[] hurtAnimations = GetDirectionalAnimations(damageInfo);
-        currentAnimation = Arrays.PickRandom(hurtAnimations) as string;
+        currentAnimation = Arrays.PickRandom(hurtAnimations);
         AnimationState anis = animation[currentAnimation];
         // Layer 1, as the stun clips: the movement clips cross-faded on layer 0 cannot cut it short.
         anis.layer = 1;

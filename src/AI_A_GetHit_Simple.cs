@@ -9,7 +9,7 @@ public class AI_A_GetHit_Simple : AI_A_GetHit {
     public string[] hurtAnimations = new string[2] { "gethit1", "gethit2" };
 
     protected override IEnumerator DoGetHit(DamageInfo damageInfo) {
-        currentAnimation = Arrays.PickRandom(hurtAnimations) as string;
+        currentAnimation = Arrays.PickRandom(hurtAnimations);
         AnimationState anis = animation[currentAnimation];
         // Layer 1, as the stun clips: the movement clips cross-faded on layer 0 cannot cut it short.
         anis.layer = 1;

@@ -30,14 +30,14 @@ public class AI_A_GetStuck : AI_Action {
 
         isPlaying = true;
 
-        currentAnimation = Arrays.PickRandom(stuckAnimations) as string;
+        currentAnimation = Arrays.PickRandom(stuckAnimations);
         AnimationState anis = animation[currentAnimation];
         // Layer 1, as the stun clips: the movement clips cross-faded on layer 0 cannot cut it short.
         anis.layer = 1;
         anis.normalizedTime = 0.0f;
         animation.CrossFade(currentAnimation, 0.1f);
 
-        AudioAsset stuckSound = (AudioAsset)Arrays.PickRandom(stuckSounds);
+        AudioAsset stuckSound = Arrays.PickRandom(stuckSounds);
         // Without an audio player, the sound is played once at the creature's position.
         if (audioPlayer == null) {
             AudioPlayer.Blast(stuckSound, rootTransform.position);

@@ -55,7 +55,7 @@ public class AI_A_Rage : AI_Action
 		animations.Blend(chargeAnimation);
 		
 		// Play random sound
-		AudioAsset sound = (AudioAsset)Arrays.PickRandom(rageSounds);
+		AudioAsset sound = Arrays.PickRandom(rageSounds);
 		// With no player assigned the sound is played at the root position instead.
 		if (audioPlayer == null)
 			AudioPlayer.Blast(sound, rootTransform.position);

@@ -17,7 +17,7 @@ public class AI_B_Dead : AI_Behaviour
 	void OnDeath(DamageInfo info)
 	{
 		// One clip is picked per death and is then blended every frame.
-		currentAnimation = (string)deathAnimations.PickRandom();
+		currentAnimation = deathAnimations.PickRandom();
 		// Layer 1 holds the death pose over the movement clips playing on layer 0.
 		animations[currentAnimation].layer = 1;
 		dead = true;

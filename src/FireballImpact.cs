@@ -18,7 +18,7 @@ public class FireballImpact : MonoBehaviour
 	void PlayAudio()
 	{
 		// The array must be non-empty for a random asset to be picked.
-		AudioAsset audioAsset = (AudioAsset)Arrays.PickRandom( audioAssets );
+		AudioAsset audioAsset = Arrays.PickRandom( audioAssets );
 		
 		audioPlayer.PlayAsset( audioAsset );
 	}
