@@ -30,12 +30,10 @@ public class AI_B_MoveToTarget : AI_Behaviour
 
 		// The chase starts within the look range; once active, the backoff range serves as the
 		// second threshold, so chasing doesn't flicker on and off at the edge.
-		var meleeRange = isActive ? ThresholdType.MELEE_RANGE_BACKOFF_SQR : ThresholdType.LOOK_RANGE_SQR;
+		var outerRange = isActive ? ThresholdType.MELEE_RANGE_BACKOFF_SQR : ThresholdType.LOOK_RANGE_SQR;
 
-		var closeInRange = closeOnHeight && closeInFront
-			&& thresholds.InRange(attackTargetTransform.position, ThresholdType.MELEE_RANGE, meleeRange, flattenY);
-
-		return closeInRange;
+		return closeOnHeight && closeInFront
+			&& thresholds.InRange(attackTargetTransform.position, ThresholdType.MELEE_RANGE, outerRange, flattenY);
 	}
 
 	public override void Behave()
