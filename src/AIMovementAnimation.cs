@@ -164,8 +164,8 @@ public class AIMovementAnimation : MonoBehaviour {
                 return WalkDirection.forward;
             }
             if (dot < strafeThreshold && dot > -strafeThreshold) {
-                float dot2 = Vector3.Dot(trans.right, moveDirection);
-                if (dot2 > 0) {
+                float rightDot = Vector3.Dot(trans.right, moveDirection);
+                if (rightDot > 0) {
                     return WalkDirection.right;
                 } else {
                     return WalkDirection.left;

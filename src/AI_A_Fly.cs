@@ -42,10 +42,10 @@ public class AI_A_Fly : AI_Action {
 
 
         // Motion along the Y axis.
-        float direction = flyingTarget.y - rootTransform.position.y;
+        float heightDifference = flyingTarget.y - rootTransform.position.y;
         // Climbs or sinks by the height gap times velocityFactor per second, so far-away targets
         // get no vertical correction.
-        rootTransform.position = rootTransform.position + new Vector3(0.0f, direction, 0.0f) * Time.deltaTime * velocityFactor;
+        rootTransform.position = rootTransform.position + new Vector3(0.0f, heightDifference, 0.0f) * Time.deltaTime * velocityFactor;
 
         // Vertical motion in respect to the terrain.
         DoUpwardsMotion();

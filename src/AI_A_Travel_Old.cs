@@ -96,32 +96,32 @@ public abstract class AI_A_Travel_Old : AI_Action
 		}
 
 		// find closest reachable poly
-		var secondClosestDist = float.PositiveInfinity; 
-		NavigationPolygon secondClosestPoly = null;
+		var nearestDist = float.PositiveInfinity; 
+		NavigationPolygon nearestPoly = null;
 		foreach (var poly in reachablePolygons)
 		{
 			var dist = (poly.playerPosition - target).sqrMagnitude;
-			if (dist < secondClosestDist)
+			if (dist < nearestDist)
 			{
-				secondClosestDist = dist;
-				secondClosestPoly = poly;
+				nearestDist = dist;
+				nearestPoly = poly;
 			}
 		}
 
-		closestPoly = secondClosestPoly;
+		closestPoly = nearestPoly;
 
 		// find closest position on edge
-		if (secondClosestPoly == null) return navigationEntity.position;
-		return secondClosestPoly.GetClosestPointOnEdges(target);
+		if (nearestPoly == null) return navigationEntity.position;
+		return nearestPoly.GetClosestPointOnEdges(target);
 	}
 
 	protected List<IAStarNode> GetPath(INavigationEntity travelTarget)
 	{
 		// The path is recomputed only when the target's polygon changes. Otherwise the last
 		// currentPath is returned.
-		var targetNodeTmp = targetNode;
+		var previousTargetNode = targetNode;
 		targetNode = travelTarget.currentPolygon;
-		if (targetNode != targetNodeTmp)
+		if (targetNode != previousTargetNode)
 		{
 			return pathing.GetPath(navigationEntity, travelTarget);
 		}

@@ -24,15 +24,15 @@ public class AI_B_StrikeTarget : AI_Behaviour
 		// the target has to be alive
 		if (targetState == null || targetState.gameStatus != CharacterGameStatus.active) return false;
 
-		var transform = targeting[TargetType.ATTACK_TARGET];
+		var target = targeting[TargetType.ATTACK_TARGET];
 
 		// the target has to be in front
 		var angleCheck = Vector3.Dot(
-			(transform.position - trans.position).FlattenY().normalized,
+			(target.position - trans.position).FlattenY().normalized,
 				trans.forward) > 0f;
 
 		// the target has to be close enough
-		var rangeCheck = ranges.InRange(transform.position, ThresholdType.MELEE_RANGE);
+		var rangeCheck = ranges.InRange(target.position, ThresholdType.MELEE_RANGE);
 		return rangeCheck && angleCheck;
 	}
 

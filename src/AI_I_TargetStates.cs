@@ -49,9 +49,9 @@ public class AI_I_TargetStates : AI_Info
 		return statusObjects.GetEnumerator();
 	}
 	
-	public CharacterStatus Get(TargetType target)
+	public CharacterStatus Get(TargetType type)
 	{
 		// Throws KeyNotFoundException for a type that has never been set.
-		return statusObjects[target];
+		return statusObjects[type];
 	}
 }

@@ -69,10 +69,10 @@ public class AI_I_Targets : AI_Info, IEnumerable
 		return indexedTargets.GetEnumerator();
 	}
 
-	public Transform Get(TargetType target)
+	public Transform Get(TargetType type)
 	{
 		// Throws for a type that has no entry.
-		return indexedTargets[target];
+		return indexedTargets[type];
 	}
 	
 	public void Set(TargetType type, Transform target)
