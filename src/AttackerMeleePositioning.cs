@@ -126,9 +126,9 @@ public class AttackerMeleePositioning : MonoBehaviour
 			// sit at -110, -55, 0, 55 and 110.
 			var angle = -0.5f * deploymentArc + i * (deploymentArc / (maxMeleeEnemies - 1));
 			// Each slot lies defaultAttackRange away from the entity's position at Start.
-			var dir = (Math.RotateVectorAroundPoint(actionForward.normalized, Vector3.up, Quaternion.Euler(0, angle, 0))) * defaultAttackRange;
-			dir += navigationEntity.position;
-			var pointer = AttackerMeleePosition.CreatePosition(this, navigationEntity, dir, transform);
+			var slotPosition = (Math.RotateVectorAroundPoint(actionForward.normalized, Vector3.up, Quaternion.Euler(0, angle, 0))) * defaultAttackRange;
+			slotPosition += navigationEntity.position;
+			var pointer = AttackerMeleePosition.CreatePosition(this, navigationEntity, slotPosition, transform);
 			rangedPositions.Add(pointer);
 			freePositions.Add(pointer);
 		}
@@ -362,9 +362,9 @@ public class AttackerMeleePositioning : MonoBehaviour
 		for (int i = 0; i < steps; i++)
 		{
 			var angle = -0.5f * deploymentArc + i * (deploymentArc / (steps - 1));
-			var dir = entity.position + (Math.RotateVectorAroundPoint(forward.normalized, Vector3.up, Quaternion.Euler(0, angle, 0))) * defaultAttackRange;
-			Gizmos.DrawLine(posA, dir); // the pointer
-			posA = dir;
+			var posB = entity.position + (Math.RotateVectorAroundPoint(forward.normalized, Vector3.up, Quaternion.Euler(0, angle, 0))) * defaultAttackRange;
+			Gizmos.DrawLine(posA, posB); // the pointer
+			posA = posB;
 			if (i == (steps - 1)) Gizmos.DrawLine(posA, entity.position);
 		}
 	}
