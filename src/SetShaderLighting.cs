@@ -7,8 +7,8 @@ public class SetShaderLighting : MonoBehaviour
 {
   public Light myLight;
 
-  private Material m;
-  private Transform t;
+  private Material material;
+  private Transform lightTrans;
 
   /// <summary>
   /// The forced maximum LOD of 5600 applies to every shader in the game, not just this one.
@@ -33,8 +33,8 @@ public class SetShaderLighting : MonoBehaviour
     else
     {
       // Uses sharedMaterial, so every object using this material receives the light vector.
-      m = renderer.sharedMaterial;
-      t = myLight.transform;
+      material = renderer.sharedMaterial;
+      lightTrans = myLight.transform;
     }
   }
 
@@ -44,9 +44,9 @@ public class SetShaderLighting : MonoBehaviour
   /// </summary>
   void Update()
   {
-    if ((bool)t)
+    if (lightTrans)
     {
-      m.SetVector("_WorldLight", t.forward);
+      material.SetVector("_WorldLight", lightTrans.forward);
     }
     else
     {
