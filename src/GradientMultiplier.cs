@@ -10,9 +10,9 @@ public class GradientMultiplier : MonoBehaviour {
 
 	private Texture2D _grad;
 
-	private Color _gt = Color.clear;
-	private Color _gb = Color.clear;
-	private int _gs = -1;
+	private Color _builtTop = Color.clear;
+	private Color _builtBottom = Color.clear;
+	private int _builtSize = -1;
 
 	static string matString = "Shader \"GradientBlend\" {\n\tProperties\n\t{ \n\t\t_MainTex\t(\"\", any)\t= \"\" {} \n\t\t_Gradient\t(\"\", any)\t= \"\" {}\n\t}\n\tSubShader \n\t{\n\t\tPass \n\t\t{\n\t\t\tZTest Always Cull Off ZWrite Off Fog { Mode Off }\n\t\t\tSetTexture [_MainTex] {combine texture}\n\t\t\tSetTexture [_Gradient] {combine texture * previous}\n\t\t}\n\t}\n\tFallback off\n}";
 	
@@ -22,7 +22,7 @@ public class GradientMultiplier : MonoBehaviour {
 		get {
 			// Rebuilt only when a colour or the size changed since the last build, or the texture
 			// is gone; otherwise the cached one is reused every frame.
-			if (top != _gt || bottom != _gb || !_grad || _gs != gradientSize) 
+			if (top != _builtTop || bottom != _builtBottom || !_grad || _builtSize != gradientSize) 
 			{
 				if (_grad)
 					DestroyImmediate(_grad);
@@ -34,9 +34,9 @@ public class GradientMultiplier : MonoBehaviour {
 				_grad.SetPixels(cols);
 				_grad.Apply();
 				
-				_gt = top;
-				_gb = bottom;
-				_gs = gradientSize;
+				_builtTop = top;
+				_builtBottom = bottom;
+				_builtSize = gradientSize;
 			}
 			
 			return _grad;
