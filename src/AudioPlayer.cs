@@ -248,8 +248,8 @@ public class AudioPlayer : MonoBehaviour {
 			return true;
 		
 		// Comparing squared distances avoids a square root, so the limit of 20 becomes 400.
-		float dist = (pos - referenceTrans.position).sqrMagnitude;
-		return dist < MAX_AUDIO_DISTANCE*MAX_AUDIO_DISTANCE;
+		float sqrDist = (pos - referenceTrans.position).sqrMagnitude;
+		return sqrDist < MAX_AUDIO_DISTANCE*MAX_AUDIO_DISTANCE;
 	}
 	#endregion
 }

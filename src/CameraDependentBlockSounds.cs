@@ -36,10 +36,10 @@ public class CameraDependentBlockSounds : MonoBehaviour
 	
 	void LateUpdate ()
 	{
-		Vector3 sqrDiff	= cameraTransform.position - trans.position;
+		Vector3 diff	= cameraTransform.position - trans.position;
 		
 		// Beyond the distance the object keeps its last position.
-		if ( sqrDiff.sqrMagnitude > sqrCamDistance )
+		if ( diff.sqrMagnitude > sqrCamDistance )
 			return;
 		
 		// Clamp the camera's x and y position to the block's bounds
