@@ -21,7 +21,7 @@ public class PlaySoundOnStart : MonoBehaviour {
 			yield return null;
 		}
 		
-		AudioAsset ass = (AudioAsset)Arrays.PickRandom(sounds);
-		audioPlayer.PlayAsset(ass);
+		AudioAsset asset = Arrays.PickRandom(sounds);
+		audioPlayer.PlayAsset(asset);
 	}
 }
