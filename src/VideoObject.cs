@@ -65,9 +65,9 @@ public class VideoObject : MonoBehaviour
 		this.movieTexture = www.movie;
 		this.guiTexture = this.gameObject.AddComponent<GUITexture>();
 		
-		GameObject Piet = new GameObject("VideoAudio");
-		Piet.transform.position = Camera.main.transform.position;
-		this.audio = Piet.AddComponent<AudioSource>();
+		GameObject videoAudio = new GameObject("VideoAudio");
+		videoAudio.transform.position = Camera.main.transform.position;
+		this.audio = videoAudio.AddComponent<AudioSource>();
 		
 		// Wait for the movie to be loaded
 		while (!this.movieTexture.isReadyToPlay) {
